@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class AudioTester : MonoBehaviour
+{
+	private void Update()
+	{
+		Debug.Log(NGUITools.soundVolume);
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DestroyOnIOs : MonoBehaviour
+{
+	public Behaviour[] comps;
+
+	private void Start()
+	{
+	}
+}

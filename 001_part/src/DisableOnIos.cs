@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class DisableOnIos : MonoBehaviour
+{
+	public GameObject[] onIos;
+
+	private void Start()
+	{
+	}
+}

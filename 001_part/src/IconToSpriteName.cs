@@ -1,0 +1,10 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class IconToSpriteName
+{
+	public IconPart part;
+
+	public string spriteName;
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class StartFlurry : MonoBehaviour
+{
+	public string flurryID = string.Empty;
+
+	private void Start()
+	{
+	}
+}
