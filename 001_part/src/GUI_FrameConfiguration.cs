@@ -1217,6 +1217,7 @@ public class GUI_FrameConfiguration : MonoBehaviour
 		// The choice is applied to the frame only here. SelectFuze alone changes just the working
 		// selection and the description.
 		userConfiguredFrame.fuzeIDOverride = lastselectedID;
+		userConfiguredFrame.SetTriggerChannel();
 		SetFuzeLineGfx();
 	}
 

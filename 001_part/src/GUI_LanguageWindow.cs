@@ -3,7 +3,7 @@ using UnityEngine;
 /// <summary>
 /// Restores volume, fullscreen and language from PlayerPrefs on start.
 /// </summary>
-public class GUI_LanguageWindow: SingletonComponent<GUI_Options>
+public class GUI_LanguageWindow: SingletonComponent<GUI_LanguageWindow>
 {
     public UIPopupList languagePopupList;
 

@@ -293,6 +293,7 @@ public class GUI_MusicLoad : SingletonComponent<GUI_MusicLoad> {
         loadindex = _newindex;
 
 		Level.instance.userConfiguratedLevelref.assetpath = tracks[loadindex].assetURL;
+		Level.instance.userConfiguratedLevelref.songpath = _index;
         
         //Macht den Choosebutton anklickbar
         chooseButton.enabled = true;

@@ -35,8 +35,6 @@ public class GUI_Options : SingletonComponent<GUI_Options> {
 		sliderEffects.value = effectsVolume;
 
 		if (PlayerPrefs.HasKey("fullScreen")) {
-			// The value is stored with bool.ToString as "True" or "False", so comparing with
-			// "true" never matches and the saved setting always turns into windowed.
 			toogleWindowMode.value = ((PlayerPrefs.GetString("fullScreen") == "true" ) ? true : false);		
 			ChangeFullscreenMode();
 		} 
@@ -266,7 +264,7 @@ public class GUI_Options : SingletonComponent<GUI_Options> {
 			Screen.fullScreen = toogleWindowMode.value;
 		}
 		
-		PlayerPrefs.SetString("fullScreen",toogleWindowMode.value.ToString());
+		PlayerPrefs.SetString("fullScreen",toogleWindowMode.value.ToString().ToLower());
 
 	}
 }

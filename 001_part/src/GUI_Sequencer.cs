@@ -533,7 +533,7 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
         }
         // Top rows are not in lines, so this index is the row count at build time. BuildWaveForm
         // empties lines first, so it is 0 then.
-        pngobj.GetComponent<GUI_SequenceLine>().init(lines.Count, isWaveForm: true);
+        pngobj.GetComponent<GUI_SequenceLine>().init(lines.Count, wave: true);
     }
 
     private void AddLineAddButton()
@@ -542,7 +542,7 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
         // The custom format "999" contains no digit placeholders, so this always gives the literal
         // prefix "999", whatever lines.Count is. Row names use the zero-padded "000" instead.
         go.name = lines.Count.ToString("999") + "AddButton";
-        go.GetComponent<GUI_SequenceLine>().init(lines.Count, addButton: true, c: cam);
+        go.GetComponent<GUI_SequenceLine>().init(lines.Count, _addbutton: true, cam: cam);
         addButtonAnchor = go.GetComponent<GUI_SequenceLine>().anchor;
         UIButtonMessageSS bms = go.GetComponent<UIButtonMessageSS>();
         if (bms)
@@ -602,7 +602,7 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
         // Three-digit zero-padded index, e.g. row 7 becomes "007Line". Top rows are also named
         // from lines.Count, but they are never added to lines.
         pngobj.name = lines.Count.ToString("000") + "Line";
-        pngobj.GetComponent<GUI_SequenceLine>().init(lines.Count, cameraLineObject: cameraLineObject, timelineobject: timelineobject, c: cam);
+        pngobj.GetComponent<GUI_SequenceLine>().init(lines.Count, _cameraline: cameraLineObject, _timeline: timelineobject, cam: cam);
         UIDragScrollView drScrollview = pngobj.GetComponent<UIDragScrollView>();
         if (drScrollview)
         {

@@ -28,5 +28,6 @@ public enum IconPart
 	IconPistil,
 	IconRing,
 	IconSchweif,
-	IconKamuroBlink
+	IconKamuroBlink,
+	FrameWide = FrameBogen
 }

@@ -44,7 +44,7 @@ public class NAudioConverter : SingletonComponent<NAudioConverter> {
 	/// </summary>
 	public static void Mp3ToWav(string mp3File, string outputFile)
 	{
-        using (Mp3FileReader reader = new Mp3FileReader(mp3File))
+        using (Mp3FileReader reader = new Mp3FileReader(mp3File, format => new Mp3FrameDecompressor(format)))
         {
             Debug.Log("mp3File: " + mp3File);
             Debug.Log("outputFile: " + outputFile);

@@ -12,6 +12,7 @@ public class PlacedObject
     /// <summary>
     /// Runtime link to the spawned frame; Copy leaves it out, so copies start with no instance.
     /// </summary>
+    [System.Xml.Serialization.XmlIgnore]
     public Frame instance; // Reference to the Instance at start of Level (Important for triggering)
 
     /// <summary>

@@ -14,7 +14,7 @@ public class TrackingManager : Singleton<TrackingManager>
 		return $"{dateTime:yyyy-MM-dd_HH-mm-ss}";
 	}
 
-	public void TrackEvent(string eventName, bool timeStamp)
+	public void TrackEvent(string eventName, bool timeStamp = false)
 	{
 	}
 }

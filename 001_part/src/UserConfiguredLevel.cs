@@ -17,6 +17,7 @@ public class UserConfiguredLevel
     public UserConfiguredTimeTrigger[] timeTriggers = new UserConfiguredTimeTrigger[0];
     public UserConfiguredCameraSetting[] cameraTimeSettings = new UserConfiguredCameraSetting[0];
 
+    [System.Xml.Serialization.XmlIgnore]
     public AudioClip songClip;
     public string songpath = string.Empty;
     public string assetpath = string.Empty;

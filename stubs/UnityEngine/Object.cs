@@ -1,0 +1,284 @@
+// Stands in for Unity's engine: the object model (Object, GameObject, Component, Behaviour, MonoBehaviour),
+// with Unity's null semantics for destroyed objects, lookup, messages by name, Instantiate and Destroy.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
+	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+
+	public class Object
+	{
+		static int nextId;
+		[NonSerialized] internal int id = NewId();
+		internal static int NewId() => ++nextId;
+		[NonSerialized] internal bool destroyed;
+		[NonSerialized] internal string m_name = "";
+		[NonSerialized] public HideFlags hideFlags;
+
+		public string name
+		{
+			get { return this is Component c && c.go != null ? c.go.m_name : m_name; }
+			set { if (this is Component c && c.go != null) c.go.m_name = value; else m_name = value; }
+		}
+		public int GetInstanceID() => id;
+
+		static bool IsNull(Object o) => (object)o == null || o.destroyed;
+		public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
+		public static bool operator !=(Object a, Object b) => !(a == b);
+		public static implicit operator bool(Object o) => !IsNull(o);
+		public override bool Equals(object o) => o is Object ob ? this == ob : o == null && IsNull(this);
+		public override int GetHashCode() => id;
+		public override string ToString() => name + " (" + GetType().FullName + ")";
+
+		public static void Destroy(Object obj) { if (!IsNull(obj) && !EngineLoop.destroyQueue.Contains(obj)) EngineLoop.destroyQueue.Add(obj); }
+		public static void Destroy(Object obj, float t) { if (t <= 0) Destroy(obj); else EngineLoop.timers.Add(new EngineLoop.Timer { at = Time.time + t, action = () => Destroy(obj) }); }
+		public static void DontDestroyOnLoad(Object target) { }
+
+		public static Object Instantiate(Object original) => Clone.Instantiate(original, null);
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
+		{
+			Object o = Clone.Instantiate(original, t => { t.position = position; t.rotation = rotation; });
+			return o;
+		}
+
+		static IEnumerable<Object> AllOfType(Type type, bool includeInactive)
+		{
+			foreach (GameObject g in EngineLoop.objects.ToArray())
+			{
+				if (g.destroyed || !(includeInactive || g.activeInHierarchy)) continue;
+				if (type.IsInstanceOfType(g)) yield return g;
+				foreach (Component c in g.comps.ToArray()) if (!c.destroyed && type.IsInstanceOfType(c)) yield return c;
+			}
+		}
+		internal static Object[] Typed(Type type, IEnumerable<Object> items)
+		{
+			List<Object> l = items.ToList();
+			Array a = Array.CreateInstance(typeof(Object).IsAssignableFrom(type) ? type : typeof(Object), l.Count);
+			for (int i = 0; i < l.Count; i++) a.SetValue(l[i], i);
+			return (Object[])a;
+		}
+		public static Object FindObjectOfType(Type type) => AllOfType(type, false).FirstOrDefault();
+		public static Object[] FindObjectsOfType(Type type) => Typed(type, AllOfType(type, false));
+		internal static Object[] FindAll(Type type) => Typed(type, AllOfType(type, true));
+	}
+
+	public sealed class GameObject : Object
+	{
+		[NonSerialized] internal List<Component> comps = new List<Component>();
+		[NonSerialized] internal bool m_active = true;
+		[NonSerialized] public int layer;
+		[NonSerialized] public string tag = "Untagged";
+		Transform m_transform;
+
+		public GameObject() : this("New Game Object") { }
+		public GameObject(string name) : this(name, true) { }
+		internal GameObject(string name, bool register)
+		{
+			m_name = name;
+			m_transform = new Transform();
+			m_transform.go = this;
+			comps.Add(m_transform);
+			if (register) EngineLoop.objects.Add(this);
+		}
+
+		public Transform transform => m_transform;
+		public GameObject gameObject => this;
+		public bool activeSelf => m_active;
+		public bool activeInHierarchy => m_active && !destroyed && (m_transform.m_parent == null || m_transform.m_parent.go.activeInHierarchy);
+		public void SetActive(bool value)
+		{
+			if (m_active == value) return;
+			bool was = activeInHierarchy;
+			m_active = value;
+			EngineLoop.ActiveChanged(this, was);
+		}
+
+		public T GetComponent<T>() where T : class => GetComponent(typeof(T)) as T;
+		public Component GetComponent(Type type) => comps.FirstOrDefault(c => type.IsInstanceOfType(c));
+		public T[] GetComponents<T>() where T : class => comps.OfType<T>().ToArray();
+		public T GetComponentInChildren<T>() where T : class => GetComponentInChildren(typeof(T)) as T;
+		public Component GetComponentInChildren(Type type) => (Component)InChildren(type, false).FirstOrDefault();
+		public T[] GetComponentsInChildren<T>() where T : class => GetComponentsInChildren<T>(false);
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
+		public T GetComponentInParent<T>() where T : class
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+				if (t.go.activeInHierarchy) { T c = t.go.GetComponent<T>(); if (c != null) return c; }
+			return null;
+		}
+		internal IEnumerable<Component> InChildren(Type type, bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy) yield break;
+			foreach (Component c in comps.ToArray()) if (type.IsInstanceOfType(c)) yield return c;
+			foreach (Transform ch in transform.children.ToArray())
+				foreach (Component c in ch.go.InChildren(type, includeInactive)) yield return c;
+		}
+
+		public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
+		public Component AddComponent(Type type)
+		{
+			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
+				foreach (Type r in new[] { rc.m_Type0, rc.m_Type1 })
+					if (r != null && GetComponent(r) == null) AddComponent(r);
+			Component c = (Component)Activator.CreateInstance(type, true);
+			c.go = this;
+			comps.Add(c);
+			if (activeInHierarchy) EngineLoop.Wake(c);
+			return c;
+		}
+
+		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
+		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
+		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
+		public void SendMessage(string methodName, object value, SendMessageOptions options)
+		{
+			bool found = false;
+			if (activeInHierarchy)
+				foreach (Component c in comps.ToArray())
+					if (c is MonoBehaviour && !c.destroyed) found |= EngineLoop.Call(c, methodName, value);
+			if (!found && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("SendMessage " + methodName + " has no receiver!");
+		}
+		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
+		public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
+		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
+		{
+			bool found = false;
+			foreach (Component c in InChildren(typeof(MonoBehaviour), false).ToArray())
+				if (!c.destroyed) found |= EngineLoop.Call(c, methodName, parameter);
+			if (!found && options == SendMessageOptions.RequireReceiver)
+				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
+		}
+
+		public static GameObject Find(string name)
+		{
+			bool rooted = name.StartsWith("/");
+			string[] parts = name.Trim('/').Split('/');
+			foreach (GameObject g in EngineLoop.objects.ToArray())
+			{
+				if (g.destroyed || !g.activeInHierarchy || g.m_name != parts[0] || (rooted && g.transform.parent != null)) continue;
+				Transform t = parts.Length == 1 ? g.transform : g.transform.FindChild(string.Join("/", parts, 1, parts.Length - 1));
+				if (t != null && t.go.activeInHierarchy) return t.go;
+			}
+			return null;
+		}
+
+		// Unity 4 shortcut accessors
+		public Rigidbody rigidbody => GetComponent<Rigidbody>();
+		public Collider collider => GetComponent<Collider>();
+		public AudioSource audio => GetComponent<AudioSource>();
+		public Animation animation => GetComponent<Animation>();
+		public Renderer renderer => GetComponent<Renderer>();
+		public Camera camera => GetComponent<Camera>();
+		public Light light => GetComponent<Light>();
+		public GUITexture guiTexture => GetComponent<GUITexture>();
+		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
+	}
+
+	public class Component : Object
+	{
+		[NonSerialized] internal GameObject go;
+		[NonSerialized] internal bool awoken;
+		public GameObject gameObject => go;
+		public Transform transform => go?.transform;
+		public string tag { get { return go.tag; } set { go.tag = value; } }
+
+		public T GetComponent<T>() where T : class => go.GetComponent<T>();
+		public Component GetComponent(Type type) => go.GetComponent(type);
+		public T[] GetComponents<T>() where T : class => go.GetComponents<T>();
+		public T GetComponentInChildren<T>() where T : class => go.GetComponentInChildren<T>();
+		public Component GetComponentInChildren(Type type) => go.GetComponentInChildren(type);
+		public T[] GetComponentsInChildren<T>() where T : class => go.GetComponentsInChildren<T>(false);
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class => go.GetComponentsInChildren<T>(includeInactive);
+		public T GetComponentInParent<T>() where T : class => go.GetComponentInParent<T>();
+		public void SendMessage(string methodName) => go.SendMessage(methodName);
+		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
+		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
+		public void BroadcastMessage(string methodName) => go.BroadcastMessage(methodName);
+		public void BroadcastMessage(string methodName, object parameter) => go.BroadcastMessage(methodName, parameter);
+		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => go.BroadcastMessage(methodName, parameter, options);
+
+		// Unity 4 shortcut accessors
+		public Rigidbody rigidbody => go.rigidbody;
+		public Collider collider => go.collider;
+		public AudioSource audio => go.audio;
+		public Animation animation => go.animation;
+		public Renderer renderer => go.renderer;
+		public Camera camera => go.camera;
+		public Light light => go.light;
+		public GUITexture guiTexture => go.guiTexture;
+		public ParticleSystem particleSystem => go.particleSystem;
+
+		// engine-side hooks for the built-in components
+		internal virtual void EngineEnable() { }
+		internal virtual void EngineCopied() { }
+	}
+
+	public class Behaviour : Component
+	{
+		[SerializeField] bool m_Enabled = true;
+		public bool enabled
+		{
+			get { return m_Enabled; }
+			set
+			{
+				if (m_Enabled == value) return;
+				m_Enabled = value;
+				if (go != null && go.activeInHierarchy && awoken)
+				{
+					if (value) { EngineLoop.Call(this, "OnEnable"); EngineEnable(); }
+					else EngineLoop.Call(this, "OnDisable");
+				}
+			}
+		}
+		internal bool Enabled => m_Enabled;
+	}
+
+	public class MonoBehaviour : Behaviour
+	{
+		[NonSerialized] internal bool started;
+
+		public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine, null);
+		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			object r = EngineLoop.Invoke(this, methodName, value, value != null, out bool found);
+			if (!found) Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+			return r is IEnumerator e ? EngineLoop.StartCoroutine(this, e, methodName) : null;
+		}
+		public void StopCoroutine(string methodName) { foreach (Coroutine c in EngineLoop.coroutines) if (c.owner == this && c.name == methodName) c.done = true; }
+		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in EngineLoop.coroutines) if (c.owner == this && c.routine == routine) c.done = true; }
+		public void StopAllCoroutines() { foreach (Coroutine c in EngineLoop.coroutines) if (c.owner == this) c.done = true; }
+
+		public void Invoke(string methodName, float time) => EngineLoop.timers.Add(new EngineLoop.Timer { at = Time.time + time, owner = this, name = methodName, action = () => EngineLoop.Call(this, methodName) });
+		public static void print(object message) => Debug.Log(message);
+	}
+
+	public class ScriptableObject : Object
+	{
+		public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+		public static ScriptableObject CreateInstance(Type type)
+		{
+			var o = (ScriptableObject)Activator.CreateInstance(type, true);
+			EngineLoop.CallAny(o, "Awake"); EngineLoop.CallAny(o, "OnEnable");
+			return o;
+		}
+	}
+
+	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+	}
+	public sealed class ExecuteInEditMode : Attribute { }
+	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
+	public sealed class ContextMenu : Attribute { public ContextMenu(string name) { } }
+}
