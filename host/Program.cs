@@ -1,0 +1,221 @@
+using System;
+using System.Collections;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The start: plays the engine's part. It builds the main scene, shows the main menu and runs the
+/// player loop, reading the player's input from standard input, one action a line:
+///   &lt;object&gt; &lt;message&gt; [argument]   send the message as a button (or NGUI) would
+///   type &lt;object&gt; &lt;text&gt;            put the text into that object's UIInput
+///   wait &lt;seconds&gt;                  run frames for that long
+///   quit
+/// Lines starting with # are comments. OnPress/OnDrag/OnClick go through a pointer as NGUI's
+/// UICamera would: it sets its event state, moves the mouse and, on a release after a drag,
+/// sends OnDrop to what lies under the pointer.
+/// </summary>
+public static class Program
+{
+	const float Dt = 1f / 60f, AfterLine = 0.3f;
+	static GameObject pressed, hovered;
+	static bool dragged;
+	static string lastScreen;
+
+	public static int Main(string[] args)
+	{
+		Console.OutputEncoding = new UTF8Encoding(false);
+		string data = Environment.GetEnvironmentVariable("GAME_DATA"), persistent = Environment.GetEnvironmentVariable("GAME_PERSISTENT");
+		if (!string.IsNullOrEmpty(data)) Application.dataPath = data;
+		if (!string.IsNullOrEmpty(persistent)) Application.persistentDataPath = persistent;
+		Debug.Log("Data: " + Application.dataPath + "  Persistent: " + Application.persistentDataPath);
+		Scene.Build();
+		Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
+		EngineLoop.Frame(Dt);
+		pelsara_PanelManager.ShowScreen("MainMenu", "", false, true);
+		Run(AfterLine);
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0) continue;
+			if (line.StartsWith("#")) { Console.WriteLine(line); continue; }
+			Console.WriteLine("> " + line);
+			if (line == "quit") break;
+			Do(line);
+			Run(AfterLine);
+		}
+		Application.Quit();
+		return 0;
+	}
+
+	static void Run(float seconds)
+	{
+		EngineLoop.Run(seconds, Dt);
+		string screen = pelsara_PanelManager.instance.lastShownScreen;
+		if (screen == lastScreen) return;
+		lastScreen = screen;
+		string show = "";
+		if (Array.IndexOf(Venue, screen) >= 0)
+		{
+			UserConfiguredLevel l = Level.instance.userConfiguratedLevelref;
+			if (l != null) show = "  show \"" + l.name + "\": " + l.placedObjects.Length + " racks placed, " + l.timeTriggers.Length + " triggers, song " + (l.songClip != null ? l.songClip.name : "-");
+		}
+		if (screen == "Result")
+		{
+			GUI_Result r = (GUI_Result)Object.FindObjectOfType(typeof(GUI_Result));
+			show += "  stars: beat " + Lit(r.beatSyncSprites) + ", heights " + Lit(r.hightLevesSprites) + ", variation " + Lit(r.effectVariationSprites) + ", overall " + Lit(r.overAllSprites);
+		}
+		Console.WriteLine("[screen " + screen + "]" + show);
+	}
+
+	// The screens of a venue, where a show is open.
+	static readonly string[] Venue = { "MusicLoad", "Placement", "Sequencer", "InGame", "Result", "SaveLevel", "SaveAndExitLevel", "InGameFrameInfo" };
+
+	static string Lit(UISprite[] stars) => stars.Count(s => s.color == Color.white) + "/" + stars.Length;
+
+	static void Do(string line)
+	{
+		string[] p = line.Split(new[] { ' ' }, 3);
+		if (p[0] == "wait") { Run(float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture)); return; }
+		if (p[0] == "type" && p.Length == 3)
+		{
+			GameObject t = Find(p[1]);
+			UIInput input = t != null ? t.GetComponent<UIInput>() : null;
+			if (input != null) input.value = p[2];
+			else if (t != null) Debug.LogError(p[1] + " has no UIInput");
+			return;
+		}
+		if (p.Length < 2) { Debug.LogError("Unknown action: " + line); return; }
+		GameObject go = Find(p[0]);
+		if (go == null) return;
+		string arg = p.Length > 2 ? p[2] : null;
+		switch (p[1])
+		{
+			case "OnPress": Press(go, arg == null || bool.Parse(arg)); break;
+			case "OnDrag": Drag(go, (Vector2)Convert(arg, typeof(Vector2))); break;
+			case "OnClick": Point(go.transform.position); Send(go, "OnClick", null); break;
+			default: Send(go, p[1], arg); break;
+		}
+	}
+
+	static GameObject Find(string name)
+	{
+		GameObject go = Scene.Find(name);
+		if (go == null) Debug.LogError("No object " + name);
+		return go;
+	}
+
+	// ---- the pointer, as NGUI's UICamera drives it ----
+
+	static void Point(Vector3 world)
+	{
+		Input.mousePosition = Scene.UICam.WorldToScreenPoint(world);
+		Hover();
+	}
+
+	static void Hover()
+	{
+		UICamera.current = Scene.UICam.GetComponent<UICamera>();
+		UICamera.currentTouchID = -1;
+		UICamera.lastTouchPosition = Input.mousePosition;
+		Ray ray = Scene.UICam.ScreenPointToRay(Input.mousePosition);
+		RaycastHit hit;
+		Physics.Raycast(ray, out hit, 5000f, 1 << Scene.UILayer);
+		UICamera.lastHit = hit;
+		hovered = UICamera.hoveredObject = hit.collider != null ? hit.collider.gameObject : null;
+	}
+
+	static void Press(GameObject go, bool down)
+	{
+		if (down)
+		{
+			pressed = go;
+			dragged = false;
+			Point(go.transform.position);
+			Input.SetMouseButton(0, true);
+			Send(go, "OnPress", "true");
+			return;
+		}
+		Hover();
+		Send(go, "OnPress", "false");
+		Input.SetMouseButton(0, false);
+		if (dragged && hovered != null && hovered != go) hovered.SendMessage("OnDrop", go, SendMessageOptions.DontRequireReceiver);
+		else if (!dragged && hovered == go) Send(go, "OnClick", null);
+		pressed = null;
+		dragged = false;
+	}
+
+	static void Drag(GameObject go, Vector2 delta)
+	{
+		if (go != pressed) Press(go, true);
+		dragged = true;
+		Input.mousePosition += (Vector3)delta;
+		Hover();
+		go.SendMessage("OnDrag", delta, SendMessageOptions.DontRequireReceiver);
+	}
+
+	// ---- messages ----
+
+	/// <summary>
+	/// Sends the message to the object's components with the argument turned into the receiver's
+	/// parameter type. A method that a message cannot reach (static, or with more parameters that
+	/// have defaults, as pelsara_PanelManager.ShowScreen) is called as the editor-wired button did.
+	/// </summary>
+	static void Send(GameObject go, string message, string arg)
+	{
+		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
+		{
+			MethodInfo m = Method(mb.GetType(), message, arg != null);
+			if (m == null) continue;
+			ParameterInfo[] ps = m.GetParameters();
+			object a = ps.Length > 0 ? Convert(arg, ps[0].ParameterType) : null;
+			if (!m.IsStatic && ps.Length <= 1)
+			{
+				if (a == null) go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+				else go.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
+				return;
+			}
+			object[] all = ps.Select((pi, i) => i == 0 && arg != null ? a : pi.DefaultValue).ToArray();
+			try
+			{
+				if (m.Invoke(m.IsStatic ? null : mb, all) is IEnumerator e) mb.StartCoroutine(e);
+			}
+			catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace); }
+			return;
+		}
+		Debug.LogError(go.name + " has no receiver for " + message);
+	}
+
+	static MethodInfo Method(Type t, string name, bool withArg)
+	{
+		for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+			{
+				ParameterInfo[] ps = m.GetParameters();
+				int required = ps.Count(pi => !pi.IsOptional);
+				if (m.Name == name && !m.ContainsGenericParameters && required <= (withArg ? 1 : 0) && (ps.Length > 0 || !withArg)) return m;
+			}
+		return null;
+	}
+
+	static object Convert(string s, Type t)
+	{
+		if (s == null) return null;
+		var inv = System.Globalization.CultureInfo.InvariantCulture;
+		if (t == typeof(string) || t == typeof(object)) return s;
+		if (t == typeof(bool)) return bool.Parse(s);
+		if (t == typeof(int)) return int.Parse(s, inv);
+		if (t == typeof(float)) return float.Parse(s, inv);
+		if (t.IsEnum) return Enum.Parse(t, s);
+		if (t == typeof(Vector2) || t == typeof(Vector3))
+		{
+			float[] v = s.Split(',').Select(x => float.Parse(x, inv)).ToArray();
+			return t == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
+		}
+		if (t == typeof(GameObject)) return Find(s);
+		return s;
+	}
+}

@@ -1,0 +1,340 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// The objects the game's scene would hold, built in code: the singletons, the venue (ground,
+/// placement area, cameras), the UI root with its camera and drag root, the panel manager with
+/// every screen (component, pelsara_Panel data, widgets, prefabs), and Settings' catalogue.
+/// Everything is built under an inactive holder and then woken at once, as a scene load does.
+/// </summary>
+public static class Scene
+{
+	public const int UILayer = 5, GroundLayer = 8, FrameLayer = 9;
+	/// <summary>Where the screens' panels sit when hidden: far off, so no pointer reaches them.</summary>
+	public static readonly Vector3 OffScreen = new Vector3(0, 5000, 0);
+
+	public static GameObject Prefabs, UIRoot, Manager;
+	public static Camera UICam;
+	static GameObject holder;
+	static LoadingAnim loader;
+	static readonly List<Component> toFill = new List<Component>();
+
+	/// <summary>name, component, callbacks (OnShow, AfterShow, OnHide), extra panels. Every
+	/// screen has a main panel "Panel" that makes the calls.</summary>
+	static readonly (string name, Type comp, string onShow, string afterShow, string onHide, string[] panels)[] Screens = {
+		("MainMenu", typeof(GUI_MainMenu), "SetDropRoot", null, null, null),
+		("Choose", typeof(GUI_PlayScreen), "Init", null, null, null),
+		("LevelSelect", typeof(GUI_SelectLevel), "Init", null, null, null),
+		("LoadLevel", typeof(GUI_LoadLevel), "Init", null, null, null),
+		("Options", typeof(GUI_Options), "Init", null, null, null),
+		("Credits", typeof(GUI_Credits), "Init", null, "DeInit", null),
+		("Help", typeof(GUI_HelpScreen), "Init", null, null, null),
+		("Loader", typeof(LoadingAnim), null, null, null, null),
+		("MusicLoad", typeof(GUI_MusicLoad), "Init", null, "Deinit", null),
+		("MusicLoadWarning", null, null, null, null, new[] { "CenterPanel" }),
+		("Placement", typeof(GUI_Placement), "Init", null, null, null),
+		("Sequencer", typeof(GUI_Sequencer), "Init", "AfterShow", "DeInit", null),
+		("InGameFrameInfo", typeof(GUI_InGameFrameInfo), "Init", null, "DeInit", new[] { "CenterPanel" }),
+		("InGame", typeof(GUI_InGame), "Init", null, null, new[] { "ButtomPanelStart" }),
+		("InGamePause", typeof(GUI_IngamePause), null, null, null, null),
+		("Result", typeof(GUI_Result), "init", null, null, null),
+		("SaveLevel", typeof(GUI_SaveLevel), "Init", null, null, null),
+		("SaveAndExitLevel", typeof(GUI_SaveAndExitLevel), "Init", null, null, null),
+		("SaveScreen", typeof(GUI_Save), "Init", null, null, null),
+		("Configurator_UserConfigurated", typeof(GUI_Configurator), "Init", "AfterShow", null, null),
+		("FrameConfigurator", typeof(GUI_FrameConfiguration), "Init", null, "DeInit", new[] { "SaveScreen", "Zuenmethode" }),
+		("FrameInfo", typeof(GUI_FrameInfo), "Init", null, null, new[] { "CenterPanel" }),
+		("EffectInfo", typeof(EffektInfo), "Init", null, null, null),
+		("zwischenscreen", null, null, null, null, null),
+	};
+
+	static readonly Type[] Singletons = {
+		typeof(UserConfigured), typeof(Level), typeof(Loka), typeof(TrackingManager), typeof(BackGoundSound), typeof(TimeSinceLevelStarted),
+		typeof(TriggerMechanic), typeof(CameraMechanic), typeof(CamMoveSwitcher), typeof(CameraMovement), typeof(Placement), typeof(LevelSpecificInstances),
+		typeof(CalcPoints), typeof(NAudioConverter), typeof(OpenFileDialog), typeof(VideoRecord), typeof(AVREC), typeof(GUI_Loading), typeof(IconToSpriteNameDB),
+		typeof(GUI_Helper), typeof(HUDFPS), typeof(View3DControle), typeof(Settings),
+	};
+
+	public static GameObject Prefab(string name, params Type[] comps) => Fill.Child(Prefabs.transform, name, comps);
+
+	static T Get<T>() where T : Component => (T)Fill.Registered[typeof(T)];
+	static GameObject Screen(string name) => Manager.transform.Find(name).gameObject;
+	static Transform MainPanel(string screen) => Manager.transform.Find(screen + "/Panel");
+
+	public static void Build()
+	{
+		Fill.Registered.Clear();
+		toFill.Clear();
+		holder = new GameObject("Scene");
+		holder.SetActive(false);
+		Prefabs = new GameObject("Prefabs") { layer = UILayer };
+		Prefabs.SetActive(false);
+		foreach (Type t in Singletons) Register(Fill.Child(holder.transform, t.Name, t).GetComponent(t));
+		BuildUI();
+		BuildVenue();
+		Catalogue.Build(Get<Settings>());
+		Catalogue.Authored(Get<UserConfigured>());
+		Get<Loka>().lokaData = LoadLoka();
+		Wire();
+		foreach (Component c in toFill) Fill.Comp(c, c is MonoBehaviour && c.transform.Find("Panel") != null ? c.transform.Find("Panel") : null);
+		AfterFill();
+		// the scene is loaded: everything wakes, then stands at the top level
+		holder.SetActive(true);
+		foreach (Transform t in holder.transform.Cast<Transform>().ToArray()) t.parent = null;
+		Object.Destroy(holder);
+	}
+
+	static void Register(Component c)
+	{
+		Fill.Registered[c.GetType()] = c;
+		toFill.Add(c);
+	}
+
+	static void BuildUI()
+	{
+		UIRoot = Fill.Child(holder.transform, "UI Root", typeof(UIRoot), typeof(UIPanel));
+		UIRoot.layer = UILayer;
+		UIRoot.transform.position = new Vector3(0, 10000, 0);
+		GameObject cam = Fill.Child(UIRoot.transform, "UICamera", typeof(Camera), typeof(UICamera));
+		cam.transform.localPosition = new Vector3(0, 0, -1000);
+		UICam = cam.GetComponent<Camera>();
+		UICam.orthographic = true;
+		UICam.orthographicSize = UnityEngine.Screen.height / 2f;
+		UICam.cullingMask = 1 << UILayer;
+		UICam.depth = 10;
+		GameObject drag = Fill.Child(UIRoot.transform, "DragDropRoot", typeof(UIDragDropRoot), typeof(Snapper));
+		Fill.Registered[typeof(UIDragDropRoot)] = drag.GetComponent<UIDragDropRoot>();
+		drag.GetComponent<Snapper>().mTrans = Fill.Child(drag.transform, "SnapPoint", typeof(UIAnchor)).transform;
+		Manager = Fill.Child(UIRoot.transform, "PanelManager", typeof(pelsara_PanelManager));
+		foreach (var s in Screens)
+		{
+			GameObject screen = Fill.Child(Manager.transform, s.name);
+			Panel(screen, "Panel", s.onShow, s.afterShow, s.onHide);
+			if (s.panels != null) foreach (string p in s.panels) Panel(screen, p, null, null, null);
+			if (s.comp != null) Register(Fill.Add(screen, s.comp));
+		}
+		loader = (LoadingAnim)Fill.Registered[typeof(LoadingAnim)];
+		Fill.Registered.Remove(typeof(LoadingAnim));
+		// the warning's buttons talk to the music screen; the fuze panel fills itself on show
+		Manager.transform.Find("MusicLoadWarning/CenterPanel").GetComponent<pelsara_Panel>().m_CallTarget = Screen("MusicLoad");
+		pelsara_Panel z = Manager.transform.Find("FrameConfigurator/Zuenmethode").GetComponent<pelsara_Panel>();
+		z.m_CallFunctions = true;
+		z.m_CallOnShow = "InitZuendmethode";
+	}
+
+	static GameObject Panel(GameObject screen, string name, string onShow, string afterShow, string onHide)
+	{
+		GameObject go = Fill.Child(screen.transform, name, typeof(UIPanel), typeof(pelsara_Panel));
+		pelsara_Panel p = go.GetComponent<pelsara_Panel>();
+		p.m_PanelName = name;
+		p.m_PositionOffScreen = p.m_PositionOffAfterScreen = p.m_PositionToggleOff = OffScreen;
+		p.m_AlphaOffScreen = p.m_AlphaOffAfterScreen = p.m_AlphaToggleOff = 0;
+		p.m_Duration = 0.25f;
+		p.m_CallTarget = screen;
+		p.m_CallFunctions = onShow != null || afterShow != null || onHide != null;
+		p.m_CallOnShow = onShow ?? "";
+		p.m_CallAfterShow = afterShow ?? "";
+		p.m_CallOnHide = onHide ?? "";
+		p.m_CallAfterHide = "";
+		go.transform.localPosition = OffScreen;
+		return go;
+	}
+
+	/// <summary>The venue: a floor, one placement area, the placement and render-texture cameras,
+	/// the show cameras and the camera that moves between them.</summary>
+	static void BuildVenue()
+	{
+		GameObject ground = Fill.Child(holder.transform, "Ground", typeof(BoxCollider));
+		ground.layer = GroundLayer;
+		ground.transform.position = new Vector3(0, -0.5f, 0);
+		ground.GetComponent<BoxCollider>().size = new Vector3(1000, 1, 1000);
+		GameObject area = Fill.Child(holder.transform, "PlacementArea", typeof(BoxCollider));
+		area.GetComponent<BoxCollider>().size = new Vector3(60, 1, 40);
+		area.GetComponent<BoxCollider>().enabled = false;
+
+		CameraMovement cm = Get<CameraMovement>();
+		cm.placementCam = Fill.Child(holder.transform, "PlacementCamera", typeof(Camera)).GetComponent<Camera>();
+		cm.renderTexCam = Fill.Child(holder.transform, "RenderTexCamera", typeof(Camera)).GetComponent<Camera>();
+		cm.renderTexCam.gameObject.SetActive(false);
+		cm.placementAreas = new[] { new PlacementArea { placementModeArea = area.GetComponent<BoxCollider>(), placementAreaMin = new Vector3(-30, 0, -20), placementAreaMax = new Vector3(30, 0, 20),
+			distance = 40, focusX = 45, allowedEffectType = new List<Set_EffectType> { Set_EffectType.floor, Set_EffectType.high60, Set_EffectType.high100, Set_EffectType.high210, Set_EffectType.flameprojector, Set_EffectType.flameprojectorHeight } } };
+
+		CamMoveSwitcher cs = Get<CamMoveSwitcher>();
+		var cams = new List<Cam>();
+		foreach (var (name, pos, yaw) in new[] { ("Quay", new Vector3(0, 5, -80), 0f), ("Water", new Vector3(60, 3, -60), -40f), ("Tower", new Vector3(-40, 30, -50), 30f) })
+		{
+			GameObject c = Fill.Child(holder.transform, "Cam " + name, typeof(Camera));
+			c.transform.position = pos;
+			c.transform.rotation = Quaternion.Euler(-15, yaw, 0);
+			c.SetActive(cams.Count == 0);
+			cams.Add(new Cam { name = name, cameraID = cams.Count, camObject = c.GetComponent<Camera>() });
+		}
+		cams[0].camObject.tag = "MainCamera";
+		cs.cams = cams.ToArray();
+		GameObject moving = Fill.Child(holder.transform, "MovingCamera", typeof(Camera));
+		moving.SetActive(false);
+		cs.movingCamera = moving.GetComponent<Camera>();
+		cs.movingCameraTransform = moving.transform;
+		cs.animCurve = AnimationCurve.Linear(0, 0, 1, 1);
+
+		Placement pl = Get<Placement>();
+		pl.groundLayer = 1 << GroundLayer;
+		pl.frameLayer = 1 << FrameLayer;
+		pl.gizmo = Fill.Child(holder.transform, "Gizmo", typeof(Gizmo)).GetComponent<Gizmo>();
+		pl.gizmo.gameObject.layer = FrameLayer;
+		Fill.Comp(pl.gizmo);
+		Get<CameraMechanic>().placement = pl;
+		Get<CameraMechanic>().placementLights = Fill.Child(holder.transform, "PlacementLights", typeof(Light));
+	}
+
+	static LokaData LoadLoka()
+	{
+		LokaData d = ScriptableObject.CreateInstance<LokaData>();
+		using (var r = new StreamReader(typeof(Scene).Assembly.GetManifestResourceStream("loka.tsv")))
+		foreach (string line in r.ReadToEnd().Split('\n').Skip(1))
+		{
+			string[] p = line.TrimEnd('\r').Split('\t');
+			if (p.Length >= 3) d.entries.Add(new LokaObject { Key = p[0], English = p[1], German = p[2] });
+		}
+		return d;
+	}
+
+	/// <summary>What the generic fill cannot know: shared objects the editor wired and the prefabs'
+	/// contents.</summary>
+	static void Wire()
+	{
+		GUI_Sequencer seq = Get<GUI_Sequencer>();
+		seq.cam = UICam;
+		Transform sp = MainPanel("Sequencer");
+		// the rows and the play-head share x = 0 for the song's start; the selection lies below
+		GameObject lineView = Fill.Child(sp, "LineView", typeof(UIScrollView));
+		lineView.transform.localPosition = new Vector3(-600, 100, 10);
+		seq.dragPanelSequenceLine = lineView.GetComponent<UIScrollView>();
+		seq.lineTable = Fill.Child(lineView.transform, "LineTable", typeof(UITable)).GetComponent<UITable>();
+		GameObject topView = Fill.Child(sp, "TopLineView", typeof(UIScrollView));
+		topView.transform.localPosition = new Vector3(-600, 330, 0);
+		seq.dragPanelSequenceAlwaysLine = topView.GetComponent<UIScrollView>();
+		seq.alwaysLineTable = Fill.Child(topView.transform, "TopLineTable", typeof(UITable)).GetComponent<UITable>();
+		seq.slider = Fill.Child(topView.transform, "PlayHead", typeof(GUI_SequencerSlider), typeof(BoxCollider)).GetComponent<GUI_SequencerSlider>();
+		GameObject selView = Fill.Child(sp, "SelectionView", typeof(UIScrollView));
+		selView.transform.localPosition = new Vector3(-600, -300, 0);
+		seq.dragPanelSelection = selView.GetComponent<UIScrollView>();
+		seq.selectionGrid = Fill.Child(selView.transform, "SelectionGrid", typeof(UIGrid)).GetComponent<UIGrid>();
+		seq.timeCode = Fill.Child(sp, "TimeCode", typeof(UILabel)).GetComponent<UILabel>();
+		seq.timeCode.height = 20;
+		seq.startTimeCalcAnchor = Fill.Child(UIDragDropRoot(), "StartTimeAnchor", typeof(UIAnchor)).GetComponent<UIAnchor>();
+		seq.topSnapAnchor = UIDragDropRoot().Find("SnapPoint").GetComponent<UIAnchor>();
+		seq.containerColors = new[] { Color.blue, Color.red, Color.yellow, Color.green };
+		seq.linePrefab = Prefab("Line", typeof(GUI_SequenceLine), typeof(BoxCollider), typeof(DragDropSurface_Sequence_SelteRia), typeof(UIDragScrollView));
+		seq.addLinePrefab = Prefab("AddLine", typeof(GUI_SequenceLine), typeof(BoxCollider), typeof(UIButtonMessageSS));
+		seq.addLinePrefab.GetComponent<UIButtonMessageSS>().functionName = "AddOneLine";
+		seq.waveLine = Prefab("WaveLine", typeof(GUI_SequenceLine), typeof(BoxCollider));
+		Fill.Child(seq.waveLine.transform, "Texture", typeof(UITexture)).GetComponent<UITexture>().height = 64;
+		foreach (GameObject line in new[] { seq.linePrefab, seq.addLinePrefab, seq.waveLine })
+		{
+			line.GetComponent<BoxCollider>().size = new Vector3(1, 64, 10);
+			Fill.Child(line.transform, "Icon").SetActive(false);
+			Fill.Go(line);
+			line.GetComponent<GUI_SequenceLine>().lineSprite.height = 64;
+		}
+		seq.ImageButtonSelectionPrefab = Prefab("SequencerItem", typeof(GUI_ImageButtonSequencer), typeof(DragDropItem_SequenceSelection_SelteRia), typeof(BoxCollider));
+		seq.ImageButtonSelectionPrefab.GetComponent<BoxCollider>().size = new Vector3(64, 64, 10);
+		seq.containerPrefab = Prefab("SequencerContainer", typeof(GUI_SequencerContainer));
+
+		GUI_MusicLoad ml = Get<GUI_MusicLoad>();
+		ml.musicLinePrefab = Prefab("MusicLine", typeof(GUI_MusicTrackLineBinding), typeof(UIButtonMessageSS), typeof(UIButton), typeof(BoxCollider), typeof(UIDragScrollView));
+		ml.musicLinePrefabNone = Prefab("MusicLineNone", typeof(GUI_MusicTrackLineBinding));
+
+		GUI_Placement gp = Get<GUI_Placement>();
+		gp.FrameDragDropItemPrefab = Prefab("PlacementItem", typeof(GUI_ImageButton), typeof(DragDropItem_Placement_SelteRia), typeof(BoxCollider));
+		gp.FrameDragDropItemPrefab.GetComponent<BoxCollider>().size = new Vector3(100, 100, 10);
+		GameObject list = Fill.Child(MainPanel("Placement"), "FrameList", typeof(UIScrollView));
+		list.transform.localPosition = new Vector3(-500, -250, 0);
+		gp.dragpanel = list.GetComponent<UIScrollView>();
+		gp.framePlacementSelection = Fill.Child(list.transform, "FrameTable", typeof(UITable)).GetComponent<UITable>();
+		Fill.Add<EnableDisablePlacement>(MainPanel("Placement").gameObject);
+
+		GUI_LoadLevel ll = Get<GUI_LoadLevel>();
+		ll.buttonPrefab = Prefab("LoadLevelLine", typeof(GUI_LoadLevelLine), typeof(UIButtonMessageSS), typeof(UIButton), typeof(UIToggle), typeof(BoxCollider));
+		Fill.Child(ll.buttonPrefab.transform, "Select");
+
+		GUI_SelectLevel sl = Get<GUI_SelectLevel>();
+		sl.levelSelectBinding = new LevelSelectBinding[Get<Settings>().levels.Length];
+		for (int i = 0; i < sl.levelSelectBinding.Length; i++)
+		{
+			sl.levelSelectBinding[i] = new LevelSelectBinding { buttonMessage = Fill.Child(MainPanel("LevelSelect"), "Level" + i, typeof(UIButtonMessageSS), typeof(BoxCollider)).GetComponent<UIButtonMessageSS>() };
+			sl.levelSelectBinding[i].buttonMessage.target = Screen("LevelSelect");
+			sl.levelSelectBinding[i].buttonMessage.functionName = "SelectLevel";
+		}
+
+		Get<GUI_Helper>().ImageButtonPrefab = Prefab("ImageButton", typeof(GUI_ImageButton), typeof(BoxCollider));
+		loader.loka = Fill.Add<LokaLabel>(MainPanel("Loader").gameObject);
+		loader.loka.key = "$_LABEL_LOADING";
+		loader.label = loader.loka.GetComponent<UILabel>();
+		Get<View3DControle>().previewButton = Fill.Child(Get<View3DControle>().transform, "previewButton", typeof(LokaLabel)).GetComponent<LokaLabel>();
+		Get<View3DControle>().previewButton.key = "$_FRAMECONFIGURATOR_BUTTON_PREVIEW";
+		Get<IconToSpriteNameDB>().iconToSpriteName = Enum.GetValues(typeof(IconPart)).Cast<IconPart>().Distinct().Select(p => new IconToSpriteName { part = p, spriteName = p.ToString() }).ToArray();
+		Get<GUI_Result>().ingame = Get<GUI_InGame>();
+
+		GUI_FrameConfiguration fc = Get<GUI_FrameConfiguration>();
+		fc.dragDropItemPrefab = Prefab("ConfiguratorItem", typeof(GUI_DragDropItem), typeof(DragDropItem_SelteRia), typeof(GUI_ImageButton), typeof(BoxCollider));
+		fc.DropSectionPrefab = Prefab("PipeDrop", typeof(GUI_Piperepresentation), typeof(DragDropSurface_SelteRia), typeof(BoxCollider));
+		fc.billboardIcon3D = Prefab("PipeIcon3D", typeof(GUI_Piperepresentation), typeof(DragDropSurface_SelteRia), typeof(BoxCollider));
+		fc.zuendmethodePrefab = Prefab("FuzeButton", typeof(UISprite), typeof(UIButton), typeof(UIToggle), typeof(UIButtonMessageSS), typeof(BoxCollider));
+		Fill.Child(fc.zuendmethodePrefab.transform, "Label", typeof(UILabel));
+		fc.fuzeLinePrefab = Prefab("FuzeLine", typeof(LineRenderer));
+		fc.fuzeLineIgnitePrefab = Prefab("FuzeIgnite", typeof(ParticleSystem));
+		fc.BackgroundLines = new[] { Prefab("BackgroundLine0", typeof(UISprite)), Prefab("BackgroundLine1", typeof(UISprite)) };
+		fc.BackGroundColAngular = Prefab("BackgroundAngular", typeof(UISprite));
+		foreach (GameObject p in new[] { seq.ImageButtonSelectionPrefab, seq.containerPrefab, ml.musicLinePrefab, ml.musicLinePrefabNone, gp.FrameDragDropItemPrefab, ll.buttonPrefab, Get<GUI_Helper>().ImageButtonPrefab,
+			fc.dragDropItemPrefab, fc.DropSectionPrefab, fc.billboardIcon3D })
+			Fill.Go(p);
+	}
+
+	static Transform UIDragDropRoot() => UIRoot.transform.Find("DragDropRoot");
+
+	static void AfterFill()
+	{
+		GUI_Sequencer seq = Get<GUI_Sequencer>();
+		// the ruler's copies of the time code and the loading labels start from the loaded key
+		foreach (LoadingAnim a in new[] { seq.sequencerAnimButton, seq.sequencerAnimButtonPause })
+		{
+			a.loka.key = "$_LABEL_LOADING";
+			a.label = a.loka.label;
+		}
+		seq.startTimeCalcAnchor.transform.position = new Vector3(seq.lineTable.transform.position.x, seq.startTimeCalcAnchor.transform.position.y, 0);
+		Snapper snap = UIDragDropRoot().GetComponent<Snapper>();
+		snap.mTrans.position = new Vector3(seq.lineTable.transform.position.x, snap.mTrans.position.y, 0);
+		seq.saveing.SetActive(false);
+		seq.pausebutton.SetActive(false);
+		Get<GUI_MusicLoad>().chooseButton.enabled = false;
+	}
+
+	/// <summary>
+	/// An object by name, inactive ones too; "a/b" means an object b below an object a. Screens come
+	/// first, then the shown screens' objects, then other active ones, then inactive ones; prefabs never.
+	/// </summary>
+	public static GameObject Find(string path)
+	{
+		string[] parts = path.Split('/');
+		IEnumerable<GameObject> all = Resources.FindObjectsOfTypeAll(typeof(GameObject)).Cast<GameObject>()
+			.Where(g => g.name == parts[parts.Length - 1] && !Under(g.transform, new[] { Prefabs.name }, 0) && Under(g.transform.parent, parts, parts.Length - 2));
+		return all.OrderBy(g => g.transform.parent == Manager.transform ? 0 : g.activeInHierarchy ? (Shown(g) ? 1 : 2) : 3).FirstOrDefault();
+	}
+
+	static bool Under(Transform t, string[] parts, int i)
+	{
+		for (; i >= 0 && t != null; t = t.parent) if (t.name == parts[i]) i--;
+		return i < 0;
+	}
+
+	static bool Shown(GameObject g)
+	{
+		pelsara_Panel p = NGUITools.FindInParents<pelsara_Panel>(g);
+		return p == null || p.m_Shown;
+	}
+}
