@@ -31,11 +31,7 @@ public static class Program
 		if (!string.IsNullOrEmpty(data)) Application.dataPath = data;
 		if (!string.IsNullOrEmpty(persistent)) Application.persistentDataPath = persistent;
 		Debug.Log("Data: " + Application.dataPath + "  Persistent: " + Application.persistentDataPath);
-		Scene.Build();
-		Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
-		EngineLoop.Frame(Dt);
-		pelsara_PanelManager.ShowScreen("MainMenu", "", false, true);
-		Run(AfterLine);
+		Start();
 		string line;
 		while ((line = Console.ReadLine()) != null)
 		{
@@ -51,7 +47,18 @@ public static class Program
 		return 0;
 	}
 
-	static void Run(float seconds)
+	/// <summary>Builds the scene, wakes it and shows the main menu.</summary>
+	public static void Start()
+	{
+		lastScreen = null;
+		Scene.Build();
+		Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
+		EngineLoop.Frame(Dt);
+		pelsara_PanelManager.ShowScreen("MainMenu", "", false, true);
+		Run(AfterLine);
+	}
+
+	public static void Run(float seconds)
 	{
 		EngineLoop.Run(seconds, Dt);
 		string screen = pelsara_PanelManager.instance.lastShownScreen;
@@ -76,7 +83,7 @@ public static class Program
 
 	static string Lit(UISprite[] stars) => stars.Count(s => s.color == Color.white) + "/" + stars.Length;
 
-	static void Do(string line)
+	public static void Do(string line)
 	{
 		string[] p = line.Split(new[] { ' ' }, 3);
 		if (p[0] == "wait") { Run(float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture)); return; }
