@@ -38,7 +38,10 @@ public static class Catalogue
 			kaliberSoundEffects = new[] { Sounds(Set_EffectType.floor), Sounds(Set_EffectType.high60), Sounds(Set_EffectType.high100) } };
 		s.deflagrationLightAnimation = new AnimationCurve(new Keyframe(0, 8), new Keyframe(1, 0));
 		s.selectionPrefab = Scene.Prefab("SelectionMarker");
-		s.helpScreenEntries = new Set_HelpScreenEntry[0];
+		s.helpScreenEntries = new[] {
+			new Set_HelpScreenEntry { screenName = "Placement", sortNumber = 0, isHeadLine = true, description = "$_HELP_PLACEMENT_HEADLINE" },
+			new Set_HelpScreenEntry { screenName = "Placement", sortNumber = 1, description = "$_HELP_PLACEMENT_TEXT" },
+			new Set_HelpScreenEntry { screenName = "Sequencer", sortNumber = 0, isHeadLine = true, description = "$_HELP_SEQUENCER_HEADLINE" } };
 		s.dirTypes = new[] { new Set_Direction { dirType = Set_Direction.Set_DirType.stationary } };
 	}
 

@@ -12,6 +12,7 @@ using Object = UnityEngine.Object;
 ///   &lt;object&gt; &lt;message&gt; [argument]   send the message as a button (or NGUI) would
 ///   type &lt;object&gt; &lt;text&gt;            put the text into that object's UIInput
 ///   wait &lt;seconds&gt;                  run frames for that long
+///   button &lt;name&gt;                   press an input button (as "Pause") for the next frame
 ///   quit
 /// Lines starting with # are comments. OnPress/OnDrag/OnClick go through a pointer as NGUI's
 /// UICamera would: it sets its event state, moves the mouse and, on a release after a drag,
@@ -87,6 +88,7 @@ public static class Program
 	{
 		string[] p = line.Split(new[] { ' ' }, 3);
 		if (p[0] == "wait") { Run(float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture)); return; }
+		if (p[0] == "button" && p.Length > 1) { Input.SetButtonDown(p[1]); return; }
 		if (p[0] == "type" && p.Length == 3)
 		{
 			GameObject t = Find(p[1]);
@@ -123,7 +125,8 @@ public static class Program
 		Hover();
 	}
 
-	static void Hover()
+	/// <summary>What lies under the mouse now, as UICamera finds it when the mouse moves.</summary>
+	public static void Hover()
 	{
 		UICamera.current = Scene.UICam.GetComponent<UICamera>();
 		UICamera.currentTouchID = -1;
@@ -185,7 +188,9 @@ public static class Program
 				else go.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
 				return;
 			}
-			object[] all = ps.Select((pi, i) => i == 0 && arg != null ? a : pi.DefaultValue).ToArray();
+			// further words fill further parameters: "PanelManager ShowScreen Help Panel true"
+			string[] words = arg == null ? new string[0] : ps.Length > 1 ? arg.Split(' ') : new[] { arg };
+			object[] all = ps.Select((pi, i) => i < words.Length ? Convert(words[i], pi.ParameterType) : pi.DefaultValue).ToArray();
 			try
 			{
 				if (m.Invoke(m.IsStatic ? null : mb, all) is IEnumerator e) mb.StartCoroutine(e);

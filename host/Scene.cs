@@ -7,7 +7,7 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// The objects the game's scene would hold, built in code: the singletons, the venue (ground,
-/// placement area, cameras), the UI root with its camera and drag root, the panel manager with
+/// placement areas, cameras), the UI root with its camera and drag root, the panel manager with
 /// every screen (component, pelsara_Panel data, widgets, prefabs), and Settings' catalogue.
 /// Everything is built under an inactive holder and then woken at once, as a scene load does.
 /// </summary>
@@ -38,7 +38,7 @@ public static class Scene
 		("MusicLoadWarning", null, null, null, null, new[] { "CenterPanel" }),
 		("Placement", typeof(GUI_Placement), "Init", null, null, null),
 		("Sequencer", typeof(GUI_Sequencer), "Init", "AfterShow", "DeInit", null),
-		("InGameFrameInfo", typeof(GUI_InGameFrameInfo), "Init", null, "DeInit", new[] { "CenterPanel" }),
+		("InGameFrameInfo", typeof(GUI_InGameFrameInfo), "Init", null, "DeInit", null),
 		("InGame", typeof(GUI_InGame), "Init", null, null, new[] { "ButtomPanelStart" }),
 		("InGamePause", typeof(GUI_IngamePause), null, null, null, null),
 		("Result", typeof(GUI_Result), "init", null, null, null),
@@ -47,7 +47,7 @@ public static class Scene
 		("SaveScreen", typeof(GUI_Save), "Init", null, null, null),
 		("Configurator_UserConfigurated", typeof(GUI_Configurator), "Init", "AfterShow", null, null),
 		("FrameConfigurator", typeof(GUI_FrameConfiguration), "Init", null, "DeInit", new[] { "SaveScreen", "Zuenmethode" }),
-		("FrameInfo", typeof(GUI_FrameInfo), "Init", null, null, new[] { "CenterPanel" }),
+		("FrameInfo", typeof(GUI_FrameInfo), "Init", null, null, null),
 		("EffectInfo", typeof(EffektInfo), "Init", null, null, null),
 		("zwischenscreen", null, null, null, null, null),
 	};
@@ -124,6 +124,10 @@ public static class Scene
 		pelsara_Panel z = Manager.transform.Find("FrameConfigurator/Zuenmethode").GetComponent<pelsara_Panel>();
 		z.m_CallFunctions = true;
 		z.m_CallOnShow = "InitZuendmethode";
+		// the configurator's save and fuze panels are toggled panels: they enter folded away (ToggleOff)
+		foreach (string s in new[] { "SaveScreen", "Zuenmethode" }) Manager.transform.Find("FrameConfigurator/" + s).GetComponent<pelsara_Panel>().m_ExtraToggleState = true;
+		// the info screens are shown by their one panel's name
+		foreach (string s in new[] { "InGameFrameInfo", "FrameInfo" }) MainPanel(s).GetComponent<pelsara_Panel>().m_PanelName = "CenterPanel";
 	}
 
 	static GameObject Panel(GameObject screen, string name, string onShow, string afterShow, string onHide)
@@ -144,8 +148,8 @@ public static class Scene
 		return go;
 	}
 
-	/// <summary>The venue: a floor, one placement area, the placement and render-texture cameras,
-	/// the show cameras and the camera that moves between them.</summary>
+	/// <summary>The venue: a floor, two placement areas (the second, a pier, for ground racks only),
+	/// the placement and render-texture cameras, the show cameras and the camera that moves between them.</summary>
 	static void BuildVenue()
 	{
 		GameObject ground = Fill.Child(holder.transform, "Ground", typeof(BoxCollider));
@@ -155,13 +159,19 @@ public static class Scene
 		GameObject area = Fill.Child(holder.transform, "PlacementArea", typeof(BoxCollider));
 		area.GetComponent<BoxCollider>().size = new Vector3(60, 1, 40);
 		area.GetComponent<BoxCollider>().enabled = false;
+		GameObject pier = Fill.Child(holder.transform, "PierArea", typeof(BoxCollider));
+		pier.transform.position = new Vector3(0, 0, 60);
+		pier.GetComponent<BoxCollider>().size = new Vector3(30, 1, 10);
+		pier.GetComponent<BoxCollider>().enabled = false;
 
 		CameraMovement cm = Get<CameraMovement>();
 		cm.placementCam = Fill.Child(holder.transform, "PlacementCamera", typeof(Camera)).GetComponent<Camera>();
 		cm.renderTexCam = Fill.Child(holder.transform, "RenderTexCamera", typeof(Camera)).GetComponent<Camera>();
 		cm.renderTexCam.gameObject.SetActive(false);
 		cm.placementAreas = new[] { new PlacementArea { placementModeArea = area.GetComponent<BoxCollider>(), placementAreaMin = new Vector3(-30, 0, -20), placementAreaMax = new Vector3(30, 0, 20),
-			distance = 40, focusX = 45, allowedEffectType = new List<Set_EffectType> { Set_EffectType.floor, Set_EffectType.high60, Set_EffectType.high100, Set_EffectType.high210, Set_EffectType.flameprojector, Set_EffectType.flameprojectorHeight } } };
+			distance = 40, focusX = 45, allowedEffectType = new List<Set_EffectType> { Set_EffectType.floor, Set_EffectType.high60, Set_EffectType.high100, Set_EffectType.high210, Set_EffectType.flameprojector, Set_EffectType.flameprojectorHeight } },
+			new PlacementArea { placementModeArea = pier.GetComponent<BoxCollider>(), placementAreaMin = new Vector3(-15, 0, 55), placementAreaMax = new Vector3(15, 0, 65),
+			placementFocusPos = pier.transform.position, distance = 30, focusX = 45, allowedEffectType = new List<Set_EffectType> { Set_EffectType.floor } } };
 
 		CamMoveSwitcher cs = Get<CamMoveSwitcher>();
 		var cams = new List<Cam>();
@@ -186,6 +196,7 @@ public static class Scene
 		pl.frameLayer = 1 << FrameLayer;
 		pl.gizmo = Fill.Child(holder.transform, "Gizmo", typeof(Gizmo)).GetComponent<Gizmo>();
 		pl.gizmo.gameObject.layer = FrameLayer;
+		pl.gizmo.coloredMaterial = new Material(Shader.Find("Unlit/Texture"));
 		Fill.Comp(pl.gizmo);
 		Get<CameraMechanic>().placement = pl;
 		Get<CameraMechanic>().placementLights = Fill.Child(holder.transform, "PlacementLights", typeof(Light));
@@ -272,6 +283,16 @@ public static class Scene
 		}
 
 		Get<GUI_Helper>().ImageButtonPrefab = Prefab("ImageButton", typeof(GUI_ImageButton), typeof(BoxCollider));
+		Get<GUI_HelpScreen>().prefabTutorialHeadLine = Prefab("HelpHeadLine", typeof(UILabel));
+		Get<GUI_HelpScreen>().prefabTutorialLineOnlyText = Prefab("HelpText", typeof(UILabel));
+		GUI_Credits cr = Get<GUI_Credits>();
+		cr.line = Prefab("CreditsLine", typeof(UISprite));
+		cr.circle = Prefab("CreditsCircle", typeof(UISprite));
+		cr.text = Prefab("CreditsText");
+		cr.headLineText = Prefab("CreditsHeadLine");
+		foreach (GameObject t in new[] { cr.text, cr.headLineText }) { Fill.Child(t.transform, "littleText", typeof(UILabel)); Fill.Child(t.transform, "bigText", typeof(UILabel)); }
+		cr.creditsEntrys = new[] { new CreditsEntry { HeadLine = true, bigEntry = "Credits", littleEntry = "", buttomLineEntry = "Host" },
+			new CreditsEntry { bigEntry = "Fireworks", littleEntry = "Code" } };
 		loader.loka = Fill.Add<LokaLabel>(MainPanel("Loader").gameObject);
 		loader.loka.key = "$_LABEL_LOADING";
 		loader.label = loader.loka.GetComponent<UILabel>();
@@ -279,6 +300,11 @@ public static class Scene
 		Get<View3DControle>().previewButton.key = "$_FRAMECONFIGURATOR_BUTTON_PREVIEW";
 		Get<IconToSpriteNameDB>().iconToSpriteName = Enum.GetValues(typeof(IconPart)).Cast<IconPart>().Distinct().Select(p => new IconToSpriteName { part = p, spriteName = p.ToString() }).ToArray();
 		Get<GUI_Result>().ingame = Get<GUI_InGame>();
+		// the "Pause" input button pauses and resumes the show
+		UIButtonMessageSS pause = Fill.Child(MainPanel("InGame"), "PauseKey", typeof(Pause), typeof(UIButtonMessageSS)).GetComponent<UIButtonMessageSS>();
+		pause.GetComponent<Pause>().message = pause;
+		pause.target = Screen("InGame");
+		pause.functionName = "Pause";
 
 		GUI_FrameConfiguration fc = Get<GUI_FrameConfiguration>();
 		fc.dragDropItemPrefab = Prefab("ConfiguratorItem", typeof(GUI_DragDropItem), typeof(DragDropItem_SelteRia), typeof(GUI_ImageButton), typeof(BoxCollider));
@@ -290,8 +316,50 @@ public static class Scene
 		fc.fuzeLineIgnitePrefab = Prefab("FuzeIgnite", typeof(ParticleSystem));
 		fc.BackgroundLines = new[] { Prefab("BackgroundLine0", typeof(UISprite)), Prefab("BackgroundLine1", typeof(UISprite)) };
 		fc.BackGroundColAngular = Prefab("BackgroundAngular", typeof(UISprite));
+		// a drag item and its copy placed on a pipe: their look colliders are size templates only,
+		// the drag look's empty, so an item on the rack hides no pipe from the 3D view's picking
+		DragDropItem_SelteRia item = fc.dragDropItemPrefab.GetComponent<DragDropItem_SelteRia>();
+		item.prefab = Prefab("ConfiguratorPlaced", typeof(GUI_DragDropItem), typeof(DragDropItem_SelteRia), typeof(GUI_ImageButton), typeof(BoxCollider));
+		foreach (DragDropItem_SelteRia d in new[] { item, item.prefab.GetComponent<DragDropItem_SelteRia>() })
+		{
+			d.normalBoxCollider = Fill.Child(d.transform, "NormalCollider", typeof(BoxCollider)).GetComponent<BoxCollider>();
+			d.dragDropBoxCollider = Fill.Child(d.transform, "DragCollider", typeof(BoxCollider)).GetComponent<BoxCollider>();
+			d.normalBoxCollider.enabled = d.dragDropBoxCollider.enabled = false;
+			d.normalBoxCollider.size = new Vector3(100, 100, 0);
+			d.dragDropBoxCollider.size = Vector3.zero;
+		}
+		// the pipe icons on the 3D rack take pipe items; their "Back" stays when the icon is refilled
+		fc.billboardIcon3D.GetComponent<BoxCollider>().size = Vector3.one * 5000;
+		fc.billboardIcon3D.GetComponent<DragDropSurface_SelteRia>().acceptedDragDropType = DragDropItemTye.pipe;
+		fc.billboardIcon3D.GetComponent<DragDropSurface_SelteRia>().back = fc.billboardIcon3D.GetComponent<GUI_Piperepresentation>().back = Fill.Child(fc.billboardIcon3D.transform, "Back");
+		// the selection (a "Table" by name: items dropped off a pipe go back to it) on the left
+		fc.selectionGrid = Fill.Child(MainPanel("FrameConfigurator"), "SelectionTable", typeof(UIGrid)).GetComponent<UIGrid>();
+		fc.selectionGrid.transform.localPosition = new Vector3(-500, -200, 0);
+		// the 3D view: the rack stands apart, seen from above by the view's camera; View3DControle's
+		// collider is the view's area on screen, whose pointer fraction is scaled to that camera's pixels
+		fc.create3dFramePos = Fill.Child(holder.transform, "Rack3D").transform;
+		fc.create3dFramePos.position = new Vector3(0, -1000, 0);
+		View3DControle view = Get<View3DControle>();
+		view.transform.parent = MainPanel("FrameConfigurator");
+		view.transform.localPosition = Vector3.zero;
+		view.gameObject.layer = UILayer;
+		Fill.Add<BoxCollider>(view.gameObject).size = new Vector3(640, 360, 1);
+		// the preview's framing moves the camera between the near and far poses, above the rack too
+		Camera[] cams = new[] { "View3DCamera", "NearCamera", "FarCamera" }.Select(n => Fill.Child(fc.create3dFramePos, n, typeof(Camera)).GetComponent<Camera>()).ToArray();
+		for (int i = 0; i < 3; i++)
+		{
+			cams[i].transform.localPosition = new Vector3(0.75f, i == 2 ? 40 : 10, 0.25f);
+			cams[i].transform.rotation = Quaternion.Euler(90, 0, 0);
+			cams[i].orthographic = true;
+			cams[i].orthographicSize = 1.5f;
+			cams[i].enabled = i == 0;
+		}
+		view.view3DCam = cams[0];
+		view.nearestCam = cams[1];
+		view.farestCam = cams[2];
+		view.rendertTextureSize = new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height);
 		foreach (GameObject p in new[] { seq.ImageButtonSelectionPrefab, seq.containerPrefab, ml.musicLinePrefab, ml.musicLinePrefabNone, gp.FrameDragDropItemPrefab, ll.buttonPrefab, Get<GUI_Helper>().ImageButtonPrefab,
-			fc.dragDropItemPrefab, fc.DropSectionPrefab, fc.billboardIcon3D })
+			fc.dragDropItemPrefab, item.prefab, fc.DropSectionPrefab, fc.billboardIcon3D })
 			Fill.Go(p);
 	}
 
@@ -312,6 +380,8 @@ public static class Scene
 		seq.saveing.SetActive(false);
 		seq.pausebutton.SetActive(false);
 		Get<GUI_MusicLoad>().chooseButton.enabled = false;
+		// the options' volumes reach the menu music as well as the show's source
+		Get<GUI_Options>().musicAudioSources = new[] { Get<BackGoundSound>().audioSource };
 	}
 
 	/// <summary>

@@ -206,11 +206,11 @@ public class CalcPoints : SingletonComponent<CalcPoints>
         float abw = Mathf.Abs(effectsLowUsed-set_EffectHights_lowDeviance) + Mathf.Abs(effectsMediumUsed - set_EffectHights_mediumDeviance) + Mathf.Abs(effectsHighUsed - set_EffectHights_highDeviance);
 
 
-        // A smaller distance from the target mix gives fewer stars, so a mix close to mostly low
-        // effects scores 1.
+        // A smaller distance from the target mix gives more stars, so a mix close to mostly low
+        // effects scores 3.
         if(abw<0.15f)
         {
-            effectHightStars = 1;
+            effectHightStars = 3;
         }
         else if(abw>=0.15f && abw<0.4f)
         {
@@ -218,7 +218,7 @@ public class CalcPoints : SingletonComponent<CalcPoints>
         }
         else if(abw>=0.4f)
         {
-            effectHightStars = 3;
+            effectHightStars = 1;
         }
        
       

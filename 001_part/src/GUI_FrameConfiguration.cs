@@ -385,11 +385,6 @@ public class GUI_FrameConfiguration : MonoBehaviour
 		SetLights(false);
 		if (frameInstance != null) Destroy(frameInstance);
 		if (fuzeLineInstance != null) Destroy(fuzeLineInstance);
-		// Trims placed objects of level 0 back to 38 entries, removing from index 38 each time so
-		// that everything added beyond that count while configuring is discarded.
-		while(UserConfigured.instance.levels[0].placedObjects.Length > 38) {
-			UserConfigured.instance.levels[0].DeletePlacedObjectAt(38);
-		}
 	}
 
 	/// <summary>
@@ -499,7 +494,7 @@ public class GUI_FrameConfiguration : MonoBehaviour
 		frameInstance.collider.enabled = false;
 		
 		Frame f = frameInstance.GetComponent<Frame>();
-		f.Init(userConfiguredFrameID, -1, false);
+		f.Init(userConfiguredFrameID, -1, true);
 		
 		//center orb
 		MeshFilter mf = frameInstance.GetComponentInChildren<MeshFilter>();

@@ -1208,7 +1208,8 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
                 {
                     crossAim.SetActive(true);
                     CameraMovement.instance.SetPlacementCameraPos(SingletonComponent<Level>.instance.userConfiguratedLevelref.placedObjects[i].instance.transform.position, SingletonComponent<Level>.instance.userConfiguratedLevelref.placedObjects[i].instance.placedObject.placementArea);
-                    SingletonComponent<Level>.instance.userConfiguratedLevelref.placedObjects[i].instance.goSelectionMarker.SetActive(false);
+                    SingletonComponent<Level>.instance.userConfiguratedLevelref.placedObjects[i].instance.goSelectionMarker.transform.position = SingletonComponent<Level>.instance.userConfiguratedLevelref.placedObjects[i].instance.transform.position;
+                    SingletonComponent<Level>.instance.userConfiguratedLevelref.placedObjects[i].instance.goSelectionMarker.SetActive(true);
                     // This only ends the search within one object. Later objects with the same
                     // channel move the camera again, so the last matching placed object decides
                     // the view.

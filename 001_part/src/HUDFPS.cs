@@ -11,6 +11,11 @@ public class HUDFPS : MonoBehaviour
 	private float intervalStart;
 	private int frames;
 
+	void Start()
+	{
+		intervalStart = Time.realtimeSinceStartup;
+	}
+
 	void Update()
 	{
 		frames++;

@@ -20,7 +20,8 @@ using System.Collections.Generic;
 public class pelsara_PanelManager : SingletonComponent<pelsara_PanelManager> {
 
 	/// <summary>
-	/// Set after the screen's show calls, so a screen's Init still reads the screen it was opened from.
+	/// The screen shown last without additive: an overlay (help, info, save) leaves it alone, so help
+	/// lists the entries of the screen beneath it. Set after the screen's show calls.
 	/// </summary>
 	public string lastShownScreen;
 
@@ -39,7 +40,7 @@ public class pelsara_PanelManager : SingletonComponent<pelsara_PanelManager> {
 			foreach (pelsara_Panel p in panels) if (!In(p, screen, panel)) instance.Hide(p, instant);
 		}
 		foreach (pelsara_Panel p in panels) if (In(p, screen, panel)) instance.Show(p, instant);
-		instance.lastShownScreen = screen;
+		if (!additive) instance.lastShownScreen = screen;
 	}
 
 	public static void HideScreen(string screen, string panel, bool instant, bool flag2 = false, bool flag3 = false) {

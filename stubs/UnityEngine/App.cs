@@ -15,7 +15,6 @@ namespace UnityEngine
 	{
 		static string data = Path.Combine(Directory.GetCurrentDirectory(), "data", "Data");
 		static string persistent = Path.Combine(Directory.GetCurrentDirectory(), "data", "persistent");
-		internal static bool quitRequested;
 
 		public static string dataPath { get { Directory.CreateDirectory(data); return data; } set { data = Path.GetFullPath(value); Directory.CreateDirectory(data); } }
 		public static string persistentDataPath { get { Directory.CreateDirectory(persistent); return persistent; } set { persistent = Path.GetFullPath(value); Directory.CreateDirectory(persistent); PlayerPrefs.cache = null; } }
@@ -31,7 +30,7 @@ namespace UnityEngine
 			EngineLoop.asyncOps.Add(op);
 			return op;
 		}
-		public static void Quit() { quitRequested = true; PlayerPrefs.Save(); }
+		public static void Quit() { PlayerPrefs.Save(); }
 	}
 
 	public struct Resolution

@@ -23,9 +23,6 @@ namespace UnityEngine
 		/// <summary>Exceptions caught in messages and coroutines (and logged), as Unity does; cleared by Reset.</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
-		/// <summary>True once Application.Quit was called.</summary>
-		public static bool QuitRequested => Application.quitRequested;
-
 		/// <summary>Runs one frame of the player loop.</summary>
 		public static void Frame(float deltaTime = 1f / 60f)
 		{
@@ -80,7 +77,7 @@ namespace UnityEngine
 			objects.Clear(); coroutines.Clear(); timers.Clear(); destroyQueue.Clear(); asyncOps.Clear();
 			pendingLevel = null; fixedAcc = 0;
 			Time.Reset();
-			Application.loadedLevel = 0; Application.loadedLevelName = ""; Application.quitRequested = false;
+			Application.loadedLevel = 0; Application.loadedLevelName = "";
 			PlayerPrefs.cache = null;
 			Input.Reset();
 			Random.rng = new System.Random(1);

@@ -24,7 +24,6 @@ namespace UnityEngine
 			get { return this is Component c && c.go != null ? c.go.m_name : m_name; }
 			set { if (this is Component c && c.go != null) c.go.m_name = value; else m_name = value; }
 		}
-		public int GetInstanceID() => id;
 
 		static bool IsNull(Object o) => (object)o == null || o.destroyed;
 		public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
@@ -252,7 +251,6 @@ namespace UnityEngine
 			return r is IEnumerator e ? EngineLoop.StartCoroutine(this, e, methodName) : null;
 		}
 		public void StopCoroutine(string methodName) { foreach (Coroutine c in EngineLoop.coroutines) if (c.owner == this && c.name == methodName) c.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (Coroutine c in EngineLoop.coroutines) if (c.owner == this && c.routine == routine) c.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in EngineLoop.coroutines) if (c.owner == this) c.done = true; }
 
 		public void Invoke(string methodName, float time) => EngineLoop.timers.Add(new EngineLoop.Timer { at = Time.time + time, owner = this, name = methodName, action = () => EngineLoop.Call(this, methodName) });

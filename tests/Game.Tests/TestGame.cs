@@ -15,6 +15,8 @@ public static class TestGame
     public static string Start(string folder = null)
     {
         EngineLoop.Reset();
+        staticinfo.started = false; // the game's own static: a new run starts with no show going
+        GUI_LoadLevel.showSzenarios = false; // and the load screen lists saved shows
         folder = folder ?? Path.Combine(Path.GetTempPath(), "gametest-" + Guid.NewGuid().ToString("N"));
         Application.dataPath = Path.Combine(folder, "Data");
         Application.persistentDataPath = Path.Combine(folder, "persistent");

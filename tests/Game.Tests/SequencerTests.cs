@@ -1,0 +1,118 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Issue 11: the sequencer. Drops go through the host's pointer as in the README: the selection's
+/// first slot lies under the song's start, one second is 50 px, track row 1 is 400 px above the
+/// slot (rows 64 px apart), the camera row 502 px.
+/// </summary>
+public class SequencerTests
+{
+    static UserConfiguredLevel Show => Level.instance.userConfiguratedLevelref;
+
+    /// <summary>Drags the item by (dx, dy) and releases it; once lifted it is found as lifted.</summary>
+    static void Drop(string item, int dx, int dy, string lifted = null)
+    {
+        lifted = lifted ?? item;
+        TestGame.Play(item + " OnPress true", item + " OnDrag 0,2", lifted + " OnDrag " + dx + "," + (dy - 2), lifted + " OnPress false");
+    }
+
+    static bool Listed(string name) => GUI_Sequencer.instance.selectionGrid.transform.Cast<Transform>().Any(t => t.name == name);
+
+    static void OpenSequencer(bool withRacks)
+    {
+        TestGame.Start();
+        TestGame.NewShowWithSong();
+        if (withRacks)
+            TestGame.Play("Fountains OnPress true", "Fountains OnDrag 0,2", "Fountains OnDrag 500,248", "Fountains OnPress false", "Placement AddContent high60",
+                "Peonies OnPress true", "Peonies OnDrag 0,2", "Peonies OnDrag 700,248", "Peonies OnPress false");
+        TestGame.Play("PanelManager ShowScreen Sequencer", "wait 1");
+    }
+
+    [Fact]
+    public void TriggersOnARowKeepClearAndGoBackWhenDraggedOff()
+    {
+        OpenSequencer(true);
+        Drop("0000Fountains", 600, 400);
+        UserConfiguredTimeTrigger fountains = Assert.Single(Show.timeTriggers);
+        Assert.Equal(4, fountains.triggerChannel);
+        Assert.Equal(12f, fountains.startTime, 3);
+        Assert.Equal(1, fountains.lineIndex);
+        Assert.False(Listed("0000Fountains"));
+
+        // a shell (2.5 s + 3 s) dropped at 10 s would run into it: it is pulled back to end before it
+        Drop("0001Peonies000", 500, 400);
+        Assert.Equal(12f - 5.5f - 0.001f, Show.timeTriggers.Single(t => t.triggerChannel == 0).startTime, 3);
+        // one of 7.5 s dropped at 1 s cannot fit before the first: refused, its button stays listed
+        Drop("0001Peonies001", 50, 400);
+        Assert.DoesNotContain(Show.timeTriggers, t => t.triggerChannel == 1);
+        Assert.True(Listed("0001Peonies001"));
+
+        // pressing a listed button selects its rack: the rack is marked, the other is not
+        TestGame.Play("0001Peonies002 OnPress true", "0001Peonies002 OnPress false");
+        Frame peonies = Show.placedObjects.Single(p => p.userConfiguredFrameID == 0).instance;
+        Frame fountainRack = Show.placedObjects.Single(p => p.userConfiguredFrameID == 1).instance;
+        Assert.True(peonies.goSelectionMarker.activeSelf);
+        Assert.Equal(peonies.transform.position, peonies.goSelectionMarker.transform.position);
+        Assert.False(fountainRack.goSelectionMarker.activeSelf);
+
+        // dragged off the rows back onto the list, the trigger is removed and its button listed again
+        Drop("0000Fountains", -600, -400);
+        Assert.DoesNotContain(Show.timeTriggers, t => t.triggerChannel == 4);
+        Assert.True(Listed("0000Fountains"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void CameraCutsFillTheSong()
+    {
+        OpenSequencer(false);
+        TestGame.Play("Sequencer ToggleCam");
+        DropCam(0, 0.04f);
+        DropCam(1, 8);
+        Assert.Equal(new[] { "Quay", "Water" }, Cuts.Select(c => c.name));
+        Assert.Equal(new[] { 8f, 12f }, Cuts.Select(c => c.duration));
+        // dropped on the second cut, half a second after it: pushed to a second after it
+        DropCam(2, 8.5f);
+        Assert.Equal(new[] { 0f, 8f, 9f }, Cuts.Select(c => c.startTime));
+        Assert.Equal(new[] { 8f, 1f, 11f }, Cuts.Select(c => c.duration));
+        // the second cut dragged back onto the list: the first runs on to the third
+        Drop("1CameraChild", -400, -502);
+        Assert.Equal(new[] { "Quay", "Tower" }, Cuts.Select(c => c.name));
+        Assert.Equal(new[] { 9f, 11f }, Cuts.Select(c => c.duration));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    /// <summary>Drags camera id's button from the list onto the camera row at that second.</summary>
+    static void DropCam(int id, float second)
+    {
+        float x = Scene.UICam.WorldToScreenPoint(Scene.Find("SelectionGrid/" + id).transform.position).x;
+        Drop("SelectionGrid/" + id, Mathf.RoundToInt(40 + second * 50 - x), 502, "DragDropRoot/" + id);
+    }
+
+    static UserConfiguredCameraSetting[] Cuts => Show.cameraTimeSettings.OrderBy(c => c.startTime).ToArray();
+
+    [Fact]
+    public void PlaybackStartsAtThePlayHeadAndMovesIt()
+    {
+        OpenSequencer(false);
+        GUI_SequencerSlider head = GUI_Sequencer.instance.slider;
+        TestGame.Play("PlayHead OnDrag 250,0", "PlayHead OnPress false");
+        Assert.Equal(5f, head.GetTime(), 3);
+        Assert.Equal("00:05:000", GUI_Sequencer.instance.timeCode.text);
+
+        AudioSource song = LevelSpecificInstances.instance.audioSource;
+        TestGame.Play("Sequencer Playback");
+        Assert.True(song.isPlaying);
+        Assert.Same(Show.songClip, song.clip);
+        Assert.InRange(song.time, 5f, 5.4f);
+        TestGame.Play("wait 1");
+        Assert.InRange(head.GetTime(), 6.4f, 6.8f);
+        Assert.Equal(song.time, head.GetTime(), 1);
+
+        TestGame.Play("Sequencer Playback");
+        Assert.False(song.isPlaying);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}

@@ -1,0 +1,102 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StoreTests
+{
+    static string R(float f) => f.ToString("R");
+    static string V(Vector3 v) => R(v.x) + "," + R(v.y) + "," + R(v.z);
+
+    static string Describe(UserConfiguredLevel l) => string.Join("|", new[] { l.name, l.userConfiguredLevelID + "", l.levelID + "", l.date + "", l.isSzenario + "", l.assetpath, l.songpath }
+        .Concat(l.placedObjects.Select(p => p.placedObjectID + " " + p.userConfiguredFrameID + " " + V(p.position) + " " + V(p.rotationEular)))
+        .Concat(l.timeTriggers.Select(t => string.Join(" ", t.timeTriggerID, t.triggerChannel, t.userConfiguredFrameID, t.userConfiguredShellID, t.userConfiguredConeID, t.placedObjectID, t.pipeIndex, R(t.startTime), R(t.duration), t.lineIndex)))
+        .Concat(l.cameraTimeSettings.Select(c => c.cameraSettingID + " " + c.name + " " + R(c.startTime) + " " + R(c.duration))));
+
+    static void LoadRow(bool samples, int row)
+    {
+        TestGame.Play("PanelManager ShowScreen Choose", samples ? "Choose LoadSzenarios" : "Choose LoadLevels", "PanelManager ShowScreen LoadLevel",
+            "LoadLevel/" + row.ToString("0000000000") + "_Level OnClick", "LoadLevel LoadSelectedLevel", "wait 5");
+    }
+
+    [Fact]
+    public void ShowSavedInOneRunReadsBackEqualAndLoadsInTheNext()
+    {
+        string folder = TestGame.Start();
+        LoadRow(true, 0);
+        TestGame.Play("PanelManager ShowScreen Sequencer", "wait 1");
+        GUI_SequenceLine camLine = Scene.Find("002Camera").GetComponent<GUI_SequenceLine>();
+        camLine.PlaceCam(-1, "Quay", 0, 4);
+        camLine.PlaceCam(-1, "Tower", 6.5f, 3);
+        TestGame.Play("Sequencer SaveLevel", "type SaveLevel/inputLevelName Night", "SaveLevel Save");
+        UserConfiguredLevel saved = Level.instance.userConfiguratedLevelref;
+        Assert.Equal("Night", saved.name);
+        Assert.Equal(2, saved.placedObjects.Length);
+        Assert.Equal(5, saved.timeTriggers.Length);
+        Assert.Equal(2, saved.cameraTimeSettings.Length);
+        string before = Describe(saved);
+
+        TestGame.Start(folder);
+        Assert.Equal(before, Describe(UserConfigured.instance.levels.Single(l => l.name == "Night")));
+        LoadRow(false, 1);
+        UserConfiguredLevel loaded = Level.instance.userConfiguratedLevelref;
+        Assert.Equal("Placement", pelsara_PanelManager.instance.lastShownScreen);
+        Assert.Equal("Night", loaded.name);
+        Assert.Equal("Harbour Beat", loaded.songClip.name);
+        Assert.All(loaded.placedObjects, p => Assert.NotNull(p.instance));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void DeletedShowsAndUnsavedShowsAreGone()
+    {
+        string folder = TestGame.Start();
+        LoadRow(true, 0);
+        Assert.StartsWith("%_", Level.instance.userConfiguratedLevelref.name);
+        TestGame.Play("PanelManager ShowScreen SaveLevel", "type SaveLevel/inputLevelName Mine", "SaveLevel Save", "Placement ToMenu", "wait 2");
+        // a new show not saved, then back to the menu: the "%_" show is dropped
+        TestGame.Play("PanelManager ShowScreen Choose", "PanelManager ShowScreen LevelSelect", "LevelSelect/Level0 OnClick", "LevelSelect LoadLevel", "wait 2");
+        Assert.Equal("%_SavedGame", Level.instance.userConfiguratedLevelref.name);
+        TestGame.Play("MusicLoad Menu", "wait 2");
+        Assert.Equal("MainMenu", pelsara_PanelManager.instance.lastShownScreen);
+        Assert.Equal(new[] { "$_SAMPLE_HARBOUR", "Mine" }, UserConfigured.instance.levels.Select(l => l.name));
+
+        int mine = UserConfigured.instance.levels[1].userConfiguredLevelID;
+        TestGame.Play("PanelManager ShowScreen Choose", "Choose LoadLevels", "PanelManager ShowScreen LoadLevel", "LoadLevel/0000000001_Level OnClick", "LoadLevel DeleteSelected", "wait 1");
+        Assert.Null(UserConfigured.instance.GetLevel(-1, mine));
+        Assert.DoesNotContain(TestGame.Get<GUI_LoadLevel>().buttonInstances, b => b != null && b.name.EndsWith("_Level"));
+        TestGame.Start(folder);
+        Assert.Equal(new[] { "$_SAMPLE_HARBOUR" }, UserConfigured.instance.levels.Select(l => l.name));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
+    public void NewRacksGetChannelsNoRackHoldsAndUnknownIdsGiveNull()
+    {
+        TestGame.Start();
+        UserConfigured uc = UserConfigured.instance;
+        // the authored racks hold channels 0-3 (Peonies, id 0) and 4 (Fountains); deleting Peonies frees 0-3
+        uc.DeleteCustomFrame(0, true, true);
+        Assert.DoesNotContain(uc.levels[0].placedObjects, p => p.userConfiguredFrameID == 0);
+        Assert.All(uc.levels[0].timeTriggers, t => Assert.Equal(1, t.userConfiguredFrameID));
+        Assert.Null(uc.GetShell(0));
+        UserConfiguredFrame chain = new UserConfiguredFrame { fuzeIDOverride = 1 };
+        chain.Init(0);
+        Assert.Equal(new[] { 0, 0, 0, 0 }, chain.triggerChannel);
+        Assert.Equal(0, uc.AddUserConfiguredFrame(chain));
+        // four channels of their own: 1-3 are free but 4 is held, so 5-8
+        UserConfiguredFrame single = new UserConfiguredFrame();
+        single.Init(1);
+        Assert.Equal(new[] { 5, 6, 7, 8 }, single.triggerChannel);
+        Assert.Equal(2, uc.AddUserConfiguredFrame(single));
+
+        Assert.Null(uc.GetLevel(-1, 7));
+        Assert.Null(uc.GetLevel(3, 0));
+        Assert.Null(uc.GetExactLevel(3, 0));
+        Assert.NotNull(uc.GetLevel(-1, 0));
+        // loading an unknown show changes nothing
+        Level.instance.LoadLevel(-1, 7);
+        TestGame.Play("wait 1");
+        Assert.Equal("MainMenu", pelsara_PanelManager.instance.lastShownScreen);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+}
