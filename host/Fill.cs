@@ -12,7 +12,7 @@ using Object = UnityEngine.Object;
 /// object (once per owner), else the registered instance of its type (screens, singletons, the
 /// drag root), else a new child object named like the field that carries that component (filled
 /// in turn); a GameObject or Transform field takes an empty child. Widget arrays get three blank
-/// widgets. Inside a data class only the UI's references are wired. Art stays null.
+/// widgets. Inside a data class only the widgets are wired. Art stays null.
 /// </summary>
 public static class Fill
 {
@@ -95,8 +95,8 @@ public static class Fill
 	static object Make(Type ft, string name, GameObject go, Transform parent, int depth, HashSet<Component> claimed, bool inData)
 	{
 		if (ft == typeof(string)) return "";
-		// inside a data class only the UI's own references are wired; engine objects stay unset
-		if (inData && typeof(Object).IsAssignableFrom(ft) && ft.Assembly != game && ft.Assembly != typeof(UIWidget).Assembly) return null;
+		// inside a data class only the UI's own references are wired; engine and game objects stay unset
+		if (inData && typeof(Object).IsAssignableFrom(ft) && ft.Assembly != typeof(UIWidget).Assembly) return null;
 		if (ft == typeof(GameObject)) return Child(parent, name);
 		if (ft == typeof(Transform)) return Child(parent, name).transform;
 		if (typeof(Component).IsAssignableFrom(ft))

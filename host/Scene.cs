@@ -84,7 +84,9 @@ public static class Scene
 		AfterFill();
 		// the scene is loaded: everything wakes, then stands at the top level
 		holder.SetActive(true);
-		foreach (Transform t in holder.transform.Cast<Transform>().ToArray()) t.parent = null;
+		// this scene stands for every scene the game loads, so a level load keeps it
+		foreach (Transform t in holder.transform.Cast<Transform>().ToArray()) { t.parent = null; Object.DontDestroyOnLoad(t); }
+		Object.DontDestroyOnLoad(Prefabs);
 		Object.Destroy(holder);
 	}
 

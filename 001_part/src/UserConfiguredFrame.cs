@@ -74,6 +74,7 @@ public class UserConfiguredFrame : System.ICloneable
         Set_Frame frame = SingletonComponent<Settings>.instance.GetFrame(frameID);
         // Uses fuzeIDOverride as it stands, so set the override before calling this.
         Set_Fuze fuze = SingletonComponent<Settings>.instance.GetFuze(fuzeIDOverride);
+        triggerChannel = new int[0];    // the rack's own channels are free for its new ones
 
         int startChannelID = -1;
         if (fuze.speed == 0)        // when there is no delay, channels need to be distinct

@@ -108,7 +108,9 @@ namespace UnityEngine
 
 		internal static void LevelLoaded(string name)
 		{
-			// No scene files exist: objects stay; the first scene is index 0 and every later load is index 1.
+			// No scene files exist: the loaded scene adds nothing. The objects of the scene left behind, the
+			// top-level ones not kept by DontDestroyOnLoad, go. The first scene is index 0, every later load 1.
+			foreach (GameObject g in objects.ToArray()) if (!g.destroyed && g.transform.m_parent == null && !g.keepOnLoad) DoDestroy(g);
 			Application.loadedLevelName = name;
 			Application.loadedLevel = 1;
 			foreach (MonoBehaviour b in Live()) if (!b.destroyed) Call(b, "OnLevelWasLoaded", 1);

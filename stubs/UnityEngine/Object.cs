@@ -35,7 +35,7 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj) { if (!IsNull(obj) && !EngineLoop.destroyQueue.Contains(obj)) EngineLoop.destroyQueue.Add(obj); }
 		public static void Destroy(Object obj, float t) { if (t <= 0) Destroy(obj); else EngineLoop.timers.Add(new EngineLoop.Timer { at = Time.time + t, action = () => Destroy(obj) }); }
-		public static void DontDestroyOnLoad(Object target) { }
+		public static void DontDestroyOnLoad(Object target) { GameObject g = target as GameObject ?? (target as Component)?.go; if (g != null) g.transform.root.gameObject.keepOnLoad = true; }
 
 		public static Object Instantiate(Object original) => Clone.Instantiate(original, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
@@ -69,6 +69,7 @@ namespace UnityEngine
 	{
 		[NonSerialized] internal List<Component> comps = new List<Component>();
 		[NonSerialized] internal bool m_active = true;
+		[NonSerialized] internal bool keepOnLoad;
 		[NonSerialized] public int layer;
 		[NonSerialized] public string tag = "Untagged";
 		Transform m_transform;
