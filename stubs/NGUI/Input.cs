@@ -57,11 +57,10 @@ public class UIPopupList : MonoBehaviour
 public class UIInput : MonoBehaviour
 {
 	public string value = "";
-	public bool isSelected { get; private set; }
 
 	// Keyboard focus: the host's "type" action writes into value.
-	public void Select() { isSelected = true; }
-	public void DeSelect() { isSelected = false; }
+	public void Select() { }
+	public void DeSelect() { }
 }
 
 public class UIDragScrollView : MonoBehaviour

@@ -8,7 +8,6 @@ public class FFT
     public const int HAMMING = 1;
 
     private readonly int timeSize;
-    private readonly float sampleRate;
     private readonly float[] spectrum;
     private int windowType = NONE;
 
@@ -16,7 +15,6 @@ public class FFT
     {
         if ((timeSize & (timeSize - 1)) != 0) throw new ArgumentException("timeSize must be a power of two");
         this.timeSize = timeSize;
-        this.sampleRate = sampleRate;
         spectrum = new float[timeSize / 2 + 1];
     }
 

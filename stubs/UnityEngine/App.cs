@@ -1,6 +1,6 @@
 // Stands in for Unity's engine: Application, Screen, Input, PlayerPrefs and Resources.
 // Not Unity API (for the host and the tests): the setters of Application.dataPath/persistentDataPath,
-// Screen.width/height, Input.mousePosition, and Input.SetKey/SetKeyDown/SetButtonDown/SetMouseButton.
+// Screen.width/height, Input.mousePosition, and Input.SetButtonDown/SetMouseButton.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,7 +60,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>Input devices are not read: the host and the tests set the state with the Set* members
-	/// (not Unity API). SetKeyDown/SetButtonDown/SetMouseButton(down) count as "down" during the next frame only.</summary>
+	/// (not Unity API). SetButtonDown/SetMouseButton(down) count as "down" during the next frame only.</summary>
 	public static class Input
 	{
 		static readonly HashSet<string> held = new HashSet<string>();
@@ -76,10 +76,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) => held.Contains("mouse" + button);
 		static bool Down(string k) => downAt.TryGetValue(k, out int f) && f == Time.frameCount;
 
-		public static void SetKeyDown(KeyCode key) => downAt[K(key)] = Time.frameCount + 1;
-		public static void SetKeyDown(string name) => downAt[name.ToLowerInvariant()] = Time.frameCount + 1;
 		public static void SetButtonDown(string buttonName) => downAt["button:" + buttonName] = Time.frameCount + 1;
-		public static void SetKey(KeyCode key, bool down) => Hold(K(key), down);
 		public static void SetMouseButton(int button, bool down) => Hold("mouse" + button, down);
 		static void Hold(string k, bool down)
 		{

@@ -104,12 +104,6 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type) => (Component)InChildren(type, false).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>() where T : class => GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class => InChildren(typeof(T), includeInactive).Cast<T>().ToArray();
-		public T GetComponentInParent<T>() where T : class
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-				if (t.go.activeInHierarchy) { T c = t.go.GetComponent<T>(); if (c != null) return c; }
-			return null;
-		}
 		internal IEnumerable<Component> InChildren(Type type, bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy) yield break;
@@ -142,17 +136,6 @@ namespace UnityEngine
 					if (c is MonoBehaviour && !c.destroyed) found |= EngineLoop.Call(c, methodName, value);
 			if (!found && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
-		}
-		public void BroadcastMessage(string methodName) => BroadcastMessage(methodName, null, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, object parameter) => BroadcastMessage(methodName, parameter, SendMessageOptions.RequireReceiver);
-		public void BroadcastMessage(string methodName, SendMessageOptions options) => BroadcastMessage(methodName, null, options);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options)
-		{
-			bool found = false;
-			foreach (Component c in InChildren(typeof(MonoBehaviour), false).ToArray())
-				if (!c.destroyed) found |= EngineLoop.Call(c, methodName, parameter);
-			if (!found && options == SendMessageOptions.RequireReceiver)
-				Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
 		}
 
 		public static GameObject Find(string name)
@@ -195,13 +178,9 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type) => go.GetComponentInChildren(type);
 		public T[] GetComponentsInChildren<T>() where T : class => go.GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class => go.GetComponentsInChildren<T>(includeInactive);
-		public T GetComponentInParent<T>() where T : class => go.GetComponentInParent<T>();
 		public void SendMessage(string methodName) => go.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
-		public void BroadcastMessage(string methodName) => go.BroadcastMessage(methodName);
-		public void BroadcastMessage(string methodName, object parameter) => go.BroadcastMessage(methodName, parameter);
-		public void BroadcastMessage(string methodName, object parameter, SendMessageOptions options) => go.BroadcastMessage(methodName, parameter, options);
 
 		// Unity 4 shortcut accessors
 		public Rigidbody rigidbody => go.rigidbody;

@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rack configurator (J6-J9) played through the host's input lines. The 3D view's area is the
+/// The rack configurator (build a rack, choose its fuze, preview, save, edit, delete) played through the host's input lines. The 3D view's area is the
 /// screen's middle (320..960 x 180..540 px); the selection's items lie 200 px apart from (140,160).
 /// On the mortar rack 2x2 the pipes lie at (550,330), (610,330), (550,390), (610,390); on the ground
 /// rack 4x1 at x = 550, 610, 670, 730 on y = 330.

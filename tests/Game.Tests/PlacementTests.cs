@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Issue 10: racks dragged from the Placement list into the venue, moved, removed; areas switched.</summary>
+/// <summary>Placement: racks dragged from the Placement list into the venue, moved, removed; areas switched.</summary>
 public class PlacementTests
 {
     static UserConfiguredLevel Show => Level.instance.userConfiguratedLevelref;

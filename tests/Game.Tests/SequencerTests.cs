@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Issue 11: the sequencer. Drops go through the host's pointer as in the README: the selection's
+/// The sequencer: triggers and camera cuts laid on the timeline. Drops go through the host's pointer as in the README: the selection's
 /// first slot lies under the song's start, one second is 50 px, track row 1 is 400 px above the
 /// slot (rows 64 px apart), the camera row 502 px.
 /// </summary>

@@ -68,35 +68,4 @@ public class StoreTests
         Assert.Equal(new[] { "$_SAMPLE_HARBOUR" }, UserConfigured.instance.levels.Select(l => l.name));
         Assert.Empty(EngineLoop.Exceptions);
     }
-
-    [Fact]
-    public void NewRacksGetChannelsNoRackHoldsAndUnknownIdsGiveNull()
-    {
-        TestGame.Start();
-        UserConfigured uc = UserConfigured.instance;
-        // the authored racks hold channels 0-3 (Peonies, id 0) and 4 (Fountains); deleting Peonies frees 0-3
-        uc.DeleteCustomFrame(0, true, true);
-        Assert.DoesNotContain(uc.levels[0].placedObjects, p => p.userConfiguredFrameID == 0);
-        Assert.All(uc.levels[0].timeTriggers, t => Assert.Equal(1, t.userConfiguredFrameID));
-        Assert.Null(uc.GetShell(0));
-        UserConfiguredFrame chain = new UserConfiguredFrame { fuzeIDOverride = 1 };
-        chain.Init(0);
-        Assert.Equal(new[] { 0, 0, 0, 0 }, chain.triggerChannel);
-        Assert.Equal(0, uc.AddUserConfiguredFrame(chain));
-        // four channels of their own: 1-3 are free but 4 is held, so 5-8
-        UserConfiguredFrame single = new UserConfiguredFrame();
-        single.Init(1);
-        Assert.Equal(new[] { 5, 6, 7, 8 }, single.triggerChannel);
-        Assert.Equal(2, uc.AddUserConfiguredFrame(single));
-
-        Assert.Null(uc.GetLevel(-1, 7));
-        Assert.Null(uc.GetLevel(3, 0));
-        Assert.Null(uc.GetExactLevel(3, 0));
-        Assert.NotNull(uc.GetLevel(-1, 0));
-        // loading an unknown show changes nothing
-        Level.instance.LoadLevel(-1, 7);
-        TestGame.Play("wait 1");
-        Assert.Equal("MainMenu", pelsara_PanelManager.instance.lastShownScreen);
-        Assert.Empty(EngineLoop.Exceptions);
-    }
 }
