@@ -420,6 +420,7 @@ public class GUI_FrameConfiguration : MonoBehaviour
 			userConfiguredFrameID = -1;
 			userConfiguredFrame = new UserConfiguredFrame();
 			userConfiguredFrame.Init(frameID);
+			lastselectedID = userConfiguredFrame.fuzeIDOverride;
 			
 			// The ID comes from the registry, and every pipe representation created below is bound
 			// to it.

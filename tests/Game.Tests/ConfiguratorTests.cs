@@ -75,6 +75,23 @@ public class ConfiguratorTests
     }
 
     [Fact]
+    public void ANewRackPreviewsWithItsOwnFuzeAfterEditingAChainFuzeRack()
+    {
+        TestGame.Start();
+        // the saved ground rack "Fountains" (chain fuze) opened and saved again, then a new mortar rack
+        TestGame.Play(Open, "Configurator_UserConfigurated AddContent floor", "Configurator_UserConfigurated ButtonClickFromImageButton 1", Configure, "wait 1");
+        TestGame.Play("FrameConfigurator ShowSaveScreen", "FrameConfigurator Save", "Configurator_UserConfigurated SwitchDisplayMode x",
+            "Configurator_UserConfigurated AddContent high60", "Configurator_UserConfigurated ButtonClickFromImageButton 1", Configure, "wait 1");
+        TestGame.Play(Drag("0ConfiguratorItem(Clone)", 410, 168));
+        TestGame.Play(Drag("0ConfiguratorItem(Clone)", 470, 228));
+        // single shots: no fuze line, and the preview fires both pipes at once
+        Assert.False(TestGame.Get<GUI_FrameConfiguration>().fuzeLineInstance.GetComponent<LineRenderer>().enabled);
+        TestGame.Play("FrameConfigurator Preview");
+        Assert.Equal(2, LevelSpecificInstances.instance.levelInstances.Count(g => g != null && g.name == "shot"));
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
     public void DeletingASavedRackRemovesItFromTheListTheShowsAndTheStore()
     {
         string folder = TestGame.Start();
