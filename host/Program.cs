@@ -7,8 +7,8 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The start: plays the engine's part. It builds the main scene, shows the main menu and runs the
-/// player loop, reading the player's input from standard input, one action a line:
+/// The start: plays the engine's part. It loads the first scene (the splash, then the language
+/// window, then the main menu, as the game goes on by itself) and runs the player loop, reading the player's input from standard input, one action a line:
 ///   &lt;object&gt; &lt;message&gt; [argument]   send the message as a button (or NGUI) would
 ///   type &lt;object&gt; &lt;text&gt;            put the text into that object's UIInput
 ///   wait &lt;seconds&gt;                  run frames for that long
@@ -43,28 +43,30 @@ public static class Program
 			if (line == "quit") break;
 			Do(line);
 			Run(AfterLine);
+			if (EngineLoop.HasQuit) break;
 		}
 		Application.Quit();
 		return 0;
 	}
 
-	/// <summary>Builds the scene, wakes it and shows the main menu.</summary>
+	/// <summary>Starts the game as the engine does: the first scene (the splash) is loaded, and the
+	/// loop runs until its animation has ended and the next scene stands.</summary>
 	public static void Start()
 	{
 		lastScreen = null;
-		Scene.Build();
 		Input.mousePosition = new Vector3(UnityEngine.Screen.width / 2f, UnityEngine.Screen.height / 2f, 0);
-		EngineLoop.Frame(Dt);
-		pelsara_PanelManager.ShowScreen("MainMenu", "", false, true);
-		Run(AfterLine);
+		Scene.Start();
+		do Run(AfterLine); while (Application.loadedLevelName == "Splash");
 	}
 
 	public static void Run(float seconds)
 	{
 		EngineLoop.Run(seconds, Dt);
-		string screen = pelsara_PanelManager.instance.lastShownScreen;
+		pelsara_PanelManager manager = pelsara_PanelManager.instance;
+		string screen = manager != null ? manager.lastShownScreen : Application.loadedLevelName;
 		if (screen == lastScreen) return;
 		lastScreen = screen;
+		if (manager == null) { Console.WriteLine("[scene " + screen + "]"); return; }
 		string show = "";
 		if (Array.IndexOf(Venue, screen) >= 0)
 		{
@@ -105,7 +107,7 @@ public static class Program
 		{
 			case "OnPress": Press(go, arg == null || bool.Parse(arg)); break;
 			case "OnDrag": Drag(go, (Vector2)Convert(arg, typeof(Vector2))); break;
-			case "OnClick": Point(go.transform.position); Send(go, "OnClick", null); break;
+			case "OnClick": if (Scene.UICam != null) Point(go.transform.position); Send(go, "OnClick", null); break;
 			default: Send(go, p[1], arg); break;
 		}
 	}

@@ -6,10 +6,12 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// The objects the game's scene would hold, built in code: the singletons, the venue (ground,
-/// placement areas, cameras), the UI root with its camera and drag root, the panel manager with
-/// every screen (component, pelsara_Panel data, widgets, prefabs), and Settings' catalogue.
-/// Everything is built under an inactive holder and then woken at once, as a scene load does.
+/// The objects the game's scenes would hold, built in code when the engine loads a scene: "Splash"
+/// (the logo's animation), "LanguageChoose" (the language window), "main" (the kept singletons, the
+/// UI root with its camera and drag root, the panel manager with every screen (component,
+/// pelsara_Panel data, widgets, prefabs) and Settings' catalogue; the effects' singletons anew on
+/// each load) and a venue's scene (ground, placement areas, cameras, placement and show singletons).
+/// Each scene is built under an inactive holder and then woken at once, as a scene load does.
 /// </summary>
 public static class Scene
 {
@@ -52,12 +54,17 @@ public static class Scene
 		("zwischenscreen", null, null, null, null, null),
 	};
 
-	static readonly Type[] Singletons = {
-		typeof(UserConfigured), typeof(Level), typeof(Loka), typeof(TrackingManager), typeof(BackGoundSound), typeof(TimeSinceLevelStarted),
-		typeof(TriggerMechanic), typeof(CameraMechanic), typeof(CamMoveSwitcher), typeof(CameraMovement), typeof(Placement), typeof(LevelSpecificInstances),
-		typeof(CalcPoints), typeof(NAudioConverter), typeof(OpenFileDialog), typeof(VideoRecord), typeof(AVREC), typeof(GUI_Loading), typeof(IconToSpriteNameDB),
-		typeof(GUI_Helper), typeof(HUDFPS), typeof(View3DControle), typeof(Settings),
+	/// <summary>Kept across loads with the UI (DontDestroyOnLoad): what the screens need in every scene.</summary>
+	static readonly Type[] Kept = {
+		typeof(UserConfigured), typeof(Level), typeof(Loka), typeof(TrackingManager), typeof(BackGoundSound), typeof(CalcPoints), typeof(NAudioConverter),
+		typeof(OpenFileDialog), typeof(VideoRecord), typeof(AVREC), typeof(GUI_Loading), typeof(IconToSpriteNameDB), typeof(GUI_Helper), typeof(HUDFPS),
+		typeof(View3DControle), typeof(Settings),
 	};
+	/// <summary>A scene's own: every scene that fires effects holds them (main for the configurator's preview, a venue for the show).</summary>
+	static readonly Type[] Effects = { typeof(TriggerMechanic), typeof(TimeSinceLevelStarted), typeof(LevelSpecificInstances) };
+	static readonly Type[] VenueOwn = { typeof(CameraMechanic), typeof(CamMoveSwitcher), typeof(CameraMovement), typeof(Placement) };
+	/// <summary>The languages that loka.tsv has entries for, as the game's popups name them.</summary>
+	public static readonly List<string> Languages = new List<string> { "English", "Deutsch" };
 
 	public static GameObject Prefab(string name, params Type[] comps) => Fill.Child(Prefabs.transform, name, comps);
 
@@ -65,29 +72,83 @@ public static class Scene
 	static GameObject Screen(string name) => Manager.transform.Find(name).gameObject;
 	static Transform MainPanel(string screen) => Manager.transform.Find(screen + "/Panel");
 
-	public static void Build()
+	/// <summary>The start: the engine loads the first scene; each level load builds the scene it loads.</summary>
+	public static void Start()
+	{
+		EngineLoop.SceneBuilder = Load;
+		Application.LoadLevel("Splash");
+	}
+
+	/// <summary>Builds the objects the scene holds under an inactive holder, then wakes them at once
+	/// and stands them at the top level, as a scene load does. "main" brings the UI and the kept
+	/// singletons only once: later loads find them kept. Any other scene is a venue.</summary>
+	static void Load(string scene)
+	{
+		toFill.Clear();
+		holder = new GameObject(scene);
+		holder.SetActive(false);
+		bool first = scene == "main" && UIRoot == null;
+		var kept = new List<Transform>();
+		if (scene == "Splash") Splash();
+		else if (scene == "LanguageChoose") LanguageWindow();
+		else
+		{
+			if (first) { BuildMain(); kept.AddRange(holder.transform.Cast<Transform>()); }
+			Singletons(Effects);
+			if (scene != "main") { Singletons(VenueOwn); BuildVenue(); }
+		}
+		foreach (Component c in toFill) Fill.Comp(c, c is MonoBehaviour && c.transform.Find("Panel") != null ? c.transform.Find("Panel") : null);
+		if (first) AfterFill();
+		holder.SetActive(true);
+		foreach (Transform t in holder.transform.Cast<Transform>().ToArray())
+		{
+			t.parent = null;
+			if (kept.Contains(t)) Object.DontDestroyOnLoad(t);
+		}
+		Object.Destroy(holder);
+		if (first) pelsara_PanelManager.ShowScreen("MainMenu", "", false, true);
+	}
+
+	static void Singletons(Type[] types)
+	{
+		foreach (Type t in types) Register(Fill.Child(holder.transform, t.Name, t).GetComponent(t));
+	}
+
+	/// <summary>The splash: the logo's animation plays, and Splash loads the language scene once it stops.</summary>
+	static void Splash()
+	{
+		GameObject go = Fill.Child(holder.transform, "Splash", typeof(Splash), typeof(Animation));
+		go.GetComponent<Animation>().clip = new AnimationClip { name = "Logo", length = 2f };
+		Register(go.GetComponent<Splash>());
+	}
+
+	/// <summary>The language scene: its own Loka, the window with the language popup and a continue button that sends Load.</summary>
+	static void LanguageWindow()
+	{
+		Fill.Child(holder.transform, "Loka", typeof(Loka)).GetComponent<Loka>().lokaData = LoadLoka();
+		GameObject go = Fill.Child(holder.transform, "LanguageChoose", typeof(GUI_LanguageWindow));
+		GUI_LanguageWindow w = go.GetComponent<GUI_LanguageWindow>();
+		w.languagePopupList = Fill.Child(go.transform, "languagePopupList", typeof(UIPopupList)).GetComponent<UIPopupList>();
+		w.languagePopupList.items = new List<string>(Languages);
+		UIButtonMessageSS button = Fill.Child(go.transform, "Continue", typeof(UIButtonMessageSS), typeof(BoxCollider)).GetComponent<UIButtonMessageSS>();
+		button.target = go;
+		button.functionName = "Load";
+		Register(w);
+	}
+
+	/// <summary>The main scene's kept part: the singletons, the UI root with every screen, the prefabs and Settings' catalogue.</summary>
+	static void BuildMain()
 	{
 		Fill.Registered.Clear();
-		toFill.Clear();
-		holder = new GameObject("Scene");
-		holder.SetActive(false);
 		Prefabs = new GameObject("Prefabs") { layer = UILayer };
 		Prefabs.SetActive(false);
-		foreach (Type t in Singletons) Register(Fill.Child(holder.transform, t.Name, t).GetComponent(t));
+		Object.DontDestroyOnLoad(Prefabs);
+		Singletons(Kept);
 		BuildUI();
-		BuildVenue();
 		Catalogue.Build(Get<Settings>());
 		Catalogue.Authored(Get<UserConfigured>());
 		Get<Loka>().lokaData = LoadLoka();
 		Wire();
-		foreach (Component c in toFill) Fill.Comp(c, c is MonoBehaviour && c.transform.Find("Panel") != null ? c.transform.Find("Panel") : null);
-		AfterFill();
-		// the scene is loaded: everything wakes, then stands at the top level
-		holder.SetActive(true);
-		// this scene stands for every scene the game loads, so a level load keeps it
-		foreach (Transform t in holder.transform.Cast<Transform>().ToArray()) { t.parent = null; Object.DontDestroyOnLoad(t); }
-		Object.DontDestroyOnLoad(Prefabs);
-		Object.Destroy(holder);
 	}
 
 	static void Register(Component c)
@@ -147,6 +208,7 @@ public static class Scene
 		p.m_CallOnHide = onHide ?? "";
 		p.m_CallAfterHide = "";
 		go.transform.localPosition = OffScreen;
+		go.SetActive(false);
 		return go;
 	}
 
@@ -302,6 +364,23 @@ public static class Scene
 		Get<View3DControle>().previewButton.key = "$_FRAMECONFIGURATOR_BUTTON_PREVIEW";
 		Get<IconToSpriteNameDB>().iconToSpriteName = Enum.GetValues(typeof(IconPart)).Cast<IconPart>().Distinct().Select(p => new IconToSpriteName { part = p, spriteName = p.ToString() }).ToArray();
 		Get<GUI_Result>().ingame = Get<GUI_InGame>();
+		// the main menu: the version, the logo that follows the language (blank art), the buttons'
+		// labels (the racks' label smaller in German) and Quit
+		Transform menu = MainPanel("MainMenu");
+		Fill.Child(menu, "Version", typeof(UILabel), typeof(VersionNumber));
+		SpriteLogo logo = Fill.Child(menu, "Logo", typeof(UITexture), typeof(SpriteLogo)).GetComponent<SpriteLogo>();
+		logo.germantex = new Texture2D(512, 128) { name = "LogoGerman" };
+		logo.othertex = new Texture2D(384, 128) { name = "Logo" };
+		foreach (string b in new[] { "Play", "Racks", "Options", "Credits", "Quit" })
+			Fill.Add<LokaLabel>(Fill.Child(menu, b + "Label")).key = "$_MAINMENU_BUTTON_" + b.ToUpperInvariant();
+		LanguageSmaller smaller = Fill.Add<LanguageSmaller>(menu.Find("RacksLabel").gameObject);
+		smaller.lang = Loka.Language.German;
+		smaller.size = 12;
+		Fill.Comp(logo);
+		Fill.Comp(smaller);
+		UIButtonMessageSS quit = Fill.Child(menu, "Quit", typeof(UIButtonMessageSS), typeof(BoxCollider)).GetComponent<UIButtonMessageSS>();
+		quit.target = Screen("MainMenu");
+		quit.functionName = "QuitGame";
 		// the "Pause" input button pauses and resumes the show
 		UIButtonMessageSS pause = Fill.Child(MainPanel("InGame"), "PauseKey", typeof(Pause), typeof(UIButtonMessageSS)).GetComponent<UIButtonMessageSS>();
 		pause.GetComponent<Pause>().message = pause;
@@ -394,8 +473,8 @@ public static class Scene
 	{
 		string[] parts = path.Split('/');
 		IEnumerable<GameObject> all = Resources.FindObjectsOfTypeAll(typeof(GameObject)).Cast<GameObject>()
-			.Where(g => g.name == parts[parts.Length - 1] && !Under(g.transform, new[] { Prefabs.name }, 0) && Under(g.transform.parent, parts, parts.Length - 2));
-		return all.OrderBy(g => g.transform.parent == Manager.transform ? 0 : g.activeInHierarchy ? (Shown(g) ? 1 : 2) : 3).FirstOrDefault();
+			.Where(g => g.name == parts[parts.Length - 1] && !Under(g.transform, new[] { "Prefabs" }, 0) && Under(g.transform.parent, parts, parts.Length - 2));
+		return all.OrderBy(g => Manager != null && g.transform.parent == Manager.transform ? 0 : g.activeInHierarchy ? (Shown(g) ? 1 : 2) : 3).FirstOrDefault();
 	}
 
 	static bool Under(Transform t, string[] parts, int i)

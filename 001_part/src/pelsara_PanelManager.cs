@@ -9,8 +9,9 @@ using System.Collections.Generic;
 /// names it within its screen. m_CallTarget is the object holding the screen's component (GUI_Sequencer
 /// ...): if m_CallFunctions is set, m_CallOnShow / m_CallOnHide are sent to it when a move starts and
 /// m_CallAfterShow / m_CallAfterHide when the panel arrives.
-/// A hidden panel stays active in its off pose: screen components are found by FindObjectOfType and
-/// run coroutines while their screen is hidden. Moves run on real time, so they go on while the pause
+/// A panel is active while shown and turns inactive once it has reached its off pose (its widgets'
+/// OnEnable/OnDisable follow the screen); the screens' components sit on the screen objects above
+/// the panels, so they are found by FindObjectOfType and run coroutines while hidden. Moves run on real time, so they go on while the pause
 /// screen holds Time.timeScale at 0.
 /// Flags: ShowScreen's first flag, additive, keeps the other shown panels (overlays pass true). The
 /// first flag of the other methods (after TogglePanelToStateInst's state) and ShowScreen's second is
@@ -35,7 +36,7 @@ public class pelsara_PanelManager : SingletonComponent<pelsara_PanelManager> {
 	/// are hidden first, so the old screen's DeInit runs before the new screen's Init.
 	/// </summary>
 	public static void ShowScreen(string screen, string panel = "", bool additive = false, bool instant = false, bool flag2 = false, bool flag3 = false) {
-		pelsara_Panel[] panels = instance.GetComponentsInChildren<pelsara_Panel>();
+		pelsara_Panel[] panels = instance.GetComponentsInChildren<pelsara_Panel>(true);
 		if (!additive) {
 			foreach (pelsara_Panel p in panels) if (!In(p, screen, panel)) instance.Hide(p, instant);
 		}
@@ -48,7 +49,7 @@ public class pelsara_PanelManager : SingletonComponent<pelsara_PanelManager> {
 	}
 
 	public void HideScreenInst(string screen, string panel, bool instant, bool flag2, bool flag3) {
-		foreach (pelsara_Panel p in GetComponentsInChildren<pelsara_Panel>()) if (In(p, screen, panel)) Hide(p, instant);
+		foreach (pelsara_Panel p in GetComponentsInChildren<pelsara_Panel>(true)) if (In(p, screen, panel)) Hide(p, instant);
 	}
 
 	/// <summary>
@@ -71,7 +72,7 @@ public class pelsara_PanelManager : SingletonComponent<pelsara_PanelManager> {
 	}
 
 	public pelsara_Panel GetPanelInst(string screen, string panel) {
-		foreach (pelsara_Panel p in GetComponentsInChildren<pelsara_Panel>()) if (In(p, screen, panel)) return p;
+		foreach (pelsara_Panel p in GetComponentsInChildren<pelsara_Panel>(true)) if (In(p, screen, panel)) return p;
 		return null;
 	}
 
@@ -88,6 +89,7 @@ public class pelsara_PanelManager : SingletonComponent<pelsara_PanelManager> {
 		// A panel at rest enters from its off pose, whichever way it left.
 		if (!moving.ContainsKey(p)) Place(p, OFF);
 		p.m_Shown = true;
+		p.gameObject.SetActive(true);
 		Move(p, p.m_ExtraToggleState && !p.m_ToggleState ? TOGGLEOFF : ON, p.m_CallOnShow, p.m_CallAfterShow, instant);
 	}
 
@@ -103,7 +105,7 @@ public class pelsara_PanelManager : SingletonComponent<pelsara_PanelManager> {
 		if (instant || p.m_Duration <= 0) {
 			moving.Remove(p);
 			Place(p, pose);
-			Call(p, afterCall);
+			Arrived(p, afterCall);
 		} else {
 			StartCoroutine(MoveCo(p, moves, pose, afterCall));
 		}
@@ -126,7 +128,12 @@ public class pelsara_PanelManager : SingletonComponent<pelsara_PanelManager> {
 			p.m_Panel.alpha = alpha + (Alpha(p, pose) - alpha) * e;
 		}
 		moving.Remove(p);
+		Arrived(p, afterCall);
+	}
+
+	void Arrived(pelsara_Panel p, string afterCall) {
 		Call(p, afterCall);
+		if (!p.m_Shown) p.gameObject.SetActive(false);
 	}
 
 	void Place(pelsara_Panel p, int pose) {

@@ -63,12 +63,15 @@ public class UIScrollView : MonoBehaviour
 	UIPanel mPanel;
 	Vector3 mStartPos;
 	Vector2 mStartOffset;
-	bool mPressed;
+	bool mPressed, mStarted;
 
 	public UIPanel panel { get { if (mPanel == null) mPanel = GetComponent<UIPanel>(); return mPanel; } }
 
+	// Where it begins: taken on waking, or at the first reset of a view whose screen was never shown.
 	void Awake()
 	{
+		if (mStarted) return;
+		mStarted = true;
 		mStartPos = transform.localPosition;
 		if (panel != null) mStartOffset = panel.clipOffset;
 	}
@@ -76,6 +79,7 @@ public class UIScrollView : MonoBehaviour
 	// Back to the start: the panel where it began and its clip offset as it was.
 	public void ResetPosition()
 	{
+		Awake();
 		mPressed = false;
 		transform.localPosition = mStartPos;
 		if (panel != null) panel.clipOffset = mStartOffset;

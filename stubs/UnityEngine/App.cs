@@ -30,7 +30,7 @@ namespace UnityEngine
 			EngineLoop.asyncOps.Add(op);
 			return op;
 		}
-		public static void Quit() { PlayerPrefs.Save(); }
+		public static void Quit() { PlayerPrefs.Save(); EngineLoop.HasQuit = true; }
 	}
 
 	public struct Resolution

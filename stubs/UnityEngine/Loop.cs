@@ -20,12 +20,19 @@ namespace UnityEngine
 		static float fixedAcc;
 		internal class Timer { public float at; public MonoBehaviour owner; public string name; public Action action; }
 
+		/// <summary>Builds the objects of the scene being loaded, as its scene file would (no scene files
+		/// exist: the host sets it). Not Unity API.</summary>
+		public static Action<string> SceneBuilder;
+		/// <summary>Set by Application.Quit: the player loop runs no more frames. Not Unity API.</summary>
+		public static bool HasQuit { get; internal set; }
+
 		/// <summary>Exceptions caught in messages and coroutines (and logged), as Unity does; cleared by Reset.</summary>
 		public static readonly List<Exception> Exceptions = new List<Exception>();
 
 		/// <summary>Runs one frame of the player loop.</summary>
 		public static void Frame(float deltaTime = 1f / 60f)
 		{
+			if (HasQuit) return;
 			Time.Advance(deltaTime);
 			foreach (AsyncOperation op in asyncOps.ToArray())
 				if (Time.frameCount >= op.doneFrame) { asyncOps.Remove(op); op.onDone?.Invoke(); op.done = true; }
@@ -75,7 +82,7 @@ namespace UnityEngine
 			foreach (GameObject g in objects.ToArray()) if (g.transform.m_parent == null) DoDestroy(g);
 			foreach (GameObject g in objects.ToArray()) DoDestroy(g);
 			objects.Clear(); coroutines.Clear(); timers.Clear(); destroyQueue.Clear(); asyncOps.Clear();
-			pendingLevel = null; fixedAcc = 0;
+			pendingLevel = null; fixedAcc = 0; HasQuit = false;
 			Time.Reset();
 			Application.loadedLevel = 0; Application.loadedLevelName = "";
 			PlayerPrefs.cache = null;
@@ -108,9 +115,10 @@ namespace UnityEngine
 
 		internal static void LevelLoaded(string name)
 		{
-			// No scene files exist: the loaded scene adds nothing. The objects of the scene left behind, the
-			// top-level ones not kept by DontDestroyOnLoad, go. The first scene is index 0, every later load 1.
+			// The objects of the scene left behind, the top-level ones not kept by DontDestroyOnLoad, go; then the
+			// loaded scene's are built. Every load gives index 1.
 			foreach (GameObject g in objects.ToArray()) if (!g.destroyed && g.transform.m_parent == null && !g.keepOnLoad) DoDestroy(g);
+			SceneBuilder?.Invoke(name);
 			Application.loadedLevelName = name;
 			Application.loadedLevel = 1;
 			foreach (MonoBehaviour b in Live()) if (!b.destroyed) Call(b, "OnLevelWasLoaded", 1);

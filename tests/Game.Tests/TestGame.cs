@@ -11,8 +11,9 @@ using Xunit;
 /// </summary>
 public static class TestGame
 {
-    /// <summary>Starts the game; with a folder given, it reuses that folder's saved data, as a second run would.</summary>
-    public static string Start(string folder = null)
+    /// <summary>Starts the game; with a folder given, it reuses that folder's saved data, as a second run would.
+    /// Where the language window asks (a first start), the player continues with the language given.</summary>
+    public static string Start(string folder = null, string language = "English")
     {
         EngineLoop.Reset();
         staticinfo.started = false; // the game's own static: a new run starts with no show going
@@ -21,6 +22,8 @@ public static class TestGame
         Application.dataPath = Path.Combine(folder, "Data");
         Application.persistentDataPath = Path.Combine(folder, "persistent");
         Program.Start();
+        if (language != null && Application.loadedLevelName == "LanguageChoose")
+            Play("LanguageChoose/Continue OnClick");
         return folder;
     }
 
