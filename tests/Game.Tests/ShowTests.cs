@@ -65,6 +65,26 @@ public class ShowTests
     }
 
     [Fact]
+    public void LeavingAPlayingShowLeavesNothingRunningAndTheNextShowPlays()
+    {
+        BuildShow();
+        TestGame.Play("InGame StartFireworks", "wait 1", "button Pause", "InGamePause goToMenu", "wait 5");
+        Assert.Equal("MainMenu", Screen);
+        // the show's triggers (2 s and 4 s) fire nothing in the menu, and only the menu music plays
+        Assert.Empty(LevelSpecificInstances.instance.levelInstances);
+        AudioSource playing = Assert.Single(Object.FindObjectsOfType(typeof(AudioSource)).Cast<AudioSource>(), a => a.isPlaying);
+        Assert.Equal("menu", playing.clip.name);
+        // the next show places, sequences and plays its rack
+        TestGame.NewShowWithSong();
+        TestGame.Play("Fountains OnPress true", "Fountains OnDrag 0,2", "Fountains OnDrag 500,248", "Fountains OnPress false", "PanelManager ShowScreen Sequencer",
+            "wait 1", "0000Fountains OnPress true", "0000Fountains OnDrag 0,2", "0000Fountains OnDrag 100,398", "0000Fountains OnPress false",
+            "PanelManager ShowScreen InGame", "InGame StartFireworks", "wait 3");
+        Assert.Single(Level.timeTriggers);
+        Assert.NotEmpty(LevelSpecificInstances.instance.levelInstances);
+        Assert.Empty(EngineLoop.Exceptions);
+    }
+
+    [Fact]
     public void StarsFollowTheBeatsTheMixAndTheVariety()
     {
         TestGame.Start();
