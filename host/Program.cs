@@ -13,6 +13,7 @@ using Object = UnityEngine.Object;
 ///   type &lt;object&gt; &lt;text&gt;            put the text into that object's UIInput
 ///   wait &lt;seconds&gt;                  run frames for that long
 ///   button &lt;name&gt;                   press an input button (as "Pause") for the next frame
+///   mouse &lt;x&gt;,&lt;y&gt; [down|up]          move the mouse to a screen point, pressing or releasing there
 ///   quit
 /// Lines starting with # are comments. OnPress/OnDrag/OnClick go through a pointer as NGUI's
 /// UICamera would: it sets its event state, moves the mouse and, on a release after a drag,
@@ -91,6 +92,7 @@ public static class Program
 		string[] p = line.Split(new[] { ' ' }, 3);
 		if (p[0] == "wait") { Run(float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture)); return; }
 		if (p[0] == "button" && p.Length > 1) { Input.SetButtonDown(p[1]); return; }
+		if (p[0] == "mouse" && p.Length > 1) { Mouse(p[1], p.Length > 2 ? p[2] : null); return; }
 		if (p[0] == "type" && p.Length == 3)
 		{
 			GameObject t = Find(p[1]);
@@ -138,6 +140,15 @@ public static class Program
 		Physics.Raycast(ray, out hit, 5000f, 1 << Scene.UILayer);
 		UICamera.lastHit = hit;
 		hovered = UICamera.hoveredObject = hit.collider != null ? hit.collider.gameObject : null;
+	}
+
+	/// <summary>The mouse at a point of the screen, for what has no UI object to name (a rack in the
+	/// venue): "down" presses the left button there, "up" releases it, none moves (drags while held).</summary>
+	static void Mouse(string at, string button)
+	{
+		Input.mousePosition = (Vector2)Convert(at, typeof(Vector2));
+		Hover();
+		if (button != null) Input.SetMouseButton(0, button == "down");
 	}
 
 	static void Press(GameObject go, bool down)

@@ -262,6 +262,12 @@ public static class Scene
 		pl.gizmo.gameObject.layer = FrameLayer;
 		pl.gizmo.coloredMaterial = new Material(Shader.Find("Unlit/Texture"));
 		Fill.Comp(pl.gizmo);
+		// the rotater: a handle beside the rack that the placement camera's picking finds
+		pl.gizmo.rotater.transform.localPosition = new Vector3(4, 0, 0);
+		pl.gizmo.rotater.layer = FrameLayer;
+		Fill.Add<BoxCollider>(pl.gizmo.rotater).size = new Vector3(2, 1, 2);
+		// the Placement screen's Delete button removes the selected rack of this venue
+		MainPanel("Placement").Find("Delete").GetComponent<UIButtonMessageSS>().target = pl.gameObject;
 		Get<CameraMechanic>().placement = pl;
 		Get<CameraMechanic>().placementLights = Fill.Child(holder.transform, "PlacementLights", typeof(Light));
 	}
@@ -332,6 +338,9 @@ public static class Scene
 		gp.dragpanel = list.GetComponent<UIScrollView>();
 		gp.framePlacementSelection = Fill.Child(list.transform, "FrameTable", typeof(UITable)).GetComponent<UITable>();
 		Fill.Add<EnableDisablePlacement>(MainPanel("Placement").gameObject);
+		UIButtonMessageSS delete = Fill.Child(MainPanel("Placement"), "Delete", typeof(UIButtonMessageSS), typeof(BoxCollider)).GetComponent<UIButtonMessageSS>();
+		delete.transform.localPosition = new Vector3(560, -300, 0);
+		delete.functionName = "DeleteSelected";
 
 		GUI_LoadLevel ll = Get<GUI_LoadLevel>();
 		ll.buttonPrefab = Prefab("LoadLevelLine", typeof(GUI_LoadLevelLine), typeof(UIButtonMessageSS), typeof(UIButton), typeof(UIToggle), typeof(BoxCollider));

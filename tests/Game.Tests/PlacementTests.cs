@@ -2,15 +2,15 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Placement: racks dragged from the Placement list into the venue, moved, removed; areas switched.</summary>
+/// <summary>Placement: racks dragged from the Placement list into the venue, moved, turned and deleted with the mouse; areas switched.</summary>
 public class PlacementTests
 {
     static UserConfiguredLevel Show => Level.instance.userConfiguratedLevelref;
 
-    /// <summary>The floor point under the mouse, seen through the placement camera.</summary>
-    static Vector3 Pointed()
+    /// <summary>The floor point under a screen point, seen through the placement camera.</summary>
+    static Vector3 Floor(Vector3 screen)
     {
-        Ray r = CameraMovement.instance.placementCam.ScreenPointToRay(Input.mousePosition);
+        Ray r = CameraMovement.instance.placementCam.ScreenPointToRay(screen);
         return r.origin - r.direction * (r.origin.y / r.direction.y);
     }
 
@@ -18,24 +18,9 @@ public class PlacementTests
     static Vector3 DragRack(string rack, int dx, int dy)
     {
         TestGame.Play(rack + " OnPress true", rack + " OnDrag 0,2", rack + " OnDrag " + dx + "," + dy);
-        Vector3 p = Pointed();
+        Vector3 p = Floor(Input.mousePosition);
         TestGame.Play(rack + " OnPress false");
         return p;
-    }
-
-    /// <summary>The player's mouse in the venue: press on a placed rack, move, release.</summary>
-    static void MouseOnRack(Frame f, Vector3 moveTo)
-    {
-        Camera cam = CameraMovement.instance.placementCam;
-        Input.mousePosition = cam.WorldToScreenPoint(f.transform.position);
-        Program.Hover();
-        Input.SetMouseButton(0, true);
-        Program.Run(0.1f);
-        Input.mousePosition = cam.WorldToScreenPoint(moveTo);
-        Program.Hover();
-        Program.Run(0.1f);
-        Input.SetMouseButton(0, false);
-        Program.Run(0.1f);
     }
 
     // racks stand at the top level (the host's store data holds blank Frames of its own)
@@ -64,7 +49,7 @@ public class PlacementTests
     }
 
     [Fact]
-    public void RemovingARackDropsItsTriggersOnlyWithItsLastCopy()
+    public void PlacedRacksAreMovedTurnedAndDeletedTheirTriggersGoWithTheLastCopy()
     {
         TestGame.Start();
         TestGame.NewShowWithSong();
@@ -74,20 +59,18 @@ public class PlacementTests
             "0000Fountains OnDrag 600,398", "0000Fountains OnPress false", "PanelManager ShowScreen Placement", "wait 1");
         Assert.Single(Show.timeTriggers, t => t.triggerChannel == 4);
 
-        // the player presses on the first copy and moves it; its new spot is kept in the show
-        Frame first = Frames.Single(f => f.placedObjectID == 0);
-        MouseOnRack(first, new Vector3(-5, 0, 5));
-        Assert.True(Vector3.Distance(new Vector3(-5, 0, 5), Show.GetPlacedObject(0).position) < 0.01f, Show.GetPlacedObject(0).position.ToString());
+        // the first copy (under 640,360) is pressed and moved, then turned by the gizmo's rotater 62 px to its right
+        TestGame.Play("mouse 640,360 down", "mouse 700,380", "mouse 700,380 up", "mouse 762,380 down", "mouse 822,380", "mouse 822,380 up");
+        PlacedObject first = Show.GetPlacedObject(0);
+        Assert.True(Vector3.Distance(Floor(new Vector3(700, 380)), first.position) < 0.01f, first.position.ToString());
+        Assert.Equal(30f, first.rotationEular.y, 2);
 
-        Placement.instance.DeleteSelected();
-        Program.Run(0.1f);
+        TestGame.Play("Placement/Delete OnClick");
         Assert.Equal(1, Assert.Single(Show.placedObjects).placedObjectID);
         Assert.Single(Show.timeTriggers, t => t.triggerChannel == 4);
-        Frame second = Assert.Single(Frames);
+        Assert.Single(Frames);
 
-        MouseOnRack(second, second.transform.position);
-        Placement.instance.DeleteSelected();
-        Program.Run(0.1f);
+        TestGame.Play("mouse 840,360 down", "mouse 840,360 up", "Placement/Delete OnClick");
         Assert.Empty(Show.placedObjects);
         Assert.Empty(Show.timeTriggers);
         Assert.Empty(Frames);
