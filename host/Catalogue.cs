@@ -45,12 +45,12 @@ public static class Catalogue
 		s.dirTypes = new[] { new Set_Direction { dirType = Set_Direction.Set_DirType.stationary } };
 	}
 
-	/// <summary>What the store ships with: a mortar rack of shells fired one by one, a ground rack of
+	/// <summary>What the store ships with: a mortar rack of 60 mm shells fired one by one, a ground rack of
 	/// cones on a chain fuze, and a sample show that uses both.</summary>
 	public static void Authored(UserConfigured uc)
 	{
-		uc.shells = new[] { new UserConfiguredShell { userConfiguredShellID = 0, shellID = 0 }, new UserConfiguredShell { userConfiguredShellID = 1, shellID = 1 },
-			new UserConfiguredShell { userConfiguredShellID = 2, shellID = 0 }, new UserConfiguredShell { userConfiguredShellID = 3, shellID = 1 } };
+		uc.shells = new[] { new UserConfiguredShell { userConfiguredShellID = 0, shellID = 0 }, new UserConfiguredShell { userConfiguredShellID = 1, shellID = 0 },
+			new UserConfiguredShell { userConfiguredShellID = 2, shellID = 0 }, new UserConfiguredShell { userConfiguredShellID = 3, shellID = 0 } };
 		uc.cones = new[] { new UserConfiguredCone { userConfiguredConeID = 0, coneID = 0 }, new UserConfiguredCone { userConfiguredConeID = 1, coneID = 1 },
 			new UserConfiguredCone { userConfiguredConeID = 2, coneID = 0 }, new UserConfiguredCone { userConfiguredConeID = 3, coneID = 1 } };
 		uc.frames = new[] {

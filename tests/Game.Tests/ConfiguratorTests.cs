@@ -62,6 +62,7 @@ public class ConfiguratorTests
         TestGame.Start();
         TestGame.Play(Open, "Configurator_UserConfigurated AddContent high60", "Configurator_UserConfigurated ButtonClickFromImageButton 0", Configure, "wait 1");
         UserConfiguredFrame peonies = Rack("Peonies");
+        Assert.All(peonies.populatedPipeUserConfiguredShellID, id => Assert.Equal(Set_EffectType.high60, Settings.instance.GetShell(UserConfigured.instance.GetShell(id).shellID).shellType));
         // its four shells come back as items on the pipes, without new store entries
         Assert.Equal(4, Object.FindObjectsOfType(typeof(DragDropItem_SelteRia)).Count(d => ((DragDropItem_SelteRia)d).transform.parent.name == "PipeIcon3D(Clone)"));
         Assert.Equal(4, UserConfigured.instance.shells.Length);

@@ -80,12 +80,12 @@ public class OwnTypesTests
         Assert.Equal(new[] { -1, -1, -1, -1 }, high.populatedPipeUserConfiguredShellID);
         Assert.Empty(high.populatedPipeUserConfiguredConeID);
 
-        // Timing reads the same slots: a Green Comet cone (lifetime 4) on the floor rack, a Gold
-        // Chrysanthemum shell (bursts after 3.5 s, lifetime 4) on the high one.
+        // Timing reads the same slots: a Green Comet cone (lifetime 4) on the floor rack, a Red
+        // Peony shell (bursts after 2.5 s, lifetime 3) on the high one.
         floor.populatedPipeUserConfiguredConeID[2] = 1;
         Assert.Equal(4f, floor.CalcLifeTime());
         high.populatedPipeUserConfiguredShellID[0] = 1;
-        Assert.Equal(3.5f, high.ClacDeflagrationTime());
-        Assert.Equal(4f, high.CalcLifeTime());
+        Assert.Equal(2.5f, high.ClacDeflagrationTime());
+        Assert.Equal(3f, high.CalcLifeTime());
     }
 }

@@ -44,8 +44,8 @@ public class SequencerTests
         // a shell (2.5 s + 3 s) dropped at 10 s would run into it: it is pulled back to end before it
         Drop("0001Peonies000", 500, 400);
         Assert.Equal(12f - 5.5f - 0.001f, Show.timeTriggers.Single(t => t.triggerChannel == 0).startTime, 3);
-        // one of 7.5 s dropped at 1 s cannot fit before the first: refused, its button stays listed
-        Drop("0001Peonies001", 50, 400);
+        // another dropped at 11.5 s cannot fit between it and the Fountains: refused, its button stays listed
+        Drop("0001Peonies001", 575, 400);
         Assert.DoesNotContain(Show.timeTriggers, t => t.triggerChannel == 1);
         Assert.True(Listed("0001Peonies001"));
 

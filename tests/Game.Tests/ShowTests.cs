@@ -71,11 +71,12 @@ public class ShowTests
         TestGame.NewShowWithSong();
         Level.songClip = Catalogue.Beat("Test Beat", 8, 60);
         GUI_Result result = TestGame.Get<GUI_Result>();
-        // On every beat, 16 cones (the Fountains rack), one low and three medium shells: the target mix.
+        // On every beat, 16 cones (the Fountains rack) and four 60 mm shells: all low, far from the
+        // target mix (the catalogue's 100 mm shell fits no rack), so one star for the heights.
         for (int i = 0; i < 8; i++) Trigger(i, i, i < 4 ? 1 : 0, shell: i < 4 ? -1 : i == 4 ? 0 : 1);
         TestGame.Play("PanelManager ShowScreen Result");
-        Assert.Equal(new[] { 3, 3, 3, 3 }, new[] { Lit(result.beatSyncSprites), Lit(result.hightLevesSprites), Lit(result.effectVariationSprites), Lit(result.overAllSprites) });
-        // Half a beat off, medium shells only: no beat stars, one for a mix far from the target.
+        Assert.Equal(new[] { 3, 1, 3, 2 }, new[] { Lit(result.beatSyncSprites), Lit(result.hightLevesSprites), Lit(result.effectVariationSprites), Lit(result.overAllSprites) });
+        // Half a beat off: no beat stars.
         Level.DeleteTimeTrigger(0);
         for (int i = 0; i < 8; i++) Trigger(i + 0.5f, i, 0, shell: 1);
         TestGame.Play("PanelManager ShowScreen Placement", "PanelManager ShowScreen Result");
