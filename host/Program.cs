@@ -84,6 +84,10 @@ public static class Program
 
 	static string Lit(UISprite[] stars) => stars.Count(s => s.color == Color.white) + "/" + stars.Length;
 
+	/// <summary>
+	/// One line of the player's input (see the class summary); besides: "set &lt;object&gt; &lt;value&gt;" moves
+	/// a slider or picks a popup list's item.
+	/// </summary>
 	public static void Do(string line)
 	{
 		string[] p = line.Split(new[] { ' ' }, 3);
@@ -97,6 +101,7 @@ public static class Program
 			else if (t != null) Debug.LogError(p[1] + " has no UIInput");
 			return;
 		}
+		if (p[0] == "set" && p.Length == 3) { Set(p[1], p[2]); return; }
 		if (p.Length < 2) { Debug.LogError("Unknown action: " + line); return; }
 		GameObject go = Find(p[0]);
 		if (go == null) return;
@@ -108,6 +113,23 @@ public static class Program
 			case "OnClick": Point(go.transform.position); Send(go, "OnClick", null); break;
 			default: Send(go, p[1], arg); break;
 		}
+	}
+
+	/// <summary>Moves a slider to a value from 0 to 1, or picks one of a popup list's items, as the
+	/// player does; the widget runs its change handlers.</summary>
+	static void Set(string name, string value)
+	{
+		GameObject go = Find(name);
+		if (go == null) return;
+		UISlider slider = go.GetComponent<UISlider>();
+		UIPopupList popup = go.GetComponent<UIPopupList>();
+		try
+		{
+			if (slider != null) slider.value = (float)Convert(value, typeof(float));
+			else if (popup != null && popup.items.Contains(value)) popup.value = value;
+			else Debug.LogError(name + (popup != null ? " has no item " + value : " has no UISlider or UIPopupList"));
+		}
+		catch (Exception e) { Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace); }
 	}
 
 	static GameObject Find(string name)

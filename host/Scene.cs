@@ -261,6 +261,9 @@ public static class Scene
 		GUI_MusicLoad ml = Get<GUI_MusicLoad>();
 		ml.musicLinePrefab = Prefab("MusicLine", typeof(GUI_MusicTrackLineBinding), typeof(UIButtonMessageSS), typeof(UIButton), typeof(BoxCollider), typeof(UIDragScrollView));
 		ml.musicLinePrefabNone = Prefab("MusicLineNone", typeof(GUI_MusicTrackLineBinding));
+		// the choose button: its collider is what the screen enables once a row is picked
+		ml.chooseButton = Fill.Child(MainPanel("MusicLoad"), "chooseButton", typeof(BoxCollider), typeof(UIButton)).GetComponent<BoxCollider>();
+		ml.chooseButton.GetComponent<UIButton>().onClick.Add(new EventDelegate(ml, "SelectMusic"));
 
 		GUI_Placement gp = Get<GUI_Placement>();
 		gp.FrameDragDropItemPrefab = Prefab("PlacementItem", typeof(GUI_ImageButton), typeof(DragDropItem_Placement_SelteRia), typeof(BoxCollider));
@@ -383,7 +386,27 @@ public static class Scene
 		seq.pausebutton.SetActive(false);
 		Get<GUI_MusicLoad>().chooseButton.enabled = false;
 		// the options' volumes reach the menu music as well as the show's source
-		Get<GUI_Options>().musicAudioSources = new[] { Get<BackGoundSound>().audioSource };
+		GUI_Options opt = Get<GUI_Options>();
+		opt.musicAudioSources = new[] { Get<BackGoundSound>().audioSource };
+		OnChange(opt.sliderOverAll, opt, "OnSliderChangeOverall");
+		OnChange(opt.sliderMusic, opt, "OnSliderChangeMusic");
+		OnChange(opt.sliderEffects, opt, "OnSliderChangeEffects");
+		OnChange(opt.languagePopupList, opt, "ChangeLanguage");
+		OnChange(opt.resolutionPopupList, opt, "ChangeResolution");
+		OnChange(opt.toogleWindowMode, opt, "ChangeFullscreenMode");
+		opt.languagePopupList.items.AddRange(Languages);
+	}
+
+	/// <summary>The languages that loka.tsv has entries for, as the game's language popups name them.</summary>
+	public static readonly string[] Languages = { "English", "Deutsch" };
+
+	/// <summary>Wires a slider's, popup list's or toggle's change to the target's handler, as the editor did.</summary>
+	public static void OnChange(Component widget, MonoBehaviour target, string method)
+	{
+		var d = new EventDelegate(target, method);
+		if (widget is UISlider s) s.onChange.Add(d);
+		else if (widget is UIPopupList p) p.onChange.Add(d);
+		else ((UIToggle)widget).onChange.Add(d);
 	}
 
 	/// <summary>

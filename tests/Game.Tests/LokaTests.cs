@@ -53,9 +53,7 @@ public class LokaTests
 	public void LanguageChosenInOptionsRelabelsAndIsBackAfterRestart()
 	{
 		string folder = TestGame.Start();
-		TestGame.Play("PanelManager ShowScreen Options");
-		TestGame.Get<GUI_Options>().languagePopupList.value = "Deutsch";
-		TestGame.Play("Options ChangeLanguage");
+		TestGame.Play("PanelManager ShowScreen Options", "set Options/languagePopupList Deutsch");
 		Assert.Equal("Vorschau", View3DControle.instance.previewButton.label.text);
 		TestGame.Start(folder);
 		Assert.Equal(Loka.Language.German, Loka.instance.activeLanguage);
@@ -71,23 +69,22 @@ public class LokaTests
 	public void VolumesAndWindowModeAreAppliedAndKept()
 	{
 		string folder = TestGame.Start();
-		GUI_Options opt = TestGame.Get<GUI_Options>();
 		TestGame.Play("PanelManager ShowScreen Options", "Options ChangeOverall -0.5", "Options ChangeMusic -2");
 		Assert.Equal(0f, LevelSpecificInstances.instance.audioSource.volume);
-		opt.sliderMusic.value = 0.6f;
-		opt.toogleWindowMode.value = true;
-		TestGame.Play("Options OnSliderChangeMusic", "Options ChangeFullscreenMode");
+		TestGame.Play("set Options/sliderMusic 0.6", "Options/toogleWindowMode OnClick");
 		Assert.Equal(0.3f, LevelSpecificInstances.instance.audioSource.volume, 4);
 		Assert.Equal(0.3f, BackGoundSound.instance.audioSource.volume, 4);
 		Application.Quit();
 		Screen.fullScreen = false;
 		try
 		{
+			TestGame.Play("set Options/resolutionPopupList 1920 x 1080");
+			Assert.Equal(1920, Screen.width);
 			TestGame.Start(folder);
 			Assert.Equal(0.5f, TestGame.Get<GUI_Options>().sliderOverAll.value);
 			Assert.Equal(0.3f, LevelSpecificInstances.instance.audioSource.volume, 4);
 			Assert.True(Screen.fullScreen);
 		}
-		finally { Screen.fullScreen = false; }
+		finally { Screen.SetResolution(1280, 720, false); }
 	}
 }

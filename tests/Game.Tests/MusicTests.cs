@@ -18,7 +18,7 @@ public class MusicTests
 	static void Choose(string title)
 	{
 		GUI_MusicTrackLineBinding row = TestGame.Get<GUI_MusicLoad>().musicTable.GetComponentsInChildren<GUI_MusicTrackLineBinding>().Single(r => r.label.text == title);
-		TestGame.Play("MusicLoad/" + row.name + " OnClick", "MusicLoad SelectMusic", "wait 4");
+		TestGame.Play("MusicLoad/" + row.name + " OnClick", "MusicLoad/chooseButton OnClick", "wait 4");
 	}
 
 	[Fact]
@@ -34,6 +34,9 @@ public class MusicTests
 			c => { converted = c; TestGame.Get<GUI_MusicLoad>().SendMessage("Test", c); });
 		TestGame.Play("wait 0.5");
 		Assert.InRange(converted.length, mp3Length - frame, mp3Length + frame);
+		// the choose button takes no click before a row is picked
+		TestGame.Play("MusicLoad/chooseButton OnClick", "wait 1");
+		Assert.Equal("MusicLoad", pelsara_PanelManager.instance.lastShownScreen);
 		Choose("tone.wav");
 		Assert.Equal("Placement", pelsara_PanelManager.instance.lastShownScreen);
 		Assert.Equal("tone", Show.songClip.name);

@@ -43,6 +43,6 @@ public static class TestGame
     public static void NewShowWithSong()
     {
         Play("PanelManager ShowScreen Choose", "PanelManager ShowScreen LevelSelect", "LevelSelect/Level0 OnClick",
-            "LevelSelect LoadLevel", "wait 2", "MusicLoad/0000000000 OnClick", "MusicLoad SelectMusic", "wait 4");
+            "LevelSelect LoadLevel", "wait 2", "MusicLoad/0000000000 OnClick", "MusicLoad/chooseButton OnClick", "wait 4");
     }
 }
