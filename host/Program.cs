@@ -86,18 +86,19 @@ public static class Program
 
 	/// <summary>
 	/// One line of the player's input (see the class summary); besides: "set &lt;object&gt; &lt;value&gt;" moves
-	/// a slider or picks a popup list's item.
+	/// a slider or picks a popup list's item, "type &lt;object&gt;" with no text clears the UIInput, and
+	/// an object name (or any word) in double quotes may hold spaces.
 	/// </summary>
 	public static void Do(string line)
 	{
-		string[] p = line.Split(new[] { ' ' }, 3);
+		string[] p = Words(line, 3);
 		if (p[0] == "wait") { Run(float.Parse(p[1], System.Globalization.CultureInfo.InvariantCulture)); return; }
 		if (p[0] == "button" && p.Length > 1) { Input.SetButtonDown(p[1]); return; }
-		if (p[0] == "type" && p.Length == 3)
+		if (p[0] == "type" && p.Length > 1)
 		{
 			GameObject t = Find(p[1]);
 			UIInput input = t != null ? t.GetComponent<UIInput>() : null;
-			if (input != null) input.value = p[2];
+			if (input != null) input.value = p.Length > 2 ? p[2] : "";
 			else if (t != null) Debug.LogError(p[1] + " has no UIInput");
 			return;
 		}
@@ -113,6 +114,26 @@ public static class Program
 			case "OnClick": Point(go.transform.position); Send(go, "OnClick", null); break;
 			default: Send(go, p[1], arg); break;
 		}
+	}
+
+	/// <summary>
+	/// The line's words; the last of at most max words holds the rest of the line as it is. A word in
+	/// double quotes may hold spaces: "Twin Peony" OnPress true; "" is an empty word.
+	/// </summary>
+	static string[] Words(string s, int max = int.MaxValue)
+	{
+		var words = new System.Collections.Generic.List<string>();
+		for (int i = 0; i < s.Length; i++)
+		{
+			if (s[i] == ' ') continue;
+			if (words.Count == max - 1) { words.Add(s.Substring(i)); break; }
+			bool quoted = s[i] == '"';
+			int start = quoted ? i + 1 : i, end = s.IndexOf(quoted ? '"' : ' ', start);
+			if (end < 0) end = s.Length;
+			words.Add(s.Substring(start, end - start));
+			i = end;
+		}
+		return words.ToArray();
 	}
 
 	/// <summary>Moves a slider to a value from 0 to 1, or picks one of a popup list's items, as the
@@ -191,27 +212,32 @@ public static class Program
 
 	// ---- messages ----
 
+	// NGUI's own events, which NGUI sends whether or not anything receives them
+	static readonly string[] NGUIEvents = { "OnPress", "OnClick", "OnDrag", "OnDrop" };
+
 	/// <summary>
 	/// Sends the message to the object's components with the argument turned into the receiver's
-	/// parameter type. A method that a message cannot reach (static, or with more parameters that
-	/// have defaults, as pelsara_PanelManager.ShowScreen) is called as the editor-wired button did.
+	/// parameter type. A method that a message cannot reach (static, or with more parameters, as
+	/// pelsara_PanelManager.ShowScreen and HideScreen) is called as the editor-wired button did.
 	/// </summary>
 	static void Send(GameObject go, string message, string arg)
 	{
+		// further words fill further parameters: "PanelManager ShowScreen Help Panel true"
+		string[] words = arg == null ? new string[0] : Words(arg);
 		foreach (MonoBehaviour mb in go.GetComponents<MonoBehaviour>())
 		{
-			MethodInfo m = Method(mb.GetType(), message, arg != null);
+			MethodInfo m = Method(mb.GetType(), message, words.Length);
 			if (m == null) continue;
 			ParameterInfo[] ps = m.GetParameters();
-			object a = ps.Length > 0 ? Convert(arg, ps[0].ParameterType) : null;
+			if (ps.Length <= 1 && words.Length == 1) arg = words[0];
 			if (!m.IsStatic && ps.Length <= 1)
 			{
+				object a = ps.Length > 0 ? Convert(arg, ps[0].ParameterType) : null;
 				if (a == null) go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
 				else go.SendMessage(message, a, SendMessageOptions.DontRequireReceiver);
 				return;
 			}
-			// further words fill further parameters: "PanelManager ShowScreen Help Panel true"
-			string[] words = arg == null ? new string[0] : ps.Length > 1 ? arg.Split(' ') : new[] { arg };
+			if (ps.Length <= 1) words = arg == null ? new string[0] : new[] { arg };
 			object[] all = ps.Select((pi, i) => i < words.Length ? Convert(words[i], pi.ParameterType) : pi.DefaultValue).ToArray();
 			try
 			{
@@ -220,17 +246,17 @@ public static class Program
 			catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace); }
 			return;
 		}
-		Debug.LogError(go.name + " has no receiver for " + message);
+		if (Array.IndexOf(NGUIEvents, message) < 0) Debug.LogError(go.name + " has no receiver for " + message);
 	}
 
-	static MethodInfo Method(Type t, string name, bool withArg)
+	static MethodInfo Method(Type t, string name, int given)
 	{
 		for (; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 			{
 				ParameterInfo[] ps = m.GetParameters();
 				int required = ps.Count(pi => !pi.IsOptional);
-				if (m.Name == name && !m.ContainsGenericParameters && required <= (withArg ? 1 : 0) && (ps.Length > 0 || !withArg)) return m;
+				if (m.Name == name && !m.ContainsGenericParameters && required <= given && (ps.Length > 0 || given == 0)) return m;
 			}
 		return null;
 	}

@@ -10,7 +10,8 @@ using Xunit;
 /// </summary>
 public class ConfiguratorTests
 {
-    const string Open = "PanelManager ShowScreen Configurator_UserConfigurated", Configure = "PanelManager ShowScreen FrameConfigurator";
+    const string Open = "PanelManager ShowScreen Configurator_UserConfigurated", Configure = "PanelManager ShowScreen FrameConfigurator",
+        ToggleFuzes = "PanelManager TogglePanel FrameConfigurator Zuenmethode false false false";
 
     static string[] Drag(string item, int dx, int dy) =>
         new[] { item + " OnPress true", item + " OnDrag 0,2", item + " OnDrag " + dx + "," + dy, item + " OnPress false" };
@@ -31,7 +32,11 @@ public class ConfiguratorTests
         TestGame.Play(Drag("0ConfiguratorItem(Clone)", 470, 228));
         TestGame.Play("FrameConfigurator Preview");
         Assert.Equal(2, LevelSpecificInstances.instance.levelInstances.Count(g => g != null && g.name == "shot"));
-        TestGame.Play(SaveAs("Twin Peony"));
+        // a name typed and cleared again: nothing is saved, the save screen stays for a name
+        const string Name = "type FrameConfigurator/settingsFrameNameInput";
+        TestGame.Play("FrameConfigurator ShowSaveScreen", Name + " Twin Peony", Name, "FrameConfigurator Save");
+        Assert.Equal("FrameConfigurator", pelsara_PanelManager.instance.lastShownScreen);
+        TestGame.Play(Name + " Twin Peony", "FrameConfigurator Save");
         // a cone on the ground rack (catalogue rack 0), on a chain fuze
         TestGame.Play("Configurator_UserConfigurated AddContent floor", "Configurator_UserConfigurated ButtonClickFromImageButton 0", Configure, "wait 1");
         TestGame.Play(Drag("1ConfiguratorItem(Clone)", 270, 168));
@@ -54,6 +59,11 @@ public class ConfiguratorTests
         Assert.Single(comet.triggerChannel.Distinct());
         // the configurator's racks are previews: the sample show (open by default) gained none
         Assert.Equal(2, UserConfigured.instance.GetLevel(-1, 0).placedObjects.Length);
+        // a name with a space, in quotes: the rack is dragged from the placement list into the venue
+        TestGame.NewShowWithSong();
+        TestGame.Play("Placement AddContent high60", "\"Twin Peony\" OnPress true", "\"Twin Peony\" OnDrag 0,2", "\"Twin Peony\" OnDrag 700,248", "\"Twin Peony\" OnPress false");
+        Assert.Equal(twin.userConfiguredFrameID, Assert.Single(Level.instance.userConfiguratedLevelref.placedObjects).userConfiguredFrameID);
+        Assert.Empty(EngineLoop.Exceptions);
     }
 
     [Fact]
@@ -66,12 +76,14 @@ public class ConfiguratorTests
         // its four shells come back as items on the pipes, without new store entries
         Assert.Equal(4, Object.FindObjectsOfType(typeof(DragDropItem_SelteRia)).Count(d => ((DragDropItem_SelteRia)d).transform.parent.name == "PipeIcon3D(Clone)"));
         Assert.Equal(4, UserConfigured.instance.shells.Length);
-        TestGame.Play("FrameConfigurator InitZuendmethode", "FrameConfigurator SelectFuze 1");
+        // the fuze panel toggled open, as its button does, fills itself
+        TestGame.Play(ToggleFuzes, "FrameConfigurator SelectFuze 1");
         Assert.Equal(0, peonies.fuzeIDOverride);
         Assert.Equal(4, peonies.triggerChannel.Distinct().Count());
-        TestGame.Play("FrameConfigurator SaveFuze");
+        TestGame.Play("FrameConfigurator SaveFuze", ToggleFuzes);
         Assert.Equal(1, peonies.fuzeIDOverride);
         Assert.Single(peonies.triggerChannel.Distinct());
+        Assert.False(Scene.Find("FrameConfigurator/Zuenmethode").GetComponent<pelsara_Panel>().m_ToggleState);
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -114,6 +126,8 @@ public class ConfiguratorTests
         EffektInfo info = TestGame.Get<EffektInfo>();
         Assert.Equal("Red Peony", info.labelHead.text);
         Assert.Equal("Calibre: 60 mm\n\nClimb height: 60 m\nClimb time: " + 2.5f + " s\nEffect time: 3 s\n\nA red peony burst.", info.labelDescription.text);
+        TestGame.Play("PanelManager HideScreen EffectInfo \"\" false");
+        Assert.False(Scene.Find("EffectInfo/Panel").GetComponent<pelsara_Panel>().m_Shown);
         Assert.Empty(EngineLoop.Exceptions);
     }
 }
