@@ -63,8 +63,6 @@ public static class Scene
 	/// <summary>A scene's own: every scene that fires effects holds them (main for the configurator's preview, a venue for the show).</summary>
 	static readonly Type[] Effects = { typeof(TriggerMechanic), typeof(TimeSinceLevelStarted), typeof(LevelSpecificInstances) };
 	static readonly Type[] VenueOwn = { typeof(CameraMechanic), typeof(CamMoveSwitcher), typeof(CameraMovement), typeof(Placement) };
-	/// <summary>The languages that loka.tsv has entries for, as the game's popups name them.</summary>
-	public static readonly List<string> Languages = new List<string> { "English", "Deutsch" };
 
 	public static GameObject Prefab(string name, params Type[] comps) => Fill.Child(Prefabs.transform, name, comps);
 
@@ -129,7 +127,8 @@ public static class Scene
 		GameObject go = Fill.Child(holder.transform, "LanguageChoose", typeof(GUI_LanguageWindow));
 		GUI_LanguageWindow w = go.GetComponent<GUI_LanguageWindow>();
 		w.languagePopupList = Fill.Child(go.transform, "languagePopupList", typeof(UIPopupList)).GetComponent<UIPopupList>();
-		w.languagePopupList.items = new List<string>(Languages);
+		w.languagePopupList.items.AddRange(Languages);
+		OnChange(w.languagePopupList, w, "ChangeLanguage");
 		UIButtonMessageSS button = Fill.Child(go.transform, "Continue", typeof(UIButtonMessageSS), typeof(BoxCollider)).GetComponent<UIButtonMessageSS>();
 		button.target = go;
 		button.functionName = "Load";
@@ -329,6 +328,9 @@ public static class Scene
 		GUI_MusicLoad ml = Get<GUI_MusicLoad>();
 		ml.musicLinePrefab = Prefab("MusicLine", typeof(GUI_MusicTrackLineBinding), typeof(UIButtonMessageSS), typeof(UIButton), typeof(BoxCollider), typeof(UIDragScrollView));
 		ml.musicLinePrefabNone = Prefab("MusicLineNone", typeof(GUI_MusicTrackLineBinding));
+		// the choose button: its collider is what the screen enables once a row is picked
+		ml.chooseButton = Fill.Child(MainPanel("MusicLoad"), "chooseButton", typeof(BoxCollider), typeof(UIButton)).GetComponent<BoxCollider>();
+		ml.chooseButton.GetComponent<UIButton>().onClick.Add(new EventDelegate(ml, "SelectMusic"));
 
 		GUI_Placement gp = Get<GUI_Placement>();
 		gp.FrameDragDropItemPrefab = Prefab("PlacementItem", typeof(GUI_ImageButton), typeof(DragDropItem_Placement_SelteRia), typeof(BoxCollider));
@@ -471,7 +473,27 @@ public static class Scene
 		seq.pausebutton.SetActive(false);
 		Get<GUI_MusicLoad>().chooseButton.enabled = false;
 		// the options' volumes reach the menu music as well as the show's source
-		Get<GUI_Options>().musicAudioSources = new[] { Get<BackGoundSound>().audioSource };
+		GUI_Options opt = Get<GUI_Options>();
+		opt.musicAudioSources = new[] { Get<BackGoundSound>().audioSource };
+		OnChange(opt.sliderOverAll, opt, "OnSliderChangeOverall");
+		OnChange(opt.sliderMusic, opt, "OnSliderChangeMusic");
+		OnChange(opt.sliderEffects, opt, "OnSliderChangeEffects");
+		OnChange(opt.languagePopupList, opt, "ChangeLanguage");
+		OnChange(opt.resolutionPopupList, opt, "ChangeResolution");
+		OnChange(opt.toogleWindowMode, opt, "ChangeFullscreenMode");
+		opt.languagePopupList.items.AddRange(Languages);
+	}
+
+	/// <summary>The languages that loka.tsv has entries for, as the game's language popups name them.</summary>
+	public static readonly string[] Languages = { "English", "Deutsch" };
+
+	/// <summary>Wires a slider's, popup list's or toggle's change to the target's handler, as the editor did.</summary>
+	public static void OnChange(Component widget, MonoBehaviour target, string method)
+	{
+		var d = new EventDelegate(target, method);
+		if (widget is UISlider s) s.onChange.Add(d);
+		else if (widget is UIPopupList p) p.onChange.Add(d);
+		else ((UIToggle)widget).onChange.Add(d);
 	}
 
 	/// <summary>

@@ -20,47 +20,52 @@ public class LokaTests
 		Assert.Equal(Loka.Language.English, loka.activeLanguage);
 	}
 
-	/// <summary>The language scene as it would hold its window: built and woken by hand (the host starts in "main").</summary>
-	static GUI_LanguageWindow LanguageScene()
+	static string Label(string name) => Scene.Find(name).GetComponent<UILabel>().text;
+
+	[Fact]
+	public void FirstStartAsksTheLanguageLaterStartsGoStraightToTheMenu()
 	{
-		GameObject go = new GameObject("LanguageChoose");
-		go.SetActive(false);
-		GUI_LanguageWindow w = Fill.Add<GUI_LanguageWindow>(go);
-		Fill.Comp(w);
-		go.SetActive(true);
-		EngineLoop.Frame();
-		return w;
+		// the splash, then the window with the system language preselected
+		string folder = TestGame.Start(language: null);
+		Assert.Equal("LanguageChoose", Application.loadedLevelName);
+		Assert.Equal(new[] { "English", "Deutsch" }, Scene.Find("languagePopupList").GetComponent<UIPopupList>().items);
+		Assert.Equal("English", Scene.Find("languagePopupList").GetComponent<UIPopupList>().value);
+		TestGame.Play("set LanguageChoose/languagePopupList Deutsch", "LanguageChoose/Continue OnClick");
+		Assert.Equal("MainMenu", pelsara_PanelManager.instance.lastShownScreen);
+		Assert.Equal("Spielen", Label("PlayLabel"));
+		Assert.Equal("2.8", Label("Version"));
+		Assert.Equal("LogoGerman", Scene.Find("Logo").GetComponent<UITexture>().mainTexture.name);
+
+		// a second start passes the window by itself; the racks' label is smaller in German once the menu shows again
+		TestGame.Start(folder, language: null);
+		Assert.Equal("main", Application.loadedLevelName);
+		Assert.Equal("Spielen", Label("PlayLabel"));
+		TestGame.Play("PanelManager ShowScreen Options", "PanelManager ShowScreen MainMenu");
+		Assert.Equal(12, Scene.Find("RacksLabel").GetComponent<UILabel>().fontSize);
+		Assert.Empty(EngineLoop.Exceptions);
 	}
 
 	[Fact]
-	public void FirstStartChoosesTheLanguageLaterStartsGoToMain()
+	public void QuitEndsTheLoop()
 	{
-		string folder = TestGame.Start();
-		GUI_LanguageWindow w = LanguageScene();
-		Assert.Equal("English", w.languagePopupList.value);
-		Assert.NotEqual("main", Application.loadedLevelName);
-		w.languagePopupList.value = "French";
-		w.ChangeLanguage();
-		TestGame.Start(folder);
-		w = LanguageScene();
-		Assert.Equal("French", w.languagePopupList.value);
-		Assert.Equal("main", Application.loadedLevelName);
-		Assert.Equal(Loka.Language.French, Loka.instance.activeLanguage);
-		Assert.Empty(EngineLoop.Exceptions);
+		TestGame.Start();
+		TestGame.Play("MainMenu/Panel/Quit OnClick");
+		int frame = Time.frameCount;
+		TestGame.Play("wait 1", "PanelManager ShowScreen Options");
+		Assert.Equal(frame, Time.frameCount);
+		Assert.True(EngineLoop.HasQuit);
 	}
 
 	[Fact]
 	public void LanguageChosenInOptionsRelabelsAndIsBackAfterRestart()
 	{
 		string folder = TestGame.Start();
-		TestGame.Play("PanelManager ShowScreen Options");
-		TestGame.Get<GUI_Options>().languagePopupList.value = "Deutsch";
-		TestGame.Play("Options ChangeLanguage");
-		Assert.Equal("Vorschau", View3DControle.instance.previewButton.label.text);
+		TestGame.Play("PanelManager ShowScreen Options", "set Options/languagePopupList Deutsch");
+		Assert.Equal("Vorschau", Label("previewButton"));
 		TestGame.Start(folder);
 		Assert.Equal(Loka.Language.German, Loka.instance.activeLanguage);
 		Assert.Equal("Deutsch", TestGame.Get<GUI_Options>().languagePopupList.value);
-		Assert.Equal("Vorschau", View3DControle.instance.previewButton.label.text);
+		Assert.Equal("Vorschau", Label("previewButton"));
 		// the load list dates its sample show in the language's format
 		TestGame.Play("PanelManager ShowScreen Choose", "Choose LoadSzenarios", "PanelManager ShowScreen LoadLevel", "LoadLevel/0000000000_Level OnClick");
 		Assert.Equal("Erstellt: " + DateTime.FromBinary(-8587987110386475025).ToString("dd MM yyyy HH:mm"), TestGame.Get<GUI_LoadLevel>().labelDescription.text);
@@ -71,23 +76,22 @@ public class LokaTests
 	public void VolumesAndWindowModeAreAppliedAndKept()
 	{
 		string folder = TestGame.Start();
-		GUI_Options opt = TestGame.Get<GUI_Options>();
 		TestGame.Play("PanelManager ShowScreen Options", "Options ChangeOverall -0.5", "Options ChangeMusic -2");
 		Assert.Equal(0f, LevelSpecificInstances.instance.audioSource.volume);
-		opt.sliderMusic.value = 0.6f;
-		opt.toogleWindowMode.value = true;
-		TestGame.Play("Options OnSliderChangeMusic", "Options ChangeFullscreenMode");
+		TestGame.Play("set Options/sliderMusic 0.6", "Options/toogleWindowMode OnClick");
 		Assert.Equal(0.3f, LevelSpecificInstances.instance.audioSource.volume, 4);
 		Assert.Equal(0.3f, BackGoundSound.instance.audioSource.volume, 4);
 		Application.Quit();
 		Screen.fullScreen = false;
 		try
 		{
+			TestGame.Play("set Options/resolutionPopupList 1920 x 1080");
+			Assert.Equal(1920, Screen.width);
 			TestGame.Start(folder);
 			Assert.Equal(0.5f, TestGame.Get<GUI_Options>().sliderOverAll.value);
 			Assert.Equal(0.3f, LevelSpecificInstances.instance.audioSource.volume, 4);
 			Assert.True(Screen.fullScreen);
 		}
-		finally { Screen.fullScreen = false; }
+		finally { Screen.SetResolution(1280, 720, false); }
 	}
 }

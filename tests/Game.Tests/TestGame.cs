@@ -23,7 +23,7 @@ public static class TestGame
         Application.persistentDataPath = Path.Combine(folder, "persistent");
         Program.Start();
         if (language != null && Application.loadedLevelName == "LanguageChoose")
-            Play("LanguageChoose/Continue OnClick");
+            Play("set LanguageChoose/languagePopupList " + language, "LanguageChoose/Continue OnClick");
         return folder;
     }
 
@@ -46,6 +46,6 @@ public static class TestGame
     public static void NewShowWithSong()
     {
         Play("PanelManager ShowScreen Choose", "PanelManager ShowScreen LevelSelect", "LevelSelect/Level0 OnClick",
-            "LevelSelect LoadLevel", "wait 2", "MusicLoad/0000000000 OnClick", "MusicLoad SelectMusic", "wait 4");
+            "LevelSelect LoadLevel", "wait 2", "MusicLoad/0000000000 OnClick", "MusicLoad/chooseButton OnClick", "wait 4");
     }
 }
