@@ -8,16 +8,18 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// The start: plays the engine's part. It loads the first scene (the splash, then the language
-/// window, then the main menu, as the game goes on by itself) and runs the player loop, reading the player's input from standard input, one action a line:
+/// window, then the main menu, as the game goes on by itself) and runs the player loop, reading the
+/// player's input from standard input, one action a line:
 ///   &lt;object&gt; &lt;message&gt; [argument]   send the message as a button (or NGUI) would
-///   type &lt;object&gt; &lt;text&gt;            put the text into that object's UIInput
+///   set &lt;object&gt; &lt;value&gt;            move a slider or pick a popup list's item
+///   type &lt;object&gt; [text]            put the text into that object's UIInput (none clears it)
 ///   wait &lt;seconds&gt;                  run frames for that long
 ///   button &lt;name&gt;                   press an input button (as "Pause") for the next frame
-///   mouse &lt;x&gt;,&lt;y&gt; [down|up]          move the mouse to a screen point, pressing or releasing there
+///   mouse &lt;x&gt;,&lt;y&gt; [down|up]        move the mouse to a screen point, pressing or releasing there
 ///   quit
-/// Lines starting with # are comments. OnPress/OnDrag/OnClick go through a pointer as NGUI's
-/// UICamera would: it sets its event state, moves the mouse and, on a release after a drag,
-/// sends OnDrop to what lies under the pointer.
+/// Lines starting with # are comments; a word in double quotes may hold spaces. OnPress/OnDrag/OnClick
+/// go through a pointer as NGUI's UICamera would: it sets its event state, moves the mouse and, on a
+/// release after a drag, sends OnDrop to what lies under the pointer.
 /// </summary>
 public static class Program
 {
@@ -87,11 +89,7 @@ public static class Program
 
 	static string Lit(UISprite[] stars) => stars.Count(s => s.color == Color.white) + "/" + stars.Length;
 
-	/// <summary>
-	/// One line of the player's input (see the class summary); besides: "set &lt;object&gt; &lt;value&gt;" moves
-	/// a slider or picks a popup list's item, "type &lt;object&gt;" with no text clears the UIInput, and
-	/// an object name (or any word) in double quotes may hold spaces.
-	/// </summary>
+	/// <summary>One line of the player's input (see the class summary).</summary>
 	public static void Do(string line)
 	{
 		string[] p = Words(line, 3);
