@@ -11,8 +11,8 @@ using System.Collections.Generic;
 /// m_CallAfterShow / m_CallAfterHide when the panel arrives.
 /// A panel is active while shown and turns inactive once it has reached its off pose (its widgets'
 /// OnEnable/OnDisable follow the screen); the screens' components sit on the screen objects above
-/// the panels, so they are found by FindObjectOfType and run coroutines while hidden. Moves run on real time, so they go on while the pause
-/// screen holds Time.timeScale at 0.
+/// the panels, so they are found by FindObjectOfType and run coroutines while hidden. Moves run on
+/// real time, so they go on while the pause screen holds Time.timeScale at 0.
 /// Flags: ShowScreen's first flag, additive, keeps the other shown panels (overlays pass true). The
 /// first flag of the other methods (after TogglePanelToStateInst's state) and ShowScreen's second is
 /// instant: the panels take their poses at once and both calls are sent. The two flags after instant

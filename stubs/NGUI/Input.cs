@@ -3,7 +3,8 @@
 // drops as the messages NGUI sends (OnClick, OnPress(bool), OnDrag(Vector2), OnDrop(GameObject)) and sets
 // UICamera's static event state beforehand, so no raycasting is done here. Sliders, popup lists and toggles
 // run their onChange handlers when the player changes their value (after their Start, so values set while
-// the scene wakes run none; a popup list runs them at its Start for the item it holds); a button runs its onClick handlers when clicked while enabled.
+// the scene wakes run none; a popup list runs them at its Start for the item it holds); a button runs its
+// onClick handlers when clicked while enabled.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
