@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Settings' catalogue in its plainest form, as the editor would have authored it: two fuzes, two
-/// shells, two cones, two racks (frame prefabs with their pipes), a few colours, one level, one
+/// shells, two cones, three racks (frame prefabs with their pipes), a few colours, one level, one
 /// track made of real samples, the sounds, and the store's authored racks. Art is left out.
 /// </summary>
 public static class Catalogue
@@ -25,7 +25,8 @@ public static class Catalogue
 		s.previewNone = Cone(-1, "None", 3, 5, EffectColors.silver);
 		s.frames = new[] {
 			Frame(0, "Ground rack 4x1", Set_EffectType.floor, 4, 1, 1),
-			Frame(1, "Mortar rack 2x2", Set_EffectType.high60, 2, 2, 0) };
+			Frame(1, "Mortar rack 2x2", Set_EffectType.high60, 2, 2, 0),
+			Frame(2, "Mortar rack 100 mm 2x2", Set_EffectType.high100, 2, 2, 0) };
 		s.colors = new[] {
 			new Set_Color { colorID = 0, name = "red", color = Color.red },
 			new Set_Color { colorID = 1, name = "green", color = Color.green },
@@ -60,7 +61,7 @@ public static class Catalogue
 				populatedPipeUserConfiguredShellID = new int[0], populatedPipeUserConfiguredConeID = new[] { 0, 1, 2, 3 }, triggerChannel = new[] { 4, 4, 4, 4 } } };
 		uc.levels = new[] { new UserConfiguredLevel { name = "$_SAMPLE_HARBOUR", isSzenario = true, userConfiguredLevelID = 0, levelID = 0, assetpath = "preconfigured", songpath = "0",
 			placedObjects = new[] { new PlacedObject { placedObjectID = 0, userConfiguredFrameID = 1, position = new Vector3(-8, 0, 0) }, new PlacedObject { placedObjectID = 1, userConfiguredFrameID = 0, position = new Vector3(8, 0, 0) } },
-			timeTriggers = new[] { Trigger(0, 4, 1, 6, 1, 1, -1, 0, 0), Trigger(1, 0, 3, 5.5f, 2, 0, 0, 1, 0), Trigger(2, 1, 5, 7.5f, 3, 0, 1, 1, 1), Trigger(3, 2, 7, 5.5f, 4, 0, 2, 1, 2), Trigger(4, 3, 9, 7.5f, 5, 0, 3, 1, 3) } } };
+			timeTriggers = new[] { Trigger(0, 4, 1, 6, 1, 1, -1, 0, 0), Trigger(1, 0, 3, 5.5f, 2, 0, 0, 1, 0), Trigger(2, 1, 5, 5.5f, 3, 0, 1, 1, 1), Trigger(3, 2, 7, 5.5f, 4, 0, 2, 1, 2), Trigger(4, 3, 9, 5.5f, 5, 0, 3, 1, 3) } } };
 	}
 
 	static UserConfiguredTimeTrigger Trigger(int id, int channel, float start, float duration, int line, int ucf, int shell, int placed, int pipe)

@@ -88,14 +88,26 @@ public class ShowTests
     public void StarsFollowTheBeatsTheMixAndTheVariety()
     {
         TestGame.Start();
+        // A rack of two 100 mm shells (pipes 0 and 3) in the catalogue's mortar rack for them, built as a player does
+        TestGame.Play("PanelManager ShowScreen Configurator_UserConfigurated", "Configurator_UserConfigurated SwitchDisplayMode x",
+            "Configurator_UserConfigurated AddContent high100", "Configurator_UserConfigurated ButtonClickFromImageButton 2", "PanelManager ShowScreen FrameConfigurator", "wait 1");
+        foreach (string to in new[] { "410,168", "470,228" })
+            TestGame.Play("1ConfiguratorItem(Clone) OnPress true", "1ConfiguratorItem(Clone) OnDrag 0,2", "1ConfiguratorItem(Clone) OnDrag " + to, "1ConfiguratorItem(Clone) OnPress false");
+        TestGame.Play("FrameConfigurator ShowSaveScreen", "type FrameConfigurator/settingsFrameNameInput Chrysanthemums", "FrameConfigurator Save");
+        UserConfiguredFrame gold = UserConfigured.instance.frames.Single(f => f.name == "Chrysanthemums");
         TestGame.NewShowWithSong();
         Level.songClip = Catalogue.Beat("Test Beat", 8, 60);
         GUI_Result result = TestGame.Get<GUI_Result>();
         // On every beat, 16 cones (the Fountains rack) and four 60 mm shells: all low, far from the
-        // target mix (the catalogue's 100 mm shell fits no rack), so one star for the heights.
+        // target mix, so one star for the heights.
         for (int i = 0; i < 8; i++) Trigger(i, i, i < 4 ? 1 : 0, shell: i < 4 ? -1 : i == 4 ? 0 : 1);
         TestGame.Play("PanelManager ShowScreen Result");
         Assert.Equal(new[] { 3, 1, 3, 2 }, new[] { Lit(result.beatSyncSprites), Lit(result.hightLevesSprites), Lit(result.effectVariationSprites), Lit(result.overAllSprites) });
+        // 12 cones and the two 100 mm shells: 86 % low, 14 % medium, near the target mix.
+        Level.DeleteTimeTrigger(0);
+        for (int i = 0; i < 5; i++) Trigger(i, i, i < 3 ? 1 : gold.userConfiguredFrameID, shell: i < 3 ? -1 : gold.populatedPipeUserConfiguredShellID[(i - 3) * 3]);
+        TestGame.Play("PanelManager ShowScreen Placement", "PanelManager ShowScreen Result");
+        Assert.Equal(new[] { 3, 3, 3, 3 }, new[] { Lit(result.beatSyncSprites), Lit(result.hightLevesSprites), Lit(result.effectVariationSprites), Lit(result.overAllSprites) });
         // Half a beat off: no beat stars.
         Level.DeleteTimeTrigger(0);
         for (int i = 0; i < 8; i++) Trigger(i + 0.5f, i, 0, shell: 1);
