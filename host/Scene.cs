@@ -167,7 +167,6 @@ public static class Scene
 		UICam.orthographic = true;
 		UICam.orthographicSize = UnityEngine.Screen.height / 2f;
 		UICam.cullingMask = 1 << UILayer;
-		UICam.depth = 10;
 		GameObject drag = Fill.Child(UIRoot.transform, "DragDropRoot", typeof(UIDragDropRoot), typeof(Snapper));
 		Fill.Registered[typeof(UIDragDropRoot)] = drag.GetComponent<UIDragDropRoot>();
 		drag.GetComponent<Snapper>().mTrans = Fill.Child(drag.transform, "SnapPoint", typeof(UIAnchor)).transform;

@@ -9,7 +9,7 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum SystemLanguage { Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian, Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean, Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian, Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, Unknown }
+	public enum SystemLanguage { English = 10 }
 
 	public static class Application
 	{
@@ -21,7 +21,6 @@ namespace UnityEngine
 		public static int loadedLevel { get; internal set; }
 		public static string loadedLevelName { get; internal set; } = "";
 		public static SystemLanguage systemLanguage => SystemLanguage.English;
-		public static bool isPlaying => true;
 
 		public static void LoadLevel(string name) { EngineLoop.pendingLevel = name; }
 		public static AsyncOperation LoadLevelAsync(string name)
@@ -48,16 +47,7 @@ namespace UnityEngine
 		public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z, Delete = 127,
-		KeypadEnter = 271, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		F1 = 282, F2, F3, F4, F5, F6, F7, F8, F9, F10, F11, F12,
-		RightShift = 303, LeftShift, RightControl, LeftControl, RightAlt, LeftAlt,
-		Mouse0 = 323, Mouse1, Mouse2
-	}
+	public enum KeyCode { Return = 13, Space = 32, A = 97 }
 
 	/// <summary>Input devices are not read: the host and the tests set the state with the Set* members
 	/// (not Unity API). SetButtonDown/SetMouseButton(down) count as "down" during the next frame only.</summary>
@@ -69,7 +59,6 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; set; }
 		public static bool GetKey(KeyCode key) => held.Contains(K(key));
-		public static bool GetKey(string name) => held.Contains(name.ToLowerInvariant());
 		public static bool GetKeyDown(KeyCode key) => Down(K(key));
 		public static bool GetKeyDown(string name) => Down(name.ToLowerInvariant());
 		public static bool GetButtonDown(string buttonName) => Down("button:" + buttonName);
@@ -109,7 +98,6 @@ namespace UnityEngine
 			}
 		}
 		public static bool HasKey(string key) => Prefs.ContainsKey(key);
-		public static float GetFloat(string key) => GetFloat(key, 0f);
 		public static float GetFloat(string key, float defaultValue) => Prefs.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
 		public static string GetString(string key) => GetString(key, "");
 		public static string GetString(string key, string defaultValue) => Prefs.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
@@ -128,8 +116,6 @@ namespace UnityEngine
 	{
 		// No asset folder exists: every load gives null.
 		public static Object Load(string path) => null;
-		public static Object Load(string path, Type systemTypeInstance) => null;
-		public static T Load<T>(string path) where T : Object => null;
 		public static Object LoadAssetAtPath(string assetPath, Type type) => null;
 		public static Object[] FindObjectsOfTypeAll(Type type) => Object.FindAll(type);
 		public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { done = true };

@@ -7,7 +7,7 @@ using NAudio.Wave;
 
 namespace UnityEngine
 {
-	public enum AudioType { UNKNOWN = 0, ACC = 1, AIFF = 2, IT = 10, MOD = 12, MPEG = 13, OGGVORBIS = 14, S3M = 17, WAV = 20, XM = 21 }
+	public enum AudioType { WAV = 20 }
 
 	public sealed class AudioClip : Object
 	{
@@ -21,17 +21,13 @@ namespace UnityEngine
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool _3D, bool stream)
 			=> new AudioClip { m_name = name, m_channels = channels, m_frequency = frequency, data = new float[lengthSamples * channels] };
 
-		public bool GetData(float[] data, int offsetSamples)
+		public bool GetData(float[] data, int offsetSamples) => Copy(data, offsetSamples, true);
+		public bool SetData(float[] data, int offsetSamples) => Copy(data, offsetSamples, false);
+		bool Copy(float[] buf, int offsetSamples, bool get)
 		{
-			int start = offsetSamples * m_channels, n = Math.Max(0, Math.Min(data.Length, this.data.Length - start));
-			Array.Copy(this.data, start, data, 0, n);
-			Array.Clear(data, n, data.Length - n);
-			return true;
-		}
-		public bool SetData(float[] data, int offsetSamples)
-		{
-			int start = offsetSamples * m_channels, n = Math.Max(0, Math.Min(data.Length, this.data.Length - start));
-			Array.Copy(data, 0, this.data, start, n);
+			int start = offsetSamples * m_channels, n = Math.Max(0, Math.Min(buf.Length, data.Length - start));
+			if (get) { Array.Copy(data, start, buf, 0, n); Array.Clear(buf, n, buf.Length - n); }
+			else Array.Copy(buf, 0, data, start, n);
 			return true;
 		}
 	}
@@ -61,11 +57,7 @@ namespace UnityEngine
 
 		public bool isPlaying { get { Advance(); return playing; } }
 		public float time { get { Advance(); return posAtMark; } set { Advance(); Mark(Mathf.Clamp(value, 0, Length)); } }
-		public int timeSamples
-		{
-			get { return m_clip != null ? (int)(time * m_clip.frequency) : 0; }
-			set { if (m_clip != null) time = (float)value / m_clip.frequency; }
-		}
+		public int timeSamples => m_clip != null ? (int)(time * m_clip.frequency) : 0;
 
 		public void Play() { Advance(); Mark(playing ? 0 : posAtMark); playing = m_clip != null; }
 		public void Stop() { playing = false; Mark(0); }
@@ -74,12 +66,11 @@ namespace UnityEngine
 		internal override void EngineEnable() { if (playOnAwake && m_clip != null) { Mark(0); playing = true; } }
 	}
 
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		readonly int frame;
 		readonly byte[] data;
 		public string url { get; }
-		public string error { get; }
 
 		public WWW(string url)
 		{
@@ -88,13 +79,10 @@ namespace UnityEngine
 			string path = url.StartsWith("file://") ? url.Substring(7) : url;
 			if (!File.Exists(path) && File.Exists(Uri.UnescapeDataString(path))) path = Uri.UnescapeDataString(path);
 			try { data = File.ReadAllBytes(path); }
-			catch (Exception e) { error = "Couldn't open file " + path + ": " + e.Message; }
+			catch { }
 		}
 
 		public bool isDone => Time.frameCount > frame;
-		public float progress => isDone ? 1f : 0f;
-		public byte[] bytes => data ?? new byte[0];
-		public string text => data == null ? "" : System.Text.Encoding.UTF8.GetString(data);
 		public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)
 		{
 			if (data == null) return null;
@@ -113,10 +101,9 @@ namespace UnityEngine
 			}
 			catch (Exception e)
 			{
-				Debug.LogError("Error: Cannot create FMOD::Sound instance for resource " + url + ", (" + e.Message + ")");
+				Debug.LogError("Cannot create FMOD::Sound instance for resource " + url + ", (" + e.Message + ")");
 				return null;
 			}
 		}
-		public void Dispose() { }
 	}
 }

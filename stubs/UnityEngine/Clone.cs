@@ -9,29 +9,18 @@ namespace UnityEngine
 {
 	static class Clone
 	{
-		internal static Object Instantiate(Object original, Action<Transform> place)
+		internal static GameObject Instantiate(GameObject src, Action<Transform> place)
 		{
-			if (original is GameObject || original is Component)
-			{
-				GameObject src = original is Component oc ? oc.go : (GameObject)original;
-				var map = new Dictionary<Object, Object>();
-				GameObject root = CopyTree(src, map);
-				root.m_name = src.m_name + "(Clone)";
-				foreach (var kv in map)
-					if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map);
-				if (place != null) place(root.transform);
-				else { root.transform.lp = src.transform.position; root.transform.lr = src.transform.rotation; }
-				foreach (var kv in map) if (kv.Value is Component cc) cc.EngineCopied();
-				EngineLoop.ActiveChanged(root, false);
-				return map[original];
-			}
-			Object o = (Object)MemberwiseCopy(original);
-			o.id = Object.NewId(); o.m_name = original.m_name + "(Clone)";
-			return o;
+			var map = new Dictionary<Object, Object>();
+			GameObject root = CopyTree(src, map);
+			root.m_name = src.m_name + "(Clone)";
+			foreach (var kv in map)
+				if (kv.Key is Component c && !(c is Transform)) CopyFields(c, kv.Value, map);
+			if (place != null) place(root.transform);
+			else { root.transform.lp = src.transform.position; root.transform.lr = src.transform.rotation; }
+			EngineLoop.ActiveChanged(root, false);
+			return root;
 		}
-
-		static readonly MethodInfo memberwise = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
-		static object MemberwiseCopy(object o) => memberwise.Invoke(o, null);
 
 		static GameObject CopyTree(GameObject src, Dictionary<Object, Object> map)
 		{

@@ -18,7 +18,7 @@ namespace UnityEngine
 		internal static List<AsyncOperation> asyncOps = new List<AsyncOperation>();
 		internal static string pendingLevel;
 		static float fixedAcc;
-		internal class Timer { public float at; public MonoBehaviour owner; public string name; public Action action; }
+		internal class Timer { public float at; public MonoBehaviour owner; public Action action; }
 
 		/// <summary>Builds the objects of the scene being loaded, as its scene file would (no scene files
 		/// exist: the host sets it). Not Unity API.</summary>
@@ -88,7 +88,6 @@ namespace UnityEngine
 			PlayerPrefs.cache = null;
 			Input.Reset();
 			Random.rng = new System.Random(1);
-			Physics.Reset();
 			Exceptions.Clear();
 		}
 
@@ -97,10 +96,10 @@ namespace UnityEngine
 			var l = new List<MonoBehaviour>();
 			foreach (GameObject g in objects.ToArray())
 				if (g.activeInHierarchy)
-					foreach (Component c in g.comps) if (c is MonoBehaviour b && b.Enabled && b.awoken && !b.destroyed) l.Add(b);
+					foreach (Component c in g.comps) if (c is MonoBehaviour b && b.enabled && b.awoken && !b.destroyed) l.Add(b);
 			return l;
 		}
-		static bool Alive(MonoBehaviour b) => !b.destroyed && b.Enabled && b.go.activeInHierarchy;
+		static bool Alive(MonoBehaviour b) => !b.destroyed && b.enabled && b.go.activeInHierarchy;
 
 		static void EndOfFrame()
 		{
@@ -130,7 +129,7 @@ namespace UnityEngine
 			if (c.destroyed || !c.go.activeInHierarchy) return;
 			if (!c.awoken) { c.awoken = true; if (c is MonoBehaviour) Call(c, "Awake"); }
 			if (c.destroyed || !c.go.activeInHierarchy) return;
-			if (c is Behaviour b) { if (b.Enabled) { Call(c, "OnEnable"); c.EngineEnable(); } }
+			if (c is Behaviour b) { if (b.enabled) { Call(c, "OnEnable"); c.EngineEnable(); } }
 			else c.EngineEnable();
 		}
 
@@ -150,8 +149,8 @@ namespace UnityEngine
 		{
 			foreach (Component c in g.comps.ToArray())
 			{
-				if (c is Behaviour b && b.Enabled && c.awoken && !c.destroyed) Call(c, "OnDisable");
-				if (c is MonoBehaviour) foreach (Coroutine co in coroutines) if (co.owner == c) co.done = true;
+				if (c is Behaviour b && b.enabled && c.awoken && !c.destroyed) Call(c, "OnDisable");
+				if (c is MonoBehaviour) StopCoroutines(c);
 			}
 			foreach (Transform t in g.transform.children.ToArray()) if (t.go.m_active) Deactivate(t.go);
 		}
@@ -166,16 +165,14 @@ namespace UnityEngine
 				if (g.transform.m_parent != null) g.transform.m_parent.children.Remove(g.transform);
 				g.transform.m_parent = null;
 			}
-			else if (o is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
 			else if (o is Component c)
 			{
-				if (c is Behaviour b && b.Enabled && c.awoken && c.go.activeInHierarchy) Call(c, "OnDisable");
+				if (c is Behaviour b && b.enabled && c.awoken && c.go.activeInHierarchy) Call(c, "OnDisable");
 				if (c.awoken && c is MonoBehaviour) Call(c, "OnDestroy");
 				c.destroyed = true;
 				c.go.comps.Remove(c);
-				coroutines.ForEach(co => { if (co.owner == c) co.done = true; });
+				StopCoroutines(c);
 			}
-			else o.destroyed = true;
 		}
 		static void DestroyTree(GameObject g)
 		{
@@ -183,7 +180,7 @@ namespace UnityEngine
 			{
 				if (c.awoken && c is MonoBehaviour) Call(c, "OnDestroy");
 				c.destroyed = true;
-				coroutines.ForEach(co => { if (co.owner == c) co.done = true; });
+				StopCoroutines(c);
 			}
 			foreach (Transform t in g.transform.children.ToArray()) DestroyTree(t.go);
 			g.destroyed = true;
@@ -203,7 +200,7 @@ namespace UnityEngine
 			return methodCache[(type, name)] = found.ToArray();
 		}
 
-		internal static object Invoke(object target, string name, object arg, bool hasArg, out bool found)
+		internal static object Invoke(object target, string name, object arg, out bool found)
 		{
 			MethodInfo[] ms = Methods(target.GetType(), name);
 			MethodInfo m0 = ms.FirstOrDefault(m => m.GetParameters().Length == 0);
@@ -225,12 +222,12 @@ namespace UnityEngine
 
 		internal static bool Call(Component target, string name, object arg = null)
 		{
-			object r = Invoke(target, name, arg, arg != null, out bool found);
+			object r = Invoke(target, name, arg, out bool found);
 			if (r is IEnumerator e && target is MonoBehaviour mb) StartCoroutine(mb, e, null);
 			return found;
 		}
 
-		internal static void CallAny(object target, string name) => Invoke(target, name, null, false, out _);
+		internal static void CallAny(object target, string name) => Invoke(target, name, null, out _);
 
 		internal static void LogException(Exception e)
 		{
@@ -250,6 +247,10 @@ namespace UnityEngine
 			coroutines.Add(c);
 			Step(c);
 			return c;
+		}
+		internal static void StopCoroutines(Component owner, string name = null)
+		{
+			foreach (Coroutine c in coroutines) if (c.owner == owner && (name == null || c.name == name)) c.done = true;
 		}
 		static void Step(Coroutine c)
 		{
@@ -274,7 +275,6 @@ namespace UnityEngine
 				case WaitForSeconds _: return Time.time >= c.until;
 				case Coroutine n: return n.done;
 				case AsyncOperation a: return a.isDone;
-				case WWW w: return w.isDone;
 				default: return Time.frameCount > c.frame;
 			}
 		}
@@ -330,10 +330,7 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message ?? "Null");
-		public static void Log(object message, Object context) => Log(message);
 		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
-		public static void LogWarning(object message, Object context) => Console.WriteLine("Warning: " + message);
 		public static void LogError(object message) => Console.WriteLine("Error: " + message);
-		public static void LogError(object message, Object context) => Console.WriteLine("Error: " + message);
 	}
 }

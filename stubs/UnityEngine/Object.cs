@@ -7,14 +7,13 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { DontSave = 52 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Object
 	{
 		static int nextId;
-		[NonSerialized] internal int id = NewId();
-		internal static int NewId() => ++nextId;
+		[NonSerialized] internal int id = ++nextId;
 		[NonSerialized] internal bool destroyed;
 		[NonSerialized] internal string m_name = "";
 		[NonSerialized] public HideFlags hideFlags;
@@ -34,15 +33,11 @@ namespace UnityEngine
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
 		public static void Destroy(Object obj) { if (!IsNull(obj) && !EngineLoop.destroyQueue.Contains(obj)) EngineLoop.destroyQueue.Add(obj); }
-		public static void Destroy(Object obj, float t) { if (t <= 0) Destroy(obj); else EngineLoop.timers.Add(new EngineLoop.Timer { at = Time.time + t, action = () => Destroy(obj) }); }
 		public static void DontDestroyOnLoad(Object target) { GameObject g = target as GameObject ?? (target as Component)?.go; if (g != null) g.transform.root.gameObject.keepOnLoad = true; }
 
-		public static Object Instantiate(Object original) => Clone.Instantiate(original, null);
+		public static Object Instantiate(Object original) => Clone.Instantiate((GameObject)original, null);
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object o = Clone.Instantiate(original, t => { t.position = position; t.rotation = rotation; });
-			return o;
-		}
+			=> Clone.Instantiate((GameObject)original, t => { t.position = position; t.rotation = rotation; });
 
 		static IEnumerable<Object> AllOfType(Type type, bool includeInactive)
 		{
@@ -74,7 +69,6 @@ namespace UnityEngine
 		[NonSerialized] public string tag = "Untagged";
 		Transform m_transform;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, true) { }
 		internal GameObject(string name, bool register)
 		{
@@ -116,8 +110,7 @@ namespace UnityEngine
 		public Component AddComponent(Type type)
 		{
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type r in new[] { rc.m_Type0, rc.m_Type1 })
-					if (r != null && GetComponent(r) == null) AddComponent(r);
+				if (rc.m_Type0 != null && GetComponent(rc.m_Type0) == null) AddComponent(rc.m_Type0);
 			Component c = (Component)Activator.CreateInstance(type, true);
 			c.go = this;
 			comps.Add(c);
@@ -125,7 +118,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void SendMessage(string methodName) => SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, object value) => SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
 		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
@@ -158,9 +150,7 @@ namespace UnityEngine
 		public Animation animation => GetComponent<Animation>();
 		public Renderer renderer => GetComponent<Renderer>();
 		public Camera camera => GetComponent<Camera>();
-		public Light light => GetComponent<Light>();
 		public GUITexture guiTexture => GetComponent<GUITexture>();
-		public ParticleSystem particleSystem => GetComponent<ParticleSystem>();
 	}
 
 	public class Component : Object
@@ -172,15 +162,10 @@ namespace UnityEngine
 		public string tag { get { return go.tag; } set { go.tag = value; } }
 
 		public T GetComponent<T>() where T : class => go.GetComponent<T>();
-		public Component GetComponent(Type type) => go.GetComponent(type);
-		public T[] GetComponents<T>() where T : class => go.GetComponents<T>();
 		public T GetComponentInChildren<T>() where T : class => go.GetComponentInChildren<T>();
-		public Component GetComponentInChildren(Type type) => go.GetComponentInChildren(type);
 		public T[] GetComponentsInChildren<T>() where T : class => go.GetComponentsInChildren<T>(false);
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : class => go.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName) => go.SendMessage(methodName);
 		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
 
 		// Unity 4 shortcut accessors
 		public Rigidbody rigidbody => go.rigidbody;
@@ -189,13 +174,10 @@ namespace UnityEngine
 		public Animation animation => go.animation;
 		public Renderer renderer => go.renderer;
 		public Camera camera => go.camera;
-		public Light light => go.light;
 		public GUITexture guiTexture => go.guiTexture;
-		public ParticleSystem particleSystem => go.particleSystem;
 
 		// engine-side hooks for the built-in components
 		internal virtual void EngineEnable() { }
-		internal virtual void EngineCopied() { }
 	}
 
 	public class Behaviour : Component
@@ -215,7 +197,6 @@ namespace UnityEngine
 				}
 			}
 		}
-		internal bool Enabled => m_Enabled;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -223,18 +204,16 @@ namespace UnityEngine
 		[NonSerialized] internal bool started;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCoroutine(this, routine, null);
-		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);
-		public Coroutine StartCoroutine(string methodName, object value)
+		public Coroutine StartCoroutine(string methodName)
 		{
-			object r = EngineLoop.Invoke(this, methodName, value, value != null, out bool found);
+			object r = EngineLoop.Invoke(this, methodName, null, out bool found);
 			if (!found) Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			return r is IEnumerator e ? EngineLoop.StartCoroutine(this, e, methodName) : null;
 		}
-		public void StopCoroutine(string methodName) { foreach (Coroutine c in EngineLoop.coroutines) if (c.owner == this && c.name == methodName) c.done = true; }
-		public void StopAllCoroutines() { foreach (Coroutine c in EngineLoop.coroutines) if (c.owner == this) c.done = true; }
+		public void StopCoroutine(string methodName) => EngineLoop.StopCoroutines(this, methodName);
+		public void StopAllCoroutines() => EngineLoop.StopCoroutines(this);
 
-		public void Invoke(string methodName, float time) => EngineLoop.timers.Add(new EngineLoop.Timer { at = Time.time + time, owner = this, name = methodName, action = () => EngineLoop.Call(this, methodName) });
-		public static void print(object message) => Debug.Log(message);
+		public void Invoke(string methodName, float time) => EngineLoop.timers.Add(new EngineLoop.Timer { at = Time.time + time, owner = this, action = () => EngineLoop.Call(this, methodName) });
 	}
 
 	public class ScriptableObject : Object
@@ -252,9 +231,8 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
 	}
 	public sealed class ExecuteInEditMode : Attribute { }
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }

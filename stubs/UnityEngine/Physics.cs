@@ -1,19 +1,26 @@
-// Stands in for Unity's engine: colliders, Physics.Raycast against enabled Box and Sphere colliders,
-// plain Rigidbody integration (velocity, gravity, forces) and trigger enter/exit by bounds overlap.
+// Stands in for Unity's engine: colliders, Physics.Raycast against enabled Box and Sphere colliders and
+// plain Rigidbody integration (velocity, gravity, forces). No collider is a trigger: no trigger messages.
 using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force = 0, Acceleration = 5, Impulse = 1, VelocityChange = 2 }
+	public enum ForceMode { Force = 0 }
 
 	public class Collider : Component
 	{
 		[SerializeField] bool m_Enabled = true;
-		public bool isTrigger;
 		public bool enabled { get { return m_Enabled; } set { m_Enabled = value; } }
 		public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+		// the world bounds of a local box, through its eight corners
+		internal Bounds WorldBounds(Vector3 center, Vector3 extents)
+		{
+			Bounds b = new Bounds(transform.TransformPoint(center), Vector3.zero);
+			for (int i = 0; i < 8; i++)
+				b.Encapsulate(transform.TransformPoint(center + Vector3.Scale(extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1))));
+			return b;
+		}
 		internal virtual bool Intersect(Ray ray, out float distance, out Vector3 normal) { distance = 0; normal = Vector3.zero; return false; }
 		public bool Raycast(Ray ray, out RaycastHit hitInfo, float distance)
 		{
@@ -27,16 +34,7 @@ namespace UnityEngine
 	public sealed class BoxCollider : Collider
 	{
 		public Vector3 center, size = Vector3.one;
-		public override Bounds bounds
-		{
-			get
-			{
-				Bounds b = new Bounds(transform.TransformPoint(center), Vector3.zero);
-				for (int i = 0; i < 8; i++)
-					b.Encapsulate(transform.TransformPoint(center + Vector3.Scale(size * 0.5f, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1))));
-				return b;
-			}
-		}
+		public override Bounds bounds => WorldBounds(center, size * 0.5f);
 		internal override bool Intersect(Ray ray, out float distance, out Vector3 normal)
 		{
 			// slab test in the collider's local space (the affine map keeps the ray parameter)
@@ -88,60 +86,26 @@ namespace UnityEngine
 	{
 		public bool convex;
 		[SerializeField] Mesh m_Mesh;
-		public Mesh sharedMesh { get { if (m_Mesh == null) m_Mesh = GetComponent<MeshFilter>()?.sharedMesh; return m_Mesh; } set { m_Mesh = value; } }
-		public override Bounds bounds
-		{
-			get
-			{
-				Mesh m = sharedMesh;
-				if (m == null) return base.bounds;
-				Bounds b = new Bounds(transform.TransformPoint(m.bounds.center), Vector3.zero);
-				for (int i = 0; i < 8; i++)
-					b.Encapsulate(transform.TransformPoint(m.bounds.center + Vector3.Scale(m.bounds.extents, new Vector3((i & 1) == 0 ? -1 : 1, (i & 2) == 0 ? -1 : 1, (i & 4) == 0 ? -1 : 1))));
-				return b;
-			}
-		}
+		public Mesh sharedMesh { get { if (m_Mesh == null) m_Mesh = GetComponent<MeshFilter>()?.sharedMesh; return m_Mesh; } }
+		public override Bounds bounds { get { Mesh m = sharedMesh; return m == null ? base.bounds : WorldBounds(m.bounds.center, m.bounds.extents); } }
 	}
 
 	public sealed class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
 		public bool useGravity = true, useConeFriction;
-		public float mass = 1f, drag, angularDrag = 0.05f;
 		[NonSerialized] Vector3 force, torque;
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
 
-		public void AddForce(Vector3 f) => AddForce(f, ForceMode.Force);
-		public void AddForce(Vector3 f, ForceMode mode)
-		{
-			switch (mode)
-			{
-				case ForceMode.Force: force += f / mass; break;
-				case ForceMode.Acceleration: force += f; break;
-				case ForceMode.Impulse: velocity += f / mass; break;
-				default: velocity += f; break;
-			}
-		}
-		public void AddTorque(Vector3 t) => AddTorque(t, ForceMode.Force);
-		public void AddTorque(Vector3 t, ForceMode mode)
-		{
-			switch (mode)
-			{
-				case ForceMode.Force: torque += t / mass; break;
-				case ForceMode.Acceleration: torque += t; break;
-				case ForceMode.Impulse: angularVelocity += t / mass; break;
-				default: angularVelocity += t; break;
-			}
-		}
+		// mass 1, no drag, Unity's default angular drag (0.05)
+		public void AddForce(Vector3 f) => force += f;
+		public void AddTorque(Vector3 t, ForceMode mode) => torque += t;
 
 		internal void Step(float dt)
 		{
 			velocity += (force + (useGravity ? Physics.gravity : Vector3.zero)) * dt;
 			angularVelocity += torque * dt;
 			force = torque = Vector3.zero;
-			velocity *= Mathf.Clamp01(1f - drag * dt);
-			angularVelocity *= Mathf.Clamp01(1f - angularDrag * dt);
+			angularVelocity *= Mathf.Clamp01(1f - 0.05f * dt);
 			transform.position += velocity * dt;
 			float w = angularVelocity.magnitude;
 			if (w > 1e-6f) transform.rotation = Quaternion.AngleAxis(w * dt * Mathf.Rad2Deg, angularVelocity) * transform.rotation;
@@ -150,58 +114,27 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = ~IgnoreRaycastLayer, AllLayers = ~0;
+		public const int IgnoreRaycastLayer = 4, DefaultRaycastLayers = ~IgnoreRaycastLayer;
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
 
 		static IEnumerable<Collider> Colliders() => EngineLoop.objects.ToArray().Where(g => g.activeInHierarchy)
 			.SelectMany(g => g.comps.OfType<Collider>().Where(c => c.enabled && !c.destroyed).ToArray());
 
-		static RaycastHit[] RaycastAll(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask = DefaultRaycastLayers)
 		{
 			var hits = new List<RaycastHit>();
 			foreach (Collider c in Colliders())
 				if ((layerMask & (1 << c.go.layer)) != 0 && c.Raycast(ray, out RaycastHit h, distance)) hits.Add(h);
-			return hits.OrderBy(h => h.distance).ToArray();
+			hitInfo = hits.OrderBy(h => h.distance).FirstOrDefault();
+			return hits.Count > 0;
 		}
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
-		{
-			RaycastHit[] all = RaycastAll(ray, distance, layerMask);
-			hitInfo = all.Length > 0 ? all[0] : new RaycastHit();
-			return all.Length > 0;
-		}
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers)
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask = DefaultRaycastLayers)
 			=> Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask);
-		public static bool Raycast(Ray ray, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(ray, out _, distance, layerMask);
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) => Raycast(new Ray(origin, direction), out _, distance, layerMask);
 
 		internal static void Step(float dt)
 		{
 			var bodies = EngineLoop.objects.ToArray().Where(g => g.activeInHierarchy).SelectMany(g => g.comps.OfType<Rigidbody>().ToArray()).ToList();
 			foreach (Rigidbody rb in bodies) if (!rb.destroyed) rb.Step(dt);
-			// triggers: a collider with a rigidbody overlapping a trigger collider
-			var now = new HashSet<(Collider, Collider)>();
-			Collider[] triggers = Colliders().Where(c => c.isTrigger).ToArray();
-			if (triggers.Length > 0)
-				foreach (Rigidbody rb in bodies)
-					foreach (Collider c in rb.go.comps.OfType<Collider>().Where(c => c.enabled && !c.destroyed).ToArray())
-						foreach (Collider t in triggers)
-							if (t.go != c.go && Overlap(c.bounds, t.bounds)) now.Add((c, t));
-			foreach (var p in now) if (!touching.Contains(p)) Send(p, "OnTriggerEnter");
-			foreach (var p in touching) if (!now.Contains(p) && !p.Item1.destroyed && !p.Item2.destroyed) Send(p, "OnTriggerExit");
-			touching.Clear();
-			touching.UnionWith(now);
 		}
-		static void Send((Collider body, Collider trigger) p, string message)
-		{
-			if (p.trigger.go.activeInHierarchy) p.trigger.go.SendMessage(message, p.body, SendMessageOptions.DontRequireReceiver);
-			if (p.body.go.activeInHierarchy) p.body.go.SendMessage(message, p.trigger, SendMessageOptions.DontRequireReceiver);
-		}
-		static bool Overlap(Bounds a, Bounds b)
-		{
-			Vector3 amin = a.min, amax = a.max, bmin = b.min, bmax = b.max;
-			return amin.x <= bmax.x && amax.x >= bmin.x && amin.y <= bmax.y && amax.y >= bmin.y && amin.z <= bmax.z && amax.z >= bmin.z;
-		}
-		internal static void Reset() => touching.Clear();
 	}
 }

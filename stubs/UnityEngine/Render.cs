@@ -6,16 +6,16 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum FilterMode { Point, Bilinear, Trilinear }
+	public enum FilterMode { Bilinear = 1 }
 	public enum TextureWrapMode { Repeat, Clamp }
-	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12 }
-	public enum RenderingPath { UsePlayerSettings = -1, VertexLit = 0, Forward = 1, DeferredLighting = 2 }
-	public enum LightType { Spot, Directional, Point, Area }
+	public enum TextureFormat { ARGB32 = 5 }
+	public enum RenderingPath { Forward = 1 }
+	public enum LightType { Point = 2 }
 
 	public class Texture : Object
 	{
-		public virtual int width { get; set; }
-		public virtual int height { get; set; }
+		public int width { get; set; }
+		public int height { get; set; }
 		public FilterMode filterMode = FilterMode.Bilinear;
 		public TextureWrapMode wrapMode;
 		public int anisoLevel = 1;
@@ -24,11 +24,10 @@ namespace UnityEngine
 	public sealed class Texture2D : Texture
 	{
 		Color[] pixels;
-		public TextureFormat format { get; }
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.ARGB32, true) { }
 		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
-			base.width = width; base.height = height; this.format = format;
+			base.width = width; base.height = height;
 			pixels = new Color[width * height];
 		}
 		int Index(int x, int y)
@@ -39,12 +38,9 @@ namespace UnityEngine
 		}
 		public void SetPixel(int x, int y, Color color) { if (pixels.Length > 0) pixels[Index(x, y)] = color; }
 		public Color GetPixel(int x, int y) => pixels.Length > 0 ? pixels[Index(x, y)] : Color.clear;
-		public void SetPixels(Color[] colors) => SetPixels(colors, 0);
 		public void SetPixels(Color[] colors, int miplevel) => Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length));
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public bool Resize(int w, int h) { width = w; height = h; pixels = new Color[w * h]; return true; }
 		// Image decoding is not rebuilt: the texture keeps its size and pixels.
 		public bool LoadImage(byte[] data) => false;
 		public void Compress(bool highQuality) { }
@@ -53,9 +49,7 @@ namespace UnityEngine
 
 	public class TextAsset : Object
 	{
-		internal byte[] data = new byte[0];
-		public byte[] bytes => data;
-		public string text => System.Text.Encoding.UTF8.GetString(data);
+		public byte[] bytes => new byte[0];
 	}
 
 	public sealed class Shader : Object
@@ -87,17 +81,14 @@ namespace UnityEngine
 			}
 			set { sharedMaterial = instanced = value; }
 		}
-		public Bounds bounds => new Bounds(transform.position, Vector3.zero);
 	}
 
 	public class MeshRenderer : Renderer { }
 
 	public sealed class LineRenderer : Renderer
 	{
-		[NonSerialized] internal Vector3[] positions = new Vector3[0];
-		public void SetVertexCount(int count) => Array.Resize(ref positions, count);
-		public void SetPosition(int index, Vector3 position) => positions[index] = position;
-		public void SetColors(Color start, Color end) { }
+		public void SetVertexCount(int count) { }
+		public void SetPosition(int index, Vector3 position) { }
 	}
 
 	public sealed class Mesh : Object
@@ -108,7 +99,6 @@ namespace UnityEngine
 	public sealed class MeshFilter : Component
 	{
 		public Mesh sharedMesh;
-		public Mesh mesh { get { return sharedMesh; } set { sharedMesh = value; } }
 	}
 
 	public sealed class Light : Behaviour
@@ -121,16 +111,13 @@ namespace UnityEngine
 	public sealed class GUITexture : Behaviour
 	{
 		public Texture texture;
-		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 	}
 
 	public sealed class Camera : Behaviour
 	{
-		public float fieldOfView = 60f, nearClipPlane = 0.3f, farClipPlane = 1000f, orthographicSize = 5f, depth;
+		public float fieldOfView = 60f, nearClipPlane = 0.3f, orthographicSize = 5f;
 		public bool orthographic;
 		public int cullingMask = -1;
-		public Color backgroundColor = new Color(0.19f, 0.3f, 0.47f, 0f);
-		public Rect rect = new Rect(0, 0, 1, 1);
 
 		public static Camera main
 		{
@@ -140,14 +127,10 @@ namespace UnityEngine
 				return all.FirstOrDefault(c => c.go.tag == "MainCamera") ?? all.FirstOrDefault();
 			}
 		}
-		public static Camera current => main;
-		public static Camera[] allCameras => (Camera[])FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray();
+		public static Camera[] allCameras => FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).ToArray();
 
-		public Rect pixelRect
-		{
-			get { return new Rect(rect.x * Screen.width, rect.y * Screen.height, rect.width * Screen.width, rect.height * Screen.height); }
-			set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
-		}
+		// every camera covers the whole screen
+		public Rect pixelRect => new Rect(0, 0, Screen.width, Screen.height);
 		public float aspect => pixelRect.height > 0 ? pixelRect.width / pixelRect.height : 1f;
 		float HalfHeight(float z) => orthographic ? orthographicSize : (float)Math.Tan(fieldOfView * Mathf.Deg2Rad / 2) * z;
 
@@ -180,11 +163,7 @@ namespace UnityEngine
 		public struct Particle
 		{
 			public Vector3 position { get; set; }
-			public Vector3 velocity { get; set; }
 			public Color32 color { get; set; }
-			public float size { get; set; }
-			public float lifetime { get; set; }
-			public float startLifetime { get; set; }
 		}
 
 		public float emissionRate = 10f, playbackSpeed = 1f, duration = 5f, startLifetime = 1f;
@@ -194,11 +173,8 @@ namespace UnityEngine
 		[NonSerialized] float playStart, stopAt;
 
 		public int particleCount => 0;
-		public bool isPlaying => playing && Alive();
-		public float time => started ? (Time.time - playStart) * playbackSpeed : 0f;
 		public int GetParticles(Particle[] particles) => 0;
 		public void SetParticles(Particle[] particles, int size) { }
-		public void Clear() { }
 
 		bool Alive()
 		{
@@ -207,13 +183,9 @@ namespace UnityEngine
 			if (playing && !loop && Time.time >= playStart + duration / speed) { playing = false; stopAt = playStart + duration / speed; }
 			return playing || Time.time < stopAt + startLifetime / speed;
 		}
-		IEnumerable<ParticleSystem> Systems(bool withChildren) => withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this };
-		public bool IsAlive() => IsAlive(true);
-		public bool IsAlive(bool withChildren) => Systems(withChildren).Any(p => p.Alive());
-		public void Play() => Play(true);
-		public void Play(bool withChildren) { foreach (var p in Systems(withChildren)) { p.playing = p.started = true; p.playStart = Time.time; } }
-		public void Stop() => Stop(true);
-		public void Stop(bool withChildren) { foreach (var p in Systems(withChildren)) if (p.playing) { p.Alive(); if (p.playing) { p.playing = false; p.stopAt = Time.time; } } }
+		// with its children, as Unity's IsAlive() and Stop() are
+		public bool IsAlive() => GetComponentsInChildren<ParticleSystem>(true).Any(p => p.Alive());
+		public void Stop() { foreach (var p in GetComponentsInChildren<ParticleSystem>(true)) if (p.playing) { p.Alive(); if (p.playing) { p.playing = false; p.stopAt = Time.time; } } }
 
 		internal override void EngineEnable() { if (playOnAwake && !started) { playing = started = true; playStart = Time.time; } }
 	}
@@ -225,11 +197,7 @@ namespace UnityEngine
 
 	public sealed class AnimationState
 	{
-		public string name;
-		public float time, speed = 1f, weight;
-		public bool enabled;
-		public float length;
-		public AnimationClip clip;
+		public float time;
 	}
 
 	public sealed class Animation : Behaviour
@@ -246,8 +214,7 @@ namespace UnityEngine
 			{
 				if (!states.TryGetValue(name, out AnimationState s))
 				{
-					AnimationClip c = clip != null && clip.name == name ? clip : null;
-					states[name] = s = new AnimationState { name = name, clip = c, length = c != null ? c.length : 0f };
+					states[name] = s = new AnimationState();
 				}
 				return s;
 			}
@@ -260,11 +227,8 @@ namespace UnityEngine
 				return playing;
 			}
 		}
-		public bool Play() { if (clip == null) return false; Begin(clip.length); return true; }
-		public bool Play(string animation) { Begin(this[animation].length); return true; }
-		void Begin(float length) { playing = true; playStart = Time.time; playLength = length; }
+		public bool Play() { if (clip == null) return false; playing = true; playStart = Time.time; playLength = clip.length; return true; }
 		public void Stop() { playing = false; }
-		public void Stop(string name) { playing = false; }
 
 		internal override void EngineEnable() { if (playAutomatically && clip != null && !playing) Play(); }
 	}
@@ -283,9 +247,6 @@ namespace UnityEngine
 		public Keyframe[] m_Keys;
 		public AnimationCurve() { m_Keys = new Keyframe[0]; }
 		public AnimationCurve(params Keyframe[] keys) { m_Keys = keys.OrderBy(k => k.time).ToArray(); }
-		public Keyframe[] keys { get { return (Keyframe[])m_Keys.Clone(); } set { m_Keys = value.OrderBy(k => k.time).ToArray(); } }
-		public int length => m_Keys.Length;
-		public Keyframe this[int index] => m_Keys[index];
 
 		public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
 		{

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
 	public class Transform : Component, IEnumerable
 	{
 		internal Vector3 lp = Vector3.zero, ls = Vector3.one;
@@ -27,31 +25,30 @@ namespace UnityEngine
 			get { return m_parent == null ? lr : m_parent.rotation * lr; }
 			set { lr = m_parent == null ? value : Quaternion.Inverse(m_parent.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles => rotation.eulerAngles;
 		public Vector3 lossyScale => m_parent == null ? ls : Vector3.Scale(m_parent.lossyScale, ls);
 
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 right => rotation * Vector3.right;
 
-		public Transform parent { get { return m_parent; } set { SetParent(value, true); } }
-		public void SetParent(Transform p) => SetParent(p, true);
-		public void SetParent(Transform p, bool worldPositionStays)
+		// the world position, rotation and scale stay
+		public Transform parent
 		{
-			if (ReferenceEquals(p, m_parent)) return;
-			Vector3 wp = position, wsc = lossyScale;
-			Quaternion wr = rotation;
-			bool was = go.activeInHierarchy;
-			m_parent?.children.Remove(this);
-			m_parent = p;
-			p?.children.Add(this);
-			if (worldPositionStays)
+			get { return m_parent; }
+			set
 			{
+				if (ReferenceEquals(value, m_parent)) return;
+				Vector3 wp = position, wsc = lossyScale;
+				Quaternion wr = rotation;
+				bool was = go.activeInHierarchy;
+				m_parent?.children.Remove(this);
+				m_parent = value;
+				value?.children.Add(this);
 				position = wp; rotation = wr;
-				Vector3 s = p == null ? Vector3.one : p.lossyScale;
+				Vector3 s = value == null ? Vector3.one : value.lossyScale;
 				ls = new Vector3(Div(wsc.x, s.x), Div(wsc.y, s.y), Div(wsc.z, s.z));
+				EngineLoop.ActiveChanged(go, was);
 			}
-			EngineLoop.ActiveChanged(go, was);
 		}
 		static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
@@ -83,13 +80,6 @@ namespace UnityEngine
 		}
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 
-		public void Rotate(float xAngle, float yAngle, float zAngle) => Rotate(new Vector3(xAngle, yAngle, zAngle), Space.Self);
-		public void Rotate(Vector3 eulerAngles) => Rotate(eulerAngles, Space.Self);
-		public void Rotate(Vector3 eulerAngles, Space relativeTo)
-		{
-			Quaternion q = Quaternion.Euler(eulerAngles);
-			if (relativeTo == Space.Self) lr = lr * q; else rotation = q * rotation;
-		}
-		public void Translate(Vector3 translation) => position += rotation * translation;
+		public void Rotate(float xAngle, float yAngle, float zAngle) => lr = lr * Quaternion.Euler(xAngle, yAngle, zAngle);
 	}
 }
