@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Settings' catalogue in its plainest form, as the editor would have authored it: two fuzes, two
-/// shells, two cones, three racks (frame prefabs with their pipes), a few colours, one level, one
-/// track made of real samples, the sounds, and the store's authored racks. Art is left out.
+/// shells, two cones, three racks (frame prefabs with their pipes), one level, one track made of
+/// real samples, the sounds, and the store's authored racks. Art is left out.
 /// </summary>
 public static class Catalogue
 {
@@ -27,10 +27,6 @@ public static class Catalogue
 			Frame(0, "Ground rack 4x1", Set_EffectType.floor, 4, 1, 1),
 			Frame(1, "Mortar rack 2x2", Set_EffectType.high60, 2, 2, 0),
 			Frame(2, "Mortar rack 100 mm 2x2", Set_EffectType.high100, 2, 2, 0) };
-		s.colors = new[] {
-			new Set_Color { colorID = 0, name = "red", color = Color.red },
-			new Set_Color { colorID = 1, name = "green", color = Color.green },
-			new Set_Color { colorID = 2, name = "blue", color = Color.blue } };
 		s.levels = new[] { new Set_Level { levelID = 0, levelName = "$_LEVEL_NAME_ID0", levelDescription = "$_LEVEL_DESCRIPTION_ID0", sceneName = "Harbour" } };
 		s.tracks = new[] { new Set_Track { name = "Harbour Beat", albumname = "Host", clip = Beat("Harbour Beat", 20, 120) } };
 		s.soundsettings = new Set_Sound {
@@ -43,7 +39,6 @@ public static class Catalogue
 			new Set_HelpScreenEntry { screenName = "Placement", sortNumber = 0, isHeadLine = true, description = "$_HELP_PLACEMENT_HEADLINE" },
 			new Set_HelpScreenEntry { screenName = "Placement", sortNumber = 1, description = "$_HELP_PLACEMENT_TEXT" },
 			new Set_HelpScreenEntry { screenName = "Sequencer", sortNumber = 0, isHeadLine = true, description = "$_HELP_SEQUENCER_HEADLINE" } };
-		s.dirTypes = new[] { new Set_Direction { dirType = Set_Direction.Set_DirType.stationary } };
 	}
 
 	/// <summary>What the store ships with: a mortar rack of 60 mm shells fired one by one, a ground rack of

@@ -7,7 +7,7 @@ using Object = UnityEngine.Object;
 
 /// <summary>
 /// What Unity's scene loading gives a component, done by reflection: every serialized field that
-/// is still null gets what the editor would have held. Strings become "", arrays and lists empty,
+/// is still null gets what the editor would have held. Strings become "", arrays empty,
 /// [Serializable] classes a fresh instance; a field naming a component takes the one on the same
 /// object (once per owner), else the registered instance of its type (screens, singletons, the
 /// drag root), else a new child object named like the field that carries that component (filled
@@ -18,7 +18,7 @@ public static class Fill
 {
 	/// <summary>Instances that fields of their type point at instead of new children (screens, singletons).</summary>
 	public static readonly Dictionary<Type, Component> Registered = new Dictionary<Type, Component>();
-	const int WidgetArray = 3, MaxDepth = 4;
+	const int WidgetArray = 3;
 	static readonly Assembly game = typeof(Level).Assembly;
 
 	/// <summary>Adds the component, and what it cannot work without, unless the object has it.</summary>
@@ -36,22 +36,22 @@ public static class Fill
 		go.transform.localPosition = Vector3.zero;
 		go.transform.localRotation = Quaternion.identity;
 		go.transform.localScale = Vector3.one;
-		go.layer = parent != null ? parent.gameObject.layer : 0;
+		go.layer = parent.gameObject.layer;
 		foreach (Type t in comps) Add(go, t);
 		return go;
 	}
 
-	/// <summary>Fills every component on the object; new children go under childParent (default: the object).</summary>
-	public static void Go(GameObject go, Transform childParent = null, int depth = 0)
+	/// <summary>Fills every component on the object.</summary>
+	public static void Go(GameObject go)
 	{
-		foreach (Component c in go.GetComponents<Component>()) Comp(c, childParent, depth);
+		foreach (Component c in go.GetComponents<Component>()) Comp(c);
 	}
 
-	public static void Comp(Component c, Transform childParent = null, int depth = 0)
+	/// <summary>Fills the component; new children go under childParent (default: its object).</summary>
+	public static void Comp(Component c, Transform childParent = null)
 	{
-		if (c is Transform || c.GetType().Assembly != game) return;
-		var claimed = new HashSet<Component>();
-		Fields(c, c.GetType(), c.gameObject, childParent ?? c.transform, depth, claimed, false);
+		if (c.GetType().Assembly != game) return;
+		Fields(c, c.GetType(), c.gameObject, childParent ?? c.transform, new HashSet<Component>(), false);
 	}
 
 	static IEnumerable<FieldInfo> Serialized(Type t)
@@ -63,20 +63,19 @@ public static class Fill
 				if (!f.IsInitOnly && !f.IsNotSerialized) yield return f;
 	}
 
-	static void Fields(object owner, Type t, GameObject go, Transform parent, int depth, HashSet<Component> claimed, bool inData)
+	static void Fields(object owner, Type t, GameObject go, Transform parent, HashSet<Component> claimed, bool inData)
 	{
 		foreach (FieldInfo f in Serialized(t))
 		{
 			object v = f.GetValue(owner);
 			if (v is Object o ? o != null : v != null)
 			{
-				if (depth >= MaxDepth) continue;
-				if (IsData(f.FieldType)) Fields(v, v.GetType(), go, parent, depth + 1, claimed, true);
+				if (IsData(f.FieldType)) Fields(v, v.GetType(), go, parent, claimed, true);
 				else if (v is Array a && IsData(f.FieldType.GetElementType()))
-					foreach (object e in a) if (e != null) Fields(e, e.GetType(), go, parent, depth + 1, claimed, true);
+					foreach (object e in a) if (e != null) Fields(e, e.GetType(), go, parent, claimed, true);
 				continue;
 			}
-			object n = Make(f.FieldType, f.Name, go, parent, depth, claimed, inData);
+			object n = Make(f.FieldType, f.Name, go, parent, claimed, inData);
 			if (n != null) f.SetValue(owner, n);
 		}
 	}
@@ -88,11 +87,10 @@ public static class Fill
 	{
 		if (t == typeof(Collider)) return typeof(BoxCollider);
 		if (t == typeof(UIWidget)) return typeof(UISprite);
-		if (t == typeof(Renderer)) return typeof(MeshRenderer);
 		return t.IsAbstract ? null : t;
 	}
 
-	static object Make(Type ft, string name, GameObject go, Transform parent, int depth, HashSet<Component> claimed, bool inData)
+	static object Make(Type ft, string name, GameObject go, Transform parent, HashSet<Component> claimed, bool inData)
 	{
 		if (ft == typeof(string)) return "";
 		// inside a data class only the UI's own references are wired; engine and game objects stay unset
@@ -105,26 +103,23 @@ public static class Fill
 			if (own != null) { claimed.Add(own); return own; }
 			if (Registered.TryGetValue(ft, out Component reg)) return reg;
 			Type ct = Concrete(ft);
-			if (ct == null || depth >= MaxDepth) return null;
-			GameObject child = Child(parent, name, ct);
-			Component made = child.GetComponent(ct);
-			Comp(made, null, depth + 1);
+			if (ct == null) return null;
+			Component made = Child(parent, name, ct).GetComponent(ct);
+			Comp(made);
 			return made;
 		}
 		if (ft.IsArray)
 		{
 			Type et = ft.GetElementType();
-			bool widgets = typeof(UIWidget).IsAssignableFrom(et) && depth < MaxDepth;
-			Array a = Array.CreateInstance(et, widgets ? WidgetArray : 0);
-			for (int i = 0; i < a.Length; i++) a.SetValue(Make(et, name + i, go, parent, depth + 1, claimed, inData), i);
+			Array a = Array.CreateInstance(et, typeof(UIWidget).IsAssignableFrom(et) ? WidgetArray : 0);
+			for (int i = 0; i < a.Length; i++) a.SetValue(Make(et, name + i, go, parent, claimed, inData), i);
 			return a;
 		}
-		if (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>)) return Activator.CreateInstance(ft);
 		if (ft == typeof(AnimationCurve)) return new AnimationCurve();
-		if (IsData(ft) && depth < MaxDepth)
+		if (IsData(ft))
 		{
 			object d = Activator.CreateInstance(ft);
-			Fields(d, ft, go, parent, depth + 1, claimed, true);
+			Fields(d, ft, go, parent, claimed, true);
 			return d;
 		}
 		return null;

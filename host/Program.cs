@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -24,7 +23,7 @@ using Object = UnityEngine.Object;
 public static class Program
 {
 	const float Dt = 1f / 60f, AfterLine = 0.3f;
-	static GameObject pressed, hovered;
+	static GameObject pressed;
 	static bool dragged;
 	static string lastScreen;
 
@@ -171,7 +170,7 @@ public static class Program
 	}
 
 	/// <summary>What lies under the mouse now, as UICamera finds it when the mouse moves.</summary>
-	public static void Hover()
+	static void Hover()
 	{
 		UICamera.current = Scene.UICam.GetComponent<UICamera>();
 		UICamera.currentTouchID = -1;
@@ -180,7 +179,7 @@ public static class Program
 		RaycastHit hit;
 		Physics.Raycast(ray, out hit, 5000f, 1 << Scene.UILayer);
 		UICamera.lastHit = hit;
-		hovered = UICamera.hoveredObject = hit.collider != null ? hit.collider.gameObject : null;
+		UICamera.hoveredObject = hit.collider != null ? hit.collider.gameObject : null;
 	}
 
 	/// <summary>The mouse at a point of the screen, for what has no UI object to name (a rack in the
@@ -206,6 +205,7 @@ public static class Program
 		Hover();
 		Send(go, "OnPress", "false");
 		Input.SetMouseButton(0, false);
+		GameObject hovered = UICamera.hoveredObject;
 		if (dragged && hovered != null && hovered != go) hovered.SendMessage("OnDrop", go, SendMessageOptions.DontRequireReceiver);
 		else if (!dragged && hovered == go) Send(go, "OnClick", null);
 		pressed = null;
@@ -252,7 +252,7 @@ public static class Program
 			object[] all = ps.Select((pi, i) => i < words.Length ? Convert(words[i], pi.ParameterType) : pi.DefaultValue).ToArray();
 			try
 			{
-				if (m.Invoke(m.IsStatic ? null : mb, all) is IEnumerator e) mb.StartCoroutine(e);
+				m.Invoke(m.IsStatic ? null : mb, all);
 			}
 			catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace); }
 			return;
@@ -276,17 +276,15 @@ public static class Program
 	{
 		if (s == null) return null;
 		var inv = System.Globalization.CultureInfo.InvariantCulture;
-		if (t == typeof(string) || t == typeof(object)) return s;
 		if (t == typeof(bool)) return bool.Parse(s);
 		if (t == typeof(int)) return int.Parse(s, inv);
 		if (t == typeof(float)) return float.Parse(s, inv);
 		if (t.IsEnum) return Enum.Parse(t, s);
-		if (t == typeof(Vector2) || t == typeof(Vector3))
+		if (t == typeof(Vector2))
 		{
 			float[] v = s.Split(',').Select(x => float.Parse(x, inv)).ToArray();
-			return t == typeof(Vector2) ? (object)new Vector2(v[0], v[1]) : new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0);
+			return new Vector2(v[0], v[1]);
 		}
-		if (t == typeof(GameObject)) return Find(s);
 		return s;
 	}
 }

@@ -15,11 +15,12 @@ using Object = UnityEngine.Object;
 /// </summary>
 public static class Scene
 {
-	public const int UILayer = 5, GroundLayer = 8, FrameLayer = 9;
+	public const int UILayer = 5, FrameLayer = 9;
+	const int GroundLayer = 8;
 	/// <summary>Where the screens' panels sit when hidden: far off, so no pointer reaches them.</summary>
-	public static readonly Vector3 OffScreen = new Vector3(0, 5000, 0);
+	static readonly Vector3 OffScreen = new Vector3(0, 5000, 0);
 
-	public static GameObject Prefabs, UIRoot, Manager;
+	static GameObject Prefabs, UIRoot, Manager;
 	public static Camera UICam;
 	static GameObject holder;
 	static LoadingAnim loader;
@@ -41,7 +42,7 @@ public static class Scene
 		("Placement", typeof(GUI_Placement), "Init", null, null, null),
 		("Sequencer", typeof(GUI_Sequencer), "Init", "AfterShow", "DeInit", null),
 		("InGameFrameInfo", typeof(GUI_InGameFrameInfo), "Init", null, "DeInit", null),
-		("InGame", typeof(GUI_InGame), "Init", null, null, new[] { "ButtomPanelStart" }),
+		("InGame", typeof(GUI_InGame), "Init", null, null, null),
 		("InGamePause", typeof(GUI_IngamePause), null, null, null, null),
 		("Result", typeof(GUI_Result), "init", null, null, null),
 		("SaveLevel", typeof(GUI_SaveLevel), "Init", null, null, null),
@@ -51,7 +52,6 @@ public static class Scene
 		("FrameConfigurator", typeof(GUI_FrameConfiguration), "Init", null, "DeInit", new[] { "SaveScreen", "Zuenmethode" }),
 		("FrameInfo", typeof(GUI_FrameInfo), "Init", null, null, null),
 		("EffectInfo", typeof(EffektInfo), "Init", null, null, null),
-		("zwischenscreen", null, null, null, null, null),
 	};
 
 	/// <summary>Kept across loads with the UI (DontDestroyOnLoad): what the screens need in every scene.</summary>
@@ -95,7 +95,7 @@ public static class Scene
 			Singletons(Effects);
 			if (scene != "main") { Singletons(VenueOwn); BuildVenue(); }
 		}
-		foreach (Component c in toFill) Fill.Comp(c, c is MonoBehaviour && c.transform.Find("Panel") != null ? c.transform.Find("Panel") : null);
+		foreach (Component c in toFill) Fill.Comp(c, c.transform.Find("Panel"));
 		if (first) AfterFill();
 		holder.SetActive(true);
 		foreach (Transform t in holder.transform.Cast<Transform>().ToArray())
@@ -120,10 +120,11 @@ public static class Scene
 		Register(go.GetComponent<Splash>());
 	}
 
-	/// <summary>The language scene: its own Loka, the window with the language popup and a continue button that sends Load.</summary>
+	/// <summary>The language scene: its own Loka (no data: nothing there is translated), the window
+	/// with the language popup and a continue button that sends Load.</summary>
 	static void LanguageWindow()
 	{
-		Fill.Child(holder.transform, "Loka", typeof(Loka)).GetComponent<Loka>().lokaData = LoadLoka();
+		Fill.Child(holder.transform, "Loka", typeof(Loka));
 		GameObject go = Fill.Child(holder.transform, "LanguageChoose", typeof(GUI_LanguageWindow));
 		GUI_LanguageWindow w = go.GetComponent<GUI_LanguageWindow>();
 		w.languagePopupList = Fill.Child(go.transform, "languagePopupList", typeof(UIPopupList)).GetComponent<UIPopupList>();
@@ -158,7 +159,7 @@ public static class Scene
 
 	static void BuildUI()
 	{
-		UIRoot = Fill.Child(holder.transform, "UI Root", typeof(UIRoot), typeof(UIPanel));
+		UIRoot = Fill.Child(holder.transform, "UI Root", typeof(UIRoot));
 		UIRoot.layer = UILayer;
 		UIRoot.transform.position = new Vector3(0, 10000, 0);
 		GameObject cam = Fill.Child(UIRoot.transform, "UICamera", typeof(Camera), typeof(UICamera));
@@ -181,8 +182,7 @@ public static class Scene
 		}
 		loader = (LoadingAnim)Fill.Registered[typeof(LoadingAnim)];
 		Fill.Registered.Remove(typeof(LoadingAnim));
-		// the warning's buttons talk to the music screen; the fuze panel fills itself on show
-		Manager.transform.Find("MusicLoadWarning/CenterPanel").GetComponent<pelsara_Panel>().m_CallTarget = Screen("MusicLoad");
+		// the fuze panel fills itself on show
 		pelsara_Panel z = Manager.transform.Find("FrameConfigurator/Zuenmethode").GetComponent<pelsara_Panel>();
 		z.m_CallFunctions = true;
 		z.m_CallOnShow = "InitZuendmethode";
@@ -194,7 +194,7 @@ public static class Scene
 
 	static GameObject Panel(GameObject screen, string name, string onShow, string afterShow, string onHide)
 	{
-		GameObject go = Fill.Child(screen.transform, name, typeof(UIPanel), typeof(pelsara_Panel));
+		GameObject go = Fill.Child(screen.transform, name, typeof(pelsara_Panel));
 		pelsara_Panel p = go.GetComponent<pelsara_Panel>();
 		p.m_PanelName = name;
 		p.m_PositionOffScreen = p.m_PositionOffAfterScreen = p.m_PositionToggleOff = OffScreen;
@@ -267,7 +267,6 @@ public static class Scene
 		Fill.Add<BoxCollider>(pl.gizmo.rotater).size = new Vector3(2, 1, 2);
 		// the Placement screen's Delete button removes the selected rack of this venue
 		MainPanel("Placement").Find("Delete").GetComponent<UIButtonMessageSS>().target = pl.gameObject;
-		Get<CameraMechanic>().placement = pl;
 		Get<CameraMechanic>().placementLights = Fill.Child(holder.transform, "PlacementLights", typeof(Light));
 	}
 
@@ -306,18 +305,18 @@ public static class Scene
 		seq.selectionGrid = Fill.Child(selView.transform, "SelectionGrid", typeof(UIGrid)).GetComponent<UIGrid>();
 		seq.timeCode = Fill.Child(sp, "TimeCode", typeof(UILabel)).GetComponent<UILabel>();
 		seq.timeCode.height = 20;
-		seq.startTimeCalcAnchor = Fill.Child(UIDragDropRoot(), "StartTimeAnchor", typeof(UIAnchor)).GetComponent<UIAnchor>();
-		seq.topSnapAnchor = UIDragDropRoot().Find("SnapPoint").GetComponent<UIAnchor>();
+		seq.startTimeCalcAnchor = Fill.Child(Get<UIDragDropRoot>().transform, "StartTimeAnchor", typeof(UIAnchor)).GetComponent<UIAnchor>();
+		seq.topSnapAnchor = Get<UIDragDropRoot>().transform.Find("SnapPoint").GetComponent<UIAnchor>();
 		seq.containerColors = new[] { Color.blue, Color.red, Color.yellow, Color.green };
 		seq.linePrefab = Prefab("Line", typeof(GUI_SequenceLine), typeof(BoxCollider), typeof(DragDropSurface_Sequence_SelteRia), typeof(UIDragScrollView));
 		seq.addLinePrefab = Prefab("AddLine", typeof(GUI_SequenceLine), typeof(BoxCollider), typeof(UIButtonMessageSS));
 		seq.addLinePrefab.GetComponent<UIButtonMessageSS>().functionName = "AddOneLine";
 		seq.waveLine = Prefab("WaveLine", typeof(GUI_SequenceLine), typeof(BoxCollider));
 		Fill.Child(seq.waveLine.transform, "Texture", typeof(UITexture)).GetComponent<UITexture>().height = 64;
+		Fill.Child(seq.linePrefab.transform, "Icon").SetActive(false);
 		foreach (GameObject line in new[] { seq.linePrefab, seq.addLinePrefab, seq.waveLine })
 		{
 			line.GetComponent<BoxCollider>().size = new Vector3(1, 64, 10);
-			Fill.Child(line.transform, "Icon").SetActive(false);
 			Fill.Go(line);
 			line.GetComponent<GUI_SequenceLine>().lineSprite.height = 64;
 		}
@@ -374,7 +373,6 @@ public static class Scene
 		Get<View3DControle>().previewButton = Fill.Child(Get<View3DControle>().transform, "previewButton", typeof(LokaLabel)).GetComponent<LokaLabel>();
 		Get<View3DControle>().previewButton.key = "$_FRAMECONFIGURATOR_BUTTON_PREVIEW";
 		Get<IconToSpriteNameDB>().iconToSpriteName = Enum.GetValues(typeof(IconPart)).Cast<IconPart>().Distinct().Select(p => new IconToSpriteName { part = p, spriteName = p.ToString() }).ToArray();
-		Get<GUI_Result>().ingame = Get<GUI_InGame>();
 		// the main menu: the version, the logo that follows the language (blank art), the buttons'
 		// labels (the racks' label smaller in German) and Quit
 		Transform menu = MainPanel("MainMenu");
@@ -399,7 +397,7 @@ public static class Scene
 		pause.functionName = "Pause";
 
 		GUI_FrameConfiguration fc = Get<GUI_FrameConfiguration>();
-		fc.dragDropItemPrefab = Prefab("ConfiguratorItem", typeof(GUI_DragDropItem), typeof(DragDropItem_SelteRia), typeof(GUI_ImageButton), typeof(BoxCollider));
+		fc.dragDropItemPrefab = Prefab("ConfiguratorItem", typeof(GUI_DragDropItem), typeof(GUI_ImageButton), typeof(BoxCollider));
 		fc.DropSectionPrefab = Prefab("PipeDrop", typeof(GUI_Piperepresentation), typeof(DragDropSurface_SelteRia), typeof(BoxCollider));
 		fc.billboardIcon3D = Prefab("PipeIcon3D", typeof(GUI_Piperepresentation), typeof(DragDropSurface_SelteRia), typeof(BoxCollider));
 		fc.zuendmethodePrefab = Prefab("FuzeButton", typeof(UISprite), typeof(UIButton), typeof(UIToggle), typeof(UIButtonMessageSS), typeof(BoxCollider));
@@ -411,7 +409,7 @@ public static class Scene
 		// a drag item and its copy placed on a pipe: their look colliders are size templates only,
 		// the drag look's empty, so an item on the rack hides no pipe from the 3D view's picking
 		DragDropItem_SelteRia item = fc.dragDropItemPrefab.GetComponent<DragDropItem_SelteRia>();
-		item.prefab = Prefab("ConfiguratorPlaced", typeof(GUI_DragDropItem), typeof(DragDropItem_SelteRia), typeof(GUI_ImageButton), typeof(BoxCollider));
+		item.prefab = Prefab("ConfiguratorPlaced", typeof(GUI_DragDropItem), typeof(GUI_ImageButton), typeof(BoxCollider));
 		foreach (DragDropItem_SelteRia d in new[] { item, item.prefab.GetComponent<DragDropItem_SelteRia>() })
 		{
 			d.normalBoxCollider = Fill.Child(d.transform, "NormalCollider", typeof(BoxCollider)).GetComponent<BoxCollider>();
@@ -455,8 +453,6 @@ public static class Scene
 			Fill.Go(p);
 	}
 
-	static Transform UIDragDropRoot() => UIRoot.transform.Find("DragDropRoot");
-
 	static void AfterFill()
 	{
 		GUI_Sequencer seq = Get<GUI_Sequencer>();
@@ -467,7 +463,7 @@ public static class Scene
 			a.label = a.loka.label;
 		}
 		seq.startTimeCalcAnchor.transform.position = new Vector3(seq.lineTable.transform.position.x, seq.startTimeCalcAnchor.transform.position.y, 0);
-		Snapper snap = UIDragDropRoot().GetComponent<Snapper>();
+		Snapper snap = Get<UIDragDropRoot>().GetComponent<Snapper>();
 		snap.mTrans.position = new Vector3(seq.lineTable.transform.position.x, snap.mTrans.position.y, 0);
 		seq.saveing.SetActive(false);
 		seq.pausebutton.SetActive(false);
@@ -485,10 +481,10 @@ public static class Scene
 	}
 
 	/// <summary>The languages that loka.tsv has entries for, as the game's language popups name them.</summary>
-	public static readonly string[] Languages = { "English", "Deutsch" };
+	static readonly string[] Languages = { "English", "Deutsch" };
 
 	/// <summary>Wires a slider's, popup list's or toggle's change to the target's handler, as the editor did.</summary>
-	public static void OnChange(Component widget, MonoBehaviour target, string method)
+	static void OnChange(Component widget, MonoBehaviour target, string method)
 	{
 		var d = new EventDelegate(target, method);
 		if (widget is UISlider s) s.onChange.Add(d);

@@ -5,8 +5,7 @@ using UnityEngine;
 
 public class UIGrid : MonoBehaviour
 {
-	public float cellWidth = 200f;
-	public float cellHeight = 200f;
+	const float cellWidth = 200f, cellHeight = 200f;
 	// 0: one line without wrapping.
 	public int maxPerLine;
 	public bool repositionNow;
@@ -14,7 +13,6 @@ public class UIGrid : MonoBehaviour
 	// Rows run left to right, lines top to bottom.
 	public void Reposition()
 	{
-		repositionNow = false;
 		List<Transform> list = SortedActiveChildren(transform);
 		for (int i = 0; i < list.Count; i++)
 		{
@@ -22,8 +20,6 @@ public class UIGrid : MonoBehaviour
 			list[i].localPosition = new Vector3(x * cellWidth, -y * cellHeight, list[i].localPosition.z);
 		}
 	}
-
-	void LateUpdate() { if (repositionNow) Reposition(); }
 
 	internal static List<Transform> SortedActiveChildren(Transform t)
 	{
@@ -41,7 +37,6 @@ public class UITable : MonoBehaviour
 	// One column, top to bottom; each child takes the height of its tallest widget.
 	public void Reposition()
 	{
-		repositionNow = false;
 		float y = 0f;
 		foreach (Transform child in UIGrid.SortedActiveChildren(transform))
 		{
@@ -51,8 +46,6 @@ public class UITable : MonoBehaviour
 			y -= h;
 		}
 	}
-
-	void LateUpdate() { if (repositionNow) Reposition(); }
 }
 
 [RequireComponent(typeof(UIPanel))]
@@ -73,7 +66,7 @@ public class UIScrollView : MonoBehaviour
 		if (mStarted) return;
 		mStarted = true;
 		mStartPos = transform.localPosition;
-		if (panel != null) mStartOffset = panel.clipOffset;
+		mStartOffset = panel.clipOffset;
 	}
 
 	// Back to the start: the panel where it began and its clip offset as it was.
@@ -82,7 +75,7 @@ public class UIScrollView : MonoBehaviour
 		Awake();
 		mPressed = false;
 		transform.localPosition = mStartPos;
-		if (panel != null) panel.clipOffset = mStartOffset;
+		panel.clipOffset = mStartOffset;
 	}
 
 	// Widget bounds are not measured (nothing is drawn), so the content never lies out of bounds.
@@ -95,7 +88,7 @@ public class UIScrollView : MonoBehaviour
 	{
 		if (!mPressed) return;
 		transform.localPosition += (Vector3)delta;
-		if (panel != null) panel.clipOffset -= delta;
+		panel.clipOffset -= delta;
 	}
 }
 

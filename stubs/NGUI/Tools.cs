@@ -1,4 +1,4 @@
-// Stands in for the NGUI UI library: its helpers (NGUITools) and its legacy Localization component.
+// Stands in for the NGUI UI library: its helpers (NGUITools) and its legacy Localization.
 using UnityEngine;
 
 public static class NGUITools
@@ -40,22 +40,9 @@ public static class NGUITools
 	}
 }
 
-public class Localization : MonoBehaviour
+public class Localization
 {
-	static Localization mInstance;
+	public static readonly Localization instance = new Localization();
 
 	public string currentLanguage = "";
-
-	public static Localization instance
-	{
-		get
-		{
-			if (mInstance == null)
-			{
-				mInstance = (Localization)FindObjectOfType(typeof(Localization));
-				if (mInstance == null) mInstance = new GameObject("Localization").AddComponent<Localization>();
-			}
-			return mInstance;
-		}
-	}
 }

@@ -1,19 +1,18 @@
 // Stand-in for the FFT class of an outside audio-analysis library that Beatdetect calls: a real
-// radix-2 forward FFT over timeSize samples, with an optional window, giving the magnitude spectrum.
+// radix-2 forward FFT over timeSize samples (a power of two), with an optional window, giving the
+// magnitude spectrum.
 using System;
 
 public class FFT
 {
-    public const int NONE = 0;
     public const int HAMMING = 1;
 
     private readonly int timeSize;
     private readonly float[] spectrum;
-    private int windowType = NONE;
+    private int windowType;
 
     public FFT(int timeSize, float sampleRate)
     {
-        if ((timeSize & (timeSize - 1)) != 0) throw new ArgumentException("timeSize must be a power of two");
         this.timeSize = timeSize;
         spectrum = new float[timeSize / 2 + 1];
     }
