@@ -13,12 +13,6 @@ public class ConfiguratorTests
     const string Open = "PanelManager ShowScreen Configurator_UserConfigurated", Configure = "PanelManager ShowScreen FrameConfigurator",
         ToggleFuzes = "PanelManager TogglePanel FrameConfigurator Zuenmethode false false false";
 
-    static string[] Drag(string item, int dx, int dy) =>
-        new[] { item + " OnPress true", item + " OnDrag 0,2", item + " OnDrag " + dx + "," + dy, item + " OnPress false" };
-
-    static string[] SaveAs(string name) =>
-        new[] { "FrameConfigurator ShowSaveScreen", "type FrameConfigurator/settingsFrameNameInput " + name, "FrameConfigurator Save" };
-
     static UserConfiguredFrame Rack(string name) => UserConfigured.instance.frames.Single(f => f.name == name);
 
     [Fact]
@@ -28,8 +22,8 @@ public class ConfiguratorTests
         // shells on the mortar rack (catalogue rack 1), single shots: two pipes filled, previewed
         TestGame.Play(Open, "Configurator_UserConfigurated SwitchDisplayMode x", "Configurator_UserConfigurated AddContent high60",
             "Configurator_UserConfigurated ButtonClickFromImageButton 1", Configure, "wait 1");
-        TestGame.Play(Drag("0ConfiguratorItem(Clone)", 410, 168));
-        TestGame.Play(Drag("0ConfiguratorItem(Clone)", 470, 228));
+        TestGame.Drag("0ConfiguratorItem(Clone)", 410, 168);
+        TestGame.Drag("0ConfiguratorItem(Clone)", 470, 228);
         TestGame.Play("FrameConfigurator Preview");
         Assert.Equal(2, LevelSpecificInstances.instance.levelInstances.Count(g => g != null && g.name == "shot"));
         // a name typed and cleared again: nothing is saved, the save screen stays for a name
@@ -39,9 +33,9 @@ public class ConfiguratorTests
         TestGame.Play(Name + " Twin Peony", "FrameConfigurator Save");
         // a cone on the ground rack (catalogue rack 0), on a chain fuze
         TestGame.Play("Configurator_UserConfigurated AddContent floor", "Configurator_UserConfigurated ButtonClickFromImageButton 0", Configure, "wait 1");
-        TestGame.Play(Drag("1ConfiguratorItem(Clone)", 270, 168));
+        TestGame.Drag("1ConfiguratorItem(Clone)", 270, 168);
         TestGame.Play("FrameConfigurator InitZuendmethode", "FrameConfigurator SelectFuze 1", "FrameConfigurator SaveFuze");
-        TestGame.Play(SaveAs("Comet Row"));
+        TestGame.SaveRackAs("Comet Row");
         Assert.Empty(EngineLoop.Exceptions);
 
         TestGame.Start(folder);
@@ -61,7 +55,8 @@ public class ConfiguratorTests
         Assert.Equal(2, UserConfigured.instance.GetLevel(-1, 0).placedObjects.Length);
         // a name with a space, in quotes: the rack is dragged from the placement list into the venue
         TestGame.NewShowWithSong();
-        TestGame.Play("Placement AddContent high60", "\"Twin Peony\" OnPress true", "\"Twin Peony\" OnDrag 0,2", "\"Twin Peony\" OnDrag 700,248", "\"Twin Peony\" OnPress false");
+        TestGame.Play("Placement AddContent high60");
+        TestGame.Drag("\"Twin Peony\"", 700, 248);
         Assert.Equal(twin.userConfiguredFrameID, Assert.Single(Level.instance.userConfiguratedLevelref.placedObjects).userConfiguredFrameID);
         Assert.Empty(EngineLoop.Exceptions);
     }
@@ -95,8 +90,8 @@ public class ConfiguratorTests
         TestGame.Play(Open, "Configurator_UserConfigurated AddContent floor", "Configurator_UserConfigurated ButtonClickFromImageButton 1", Configure, "wait 1");
         TestGame.Play("FrameConfigurator ShowSaveScreen", "FrameConfigurator Save", "Configurator_UserConfigurated SwitchDisplayMode x",
             "Configurator_UserConfigurated AddContent high60", "Configurator_UserConfigurated ButtonClickFromImageButton 1", Configure, "wait 1");
-        TestGame.Play(Drag("0ConfiguratorItem(Clone)", 410, 168));
-        TestGame.Play(Drag("0ConfiguratorItem(Clone)", 470, 228));
+        TestGame.Drag("0ConfiguratorItem(Clone)", 410, 168);
+        TestGame.Drag("0ConfiguratorItem(Clone)", 470, 228);
         // single shots: no fuze line, and the preview fires both pipes at once
         Assert.False(TestGame.Get<GUI_FrameConfiguration>().fuzeLineInstance.GetComponent<LineRenderer>().enabled);
         TestGame.Play("FrameConfigurator Preview");

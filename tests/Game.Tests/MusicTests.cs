@@ -9,11 +9,6 @@ public class MusicTests
 {
 	static UserConfiguredLevel Show => Level.instance.userConfiguratedLevelref;
 
-	static void ToMusicLoad()
-	{
-		TestGame.Play("PanelManager ShowScreen Choose", "PanelManager ShowScreen LevelSelect", "LevelSelect/Level0 OnClick", "LevelSelect LoadLevel", "wait 2");
-	}
-
 	/// <summary>Picks the music list's row showing the title, then the choose button.</summary>
 	static void Choose(string title)
 	{
@@ -27,7 +22,7 @@ public class MusicTests
 		TestGame.Start();
 		// tone.mp3: 1.5 s of 440 Hz made with lame at 8 kbit/s, mono 8 kHz: 23 frames of 576 samples
 		float mp3Length = 23 * 576 / 8000f, frame = 576 / 8000f;
-		ToMusicLoad();
+		TestGame.NewShow();
 		// as ImportMusic converts the chosen file, with its callback Test relisting the songs
 		AudioClip converted = null;
 		NAudioConverter.instance.Convert(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "tone.mp3"), Application.dataPath + "/../Music/tone.wav",
@@ -51,8 +46,7 @@ public class MusicTests
 		TestGame.NewShowWithSong();
 		TestGame.Play("PanelManager ShowScreen SaveLevel", "type SaveLevel/inputLevelName Quay", "SaveLevel Save");
 		TestGame.Start(folder);
-		TestGame.Play("PanelManager ShowScreen Choose", "Choose LoadLevels", "PanelManager ShowScreen LoadLevel",
-			"LoadLevel/0000000001_Level OnClick", "LoadLevel LoadSelectedLevel", "wait 5");
+		TestGame.LoadShow(false, 1);
 		Assert.Equal("Quay", Show.name);
 		Assert.Equal("Harbour Beat", Show.songClip.name);
 		Assert.Empty(EngineLoop.Exceptions);
@@ -66,7 +60,7 @@ public class MusicTests
 		// 660 s at 50 px a second needs 9 textures of 4096 px, past the 8 allowed beyond 600 s
 		using (var w = new WaveFileWriter(Application.dataPath + "/../Music/long.wav", new WaveFormat(1000, 8, 1)))
 			w.Write(new byte[660000], 0, 660000);
-		ToMusicLoad();
+		TestGame.NewShow();
 		Choose("long.wav");
 		Assert.True(Scene.Find("MusicLoadWarning/CenterPanel").GetComponent<pelsara_Panel>().m_Shown);
 		TestGame.Play("MusicLoad IgnoreWarning", "wait 4");

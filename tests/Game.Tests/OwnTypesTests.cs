@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The own types written from their callers: Index with its Lookup/IChanged/INeedParent,
-/// Beatdetect over the FFT stand-in, and the effect types that decide a rack's slots.
+/// The game's own types: Index over the Lookup, IChanged and INeedParent written from Index's use of them,
+/// Beatdetect over the FFT stand-in, and the effect types (their aliases written from the callers) that decide a rack's slots.
 /// </summary>
 public class OwnTypesTests
 {

@@ -23,8 +23,7 @@ public class PlacementTests
         return p;
     }
 
-    // racks stand at the top level (the host's store data holds blank Frames of its own)
-    static Frame[] Frames => Object.FindObjectsOfType(typeof(Frame)).Cast<Frame>().Where(f => f.transform.parent == null).ToArray();
+    static Frame[] Frames => Object.FindObjectsOfType(typeof(Frame)).Cast<Frame>().ToArray();
 
     [Fact]
     public void DraggedRackStandsWherePointedInsideTheAreaOnly()
@@ -55,8 +54,9 @@ public class PlacementTests
         TestGame.NewShowWithSong();
         DragRack("Fountains", 500, 248);
         DragRack("Fountains", 700, 248);
-        TestGame.Play("PanelManager ShowScreen Sequencer", "wait 1", "0000Fountains OnPress true", "0000Fountains OnDrag 0,2",
-            "0000Fountains OnDrag 600,398", "0000Fountains OnPress false", "PanelManager ShowScreen Placement", "wait 1");
+        TestGame.Play("PanelManager ShowScreen Sequencer", "wait 1");
+        TestGame.Drag("0000Fountains", 600, 398);
+        TestGame.Play("PanelManager ShowScreen Placement", "wait 1");
         Assert.Single(Show.timeTriggers, t => t.triggerChannel == 4);
 
         // the first copy (under 640,360) is pressed and moved, then turned by the gizmo's rotater 62 px to its right

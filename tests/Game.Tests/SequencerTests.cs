@@ -25,8 +25,7 @@ public class SequencerTests
         TestGame.Start();
         TestGame.NewShowWithSong();
         if (withRacks)
-            TestGame.Play("Fountains OnPress true", "Fountains OnDrag 0,2", "Fountains OnDrag 500,248", "Fountains OnPress false", "Placement AddContent high60",
-                "Peonies OnPress true", "Peonies OnDrag 0,2", "Peonies OnDrag 700,248", "Peonies OnPress false");
+            TestGame.PlaceBothSavedRacks();
         TestGame.Play("PanelManager ShowScreen Sequencer", "wait 1");
     }
 

@@ -23,8 +23,7 @@ public class ShowTests
     {
         TestGame.Start();
         TestGame.NewShowWithSong();
-        TestGame.Play("Fountains OnPress true", "Fountains OnDrag 0,2", "Fountains OnDrag 500,248", "Fountains OnPress false", "Placement AddContent high60",
-            "Peonies OnPress true", "Peonies OnDrag 0,2", "Peonies OnDrag 700,248", "Peonies OnPress false");
+        TestGame.PlaceBothSavedRacks();
         Level.songClip = Catalogue.Beat("Test Beat", 6, 60);
         Assert.True(Trigger(2, 1, 0, shell: 0, channel: 0));
         Assert.True(Trigger(4, 2, 1, channel: 4));
@@ -76,9 +75,10 @@ public class ShowTests
         Assert.Equal("menu", playing.clip.name);
         // the next show places, sequences and plays its rack
         TestGame.NewShowWithSong();
-        TestGame.Play("Fountains OnPress true", "Fountains OnDrag 0,2", "Fountains OnDrag 500,248", "Fountains OnPress false", "PanelManager ShowScreen Sequencer",
-            "wait 1", "0000Fountains OnPress true", "0000Fountains OnDrag 0,2", "0000Fountains OnDrag 100,398", "0000Fountains OnPress false",
-            "PanelManager ShowScreen InGame", "InGame StartFireworks", "wait 3");
+        TestGame.Drag("Fountains", 500, 248);
+        TestGame.Play("PanelManager ShowScreen Sequencer", "wait 1");
+        TestGame.Drag("0000Fountains", 100, 398);
+        TestGame.Play("PanelManager ShowScreen InGame", "InGame StartFireworks", "wait 3");
         Assert.Single(Level.timeTriggers);
         Assert.NotEmpty(LevelSpecificInstances.instance.levelInstances);
         Assert.Empty(EngineLoop.Exceptions);
@@ -91,9 +91,9 @@ public class ShowTests
         // A rack of two 100 mm shells (pipes 0 and 3) in the catalogue's mortar rack for them, built as a player does
         TestGame.Play("PanelManager ShowScreen Configurator_UserConfigurated", "Configurator_UserConfigurated SwitchDisplayMode x",
             "Configurator_UserConfigurated AddContent high100", "Configurator_UserConfigurated ButtonClickFromImageButton 2", "PanelManager ShowScreen FrameConfigurator", "wait 1");
-        foreach (string to in new[] { "410,168", "470,228" })
-            TestGame.Play("1ConfiguratorItem(Clone) OnPress true", "1ConfiguratorItem(Clone) OnDrag 0,2", "1ConfiguratorItem(Clone) OnDrag " + to, "1ConfiguratorItem(Clone) OnPress false");
-        TestGame.Play("FrameConfigurator ShowSaveScreen", "type FrameConfigurator/settingsFrameNameInput Chrysanthemums", "FrameConfigurator Save");
+        TestGame.Drag("1ConfiguratorItem(Clone)", 410, 168);
+        TestGame.Drag("1ConfiguratorItem(Clone)", 470, 228);
+        TestGame.SaveRackAs("Chrysanthemums");
         UserConfiguredFrame gold = UserConfigured.instance.frames.Single(f => f.name == "Chrysanthemums");
         TestGame.NewShowWithSong();
         Level.songClip = Catalogue.Beat("Test Beat", 8, 60);

@@ -12,17 +12,11 @@ public class StoreTests
         .Concat(l.timeTriggers.Select(t => string.Join(" ", t.timeTriggerID, t.triggerChannel, t.userConfiguredFrameID, t.userConfiguredShellID, t.userConfiguredConeID, t.placedObjectID, t.pipeIndex, R(t.startTime), R(t.duration), t.lineIndex)))
         .Concat(l.cameraTimeSettings.Select(c => c.cameraSettingID + " " + c.name + " " + R(c.startTime) + " " + R(c.duration))));
 
-    static void LoadRow(bool samples, int row)
-    {
-        TestGame.Play("PanelManager ShowScreen Choose", samples ? "Choose LoadSzenarios" : "Choose LoadLevels", "PanelManager ShowScreen LoadLevel",
-            "LoadLevel/" + row.ToString("0000000000") + "_Level OnClick", "LoadLevel LoadSelectedLevel", "wait 5");
-    }
-
     [Fact]
     public void ShowSavedInOneRunReadsBackEqualAndLoadsInTheNext()
     {
         string folder = TestGame.Start();
-        LoadRow(true, 0);
+        TestGame.LoadShow(true, 0);
         TestGame.Play("PanelManager ShowScreen Sequencer", "wait 1");
         GUI_SequenceLine camLine = Scene.Find("002Camera").GetComponent<GUI_SequenceLine>();
         camLine.PlaceCam(-1, "Quay", 0, 4);
@@ -37,7 +31,7 @@ public class StoreTests
 
         TestGame.Start(folder);
         Assert.Equal(before, Describe(UserConfigured.instance.levels.Single(l => l.name == "Night")));
-        LoadRow(false, 1);
+        TestGame.LoadShow(false, 1);
         UserConfiguredLevel loaded = Level.instance.userConfiguratedLevelref;
         Assert.Equal("Placement", pelsara_PanelManager.instance.lastShownScreen);
         Assert.Equal("Night", loaded.name);
@@ -50,11 +44,11 @@ public class StoreTests
     public void DeletedShowsAndUnsavedShowsAreGone()
     {
         string folder = TestGame.Start();
-        LoadRow(true, 0);
+        TestGame.LoadShow(true, 0);
         Assert.StartsWith("%_", Level.instance.userConfiguratedLevelref.name);
         TestGame.Play("PanelManager ShowScreen SaveLevel", "type SaveLevel/inputLevelName Mine", "SaveLevel Save", "Placement ToMenu", "wait 2");
         // a new show not saved, then back to the menu: the "%_" show is dropped
-        TestGame.Play("PanelManager ShowScreen Choose", "PanelManager ShowScreen LevelSelect", "LevelSelect/Level0 OnClick", "LevelSelect LoadLevel", "wait 2");
+        TestGame.NewShow();
         Assert.Equal("%_SavedGame", Level.instance.userConfiguratedLevelref.name);
         TestGame.Play("MusicLoad Menu", "wait 2");
         Assert.Equal("MainMenu", pelsara_PanelManager.instance.lastShownScreen);

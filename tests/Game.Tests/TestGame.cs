@@ -42,10 +42,44 @@ public static class TestGame
         return (T)UnityEngine.Object.FindObjectOfType(typeof(T));
     }
 
+    /// <summary>Presses the item, drags it by (0,2) and then by (dx, dy), and releases it.</summary>
+    public static void Drag(string item, int dx, int dy)
+    {
+        Play(item + " OnPress true", item + " OnDrag 0,2", item + " OnDrag " + dx + "," + dy, item + " OnPress false");
+    }
+
+    /// <summary>A new show on the venue; ends on the MusicLoad screen, before a song is chosen.</summary>
+    public static void NewShow()
+    {
+        Play("PanelManager ShowScreen Choose", "PanelManager ShowScreen LevelSelect", "LevelSelect/Level0 OnClick", "LevelSelect LoadLevel", "wait 2");
+    }
+
     /// <summary>A new show on the venue with the built-in song chosen; ends on the Placement screen.</summary>
     public static void NewShowWithSong()
     {
-        Play("PanelManager ShowScreen Choose", "PanelManager ShowScreen LevelSelect", "LevelSelect/Level0 OnClick",
-            "LevelSelect LoadLevel", "wait 2", "MusicLoad/0000000000 OnClick", "MusicLoad/chooseButton OnClick", "wait 4");
+        NewShow();
+        Play("MusicLoad/0000000000 OnClick", "MusicLoad/chooseButton OnClick", "wait 4");
+    }
+
+    /// <summary>On the Placement screen: both saved racks dragged from the list into the venue, the
+    /// ground rack Fountains by (500,248), the mortar rack Peonies by (700,248).</summary>
+    public static void PlaceBothSavedRacks()
+    {
+        Drag("Fountains", 500, 248);
+        Play("Placement AddContent high60");
+        Drag("Peonies", 700, 248);
+    }
+
+    /// <summary>Opens a show from the load screen's row: of the sample shows, or of the saved ones.</summary>
+    public static void LoadShow(bool samples, int row)
+    {
+        Play("PanelManager ShowScreen Choose", samples ? "Choose LoadSzenarios" : "Choose LoadLevels", "PanelManager ShowScreen LoadLevel",
+            "LoadLevel/" + row.ToString("0000000000") + "_Level OnClick", "LoadLevel LoadSelectedLevel", "wait 5");
+    }
+
+    /// <summary>Saves the rack in the configurator under the name typed.</summary>
+    public static void SaveRackAs(string name)
+    {
+        Play("FrameConfigurator ShowSaveScreen", "type FrameConfigurator/settingsFrameNameInput " + name, "FrameConfigurator Save");
     }
 }
