@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Linq;
 using System.Reflection;
 using System.Text;
@@ -252,7 +253,7 @@ public static class Program
 			object[] all = ps.Select((pi, i) => i < words.Length ? Convert(words[i], pi.ParameterType) : pi.DefaultValue).ToArray();
 			try
 			{
-				m.Invoke(m.IsStatic ? null : mb, all);
+				if (m.Invoke(m.IsStatic ? null : mb, all) is IEnumerator e) mb.StartCoroutine(e);
 			}
 			catch (TargetInvocationException e) { Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + "\n" + e.InnerException.StackTrace); }
 			return;

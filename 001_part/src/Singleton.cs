@@ -1,7 +1,25 @@
+using UnityEngine;
+
 /// <summary>
-/// SingletonComponent's cached instance under the Instance name its callers use; null when the scene holds none.
+/// Gives the one instance of T; when the scene holds none, one is created on a new object.
 /// </summary>
-public class Singleton<T> : SingletonComponent<T> where T : class
+public class Singleton<T> : MonoBehaviour where T : MonoBehaviour
 {
-	public static T Instance => instance;
+	private static T _instance;
+
+	public static T Instance
+	{
+		get
+		{
+			if (_instance == null)
+			{
+				_instance = (T)FindObjectOfType(typeof(T));
+				if (_instance == null)
+				{
+					_instance = new GameObject(typeof(T).Name).AddComponent<T>();
+				}
+			}
+			return _instance;
+		}
+	}
 }
