@@ -199,6 +199,7 @@ public static class Program
 			pressed = go;
 			dragged = false;
 			Point(go.transform.position);
+			EngineLoop.Frame(Dt); // the pointer reaches the object a frame before its button goes down
 			Input.SetMouseButton(0, true);
 			Send(go, "OnPress", "true");
 			return;

@@ -444,6 +444,13 @@ public static class Scene
 			cams[i].enabled = i == 0;
 		}
 		view.view3DCam = cams[0];
+		// pressing the view and dragging turns its camera around the rack's middle: SetMousOrbPos gives
+		// that middle in hundredths, under the point the camera looks at
+		view.mouseOrb = Fill.Add<MouseOrb>(cams[0].gameObject);
+		Transform orbit = Fill.Child(fc.create3dFramePos, "OrbitCentre").transform;
+		orbit.localPosition = new Vector3(0.75f, 0, 0.25f);
+		orbit.localScale = Vector3.one * 0.01f;
+		view.mouseOrb.target = view.mouseOrbTarget = Fill.Child(orbit, "OrbitTarget").transform;
 		view.nearestCam = cams[1];
 		view.farestCam = cams[2];
 		view.rendertTextureSize = new Vector2(UnityEngine.Screen.width, UnityEngine.Screen.height);
