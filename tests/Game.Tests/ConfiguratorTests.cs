@@ -27,12 +27,11 @@ public class ConfiguratorTests
         // pressing the 3D view and dragging turns its camera around the rack's middle; once released, a drag turns nothing
         View3DControle view = TestGame.Get<View3DControle>();
         Transform cam = view.view3DCam.transform;
-        Vector3 angles = cam.eulerAngles;
         TestGame.Play("View3DControle OnPress true", "View3DControle OnDrag 40,0", "wait 0.1", "View3DControle OnDrag 40,20", "wait 0.1", "View3DControle OnPress false");
         // 40 px a quarter degree each: 20 degrees round, 5 down from the press's 80
         Assert.True(Vector3.Distance(new Vector3(75, 20, 0), cam.eulerAngles) < 0.01f);
         Assert.True(Vector3.Distance(cam.forward, (view.mouseOrbTarget.position - cam.position).normalized) < 1e-3f);
-        angles = cam.eulerAngles;
+        Vector3 angles = cam.eulerAngles;
         TestGame.Play("mouse 640,360 down", "mouse 700,400", "wait 0.1", "mouse 700,400 up");
         Assert.Equal(angles, cam.eulerAngles);
         TestGame.Play("FrameConfigurator Preview");
