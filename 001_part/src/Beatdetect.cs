@@ -92,7 +92,7 @@ public static class Beatdetect
             {
                 mean += spectralFlux[x];
             }
-            mean /= (float)(end - start);
+            mean /= (float)(end - start + 1);
 
             threshold.Add(mean * scale);
         }

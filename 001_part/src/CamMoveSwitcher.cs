@@ -172,15 +172,14 @@ public class CamMoveSwitcher : SingletonComponent<CamMoveSwitcher>
     IEnumerator MoveCam()
     {
         moving = true;
-        // The loop ends on moveTime but the curve is sampled with overrideTime, so a custom time
-        // different from moveTime shortens the move or ends it before the curve reaches 1.
-        while (currMoveTime < moveTime)
+        // The loop ends on overrideTime, the time the curve is sampled with, so a custom time
+        // stretches or shortens the whole move.
+        while (currMoveTime < overrideTime)
         {
             movingCameraTransform.position = Vector3.Lerp(startPos, endPos,animCurve.Evaluate(currMoveTime/overrideTime));
             movingCameraTransform.rotation = Quaternion.Lerp(startRot, endRot, animCurve.Evaluate(currMoveTime / overrideTime));
-            // Advances by the fixed step on every rendered frame, so the real speed depends on the
-            // frame rate.
-            currMoveTime += Time.fixedDeltaTime;
+            // Advances by the frame's time, so the move takes as long at any frame rate.
+            currMoveTime += Time.deltaTime;
             yield return null;
         }
         movingCameraTransform.position = endPos;

@@ -16,7 +16,7 @@ public class ColorSmoke1 : MonoBehaviour {
         ps = (ParticleSystem[])FindObjectsOfType(typeof(ParticleSystem));
 
 
-        // The buffer holds 2000 particles, so particles past that count are not read or tinted.
+        // The buffer holds 2000 particles; LateUpdate grows it when a system holds more.
         tmpParticle = new ParticleSystem.Particle[2000];
         tmpParticle2 = new ParticleSystem.Particle[2000];
 
@@ -46,6 +46,7 @@ public class ColorSmoke1 : MonoBehaviour {
             {
                 continue;
             }
+            if (tmpParticle.Length < ps[ii].particleCount) tmpParticle = new ParticleSystem.Particle[ps[ii].particleCount];
             int partcount = ps[ii].GetParticles(tmpParticle);
             for (int i = 0; i < partcount; i++)
             {

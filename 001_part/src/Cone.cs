@@ -121,11 +121,14 @@ public class Cone : MonoCached {
 		if(setCone.fireBallPrefab){
 			instance = Object.Instantiate(setCone.fireBallPrefab,cachedTransform.position, cachedTransform.rotation) as GameObject;
 			instance.transform.parent = cachedTransform;
-			instance.GetComponent<ParticleSystem>().playbackSpeed = 2.0f;
-			// Clearing flame stops Die from spawning another fireball and lets it destroy the
-			// object once the particles end.
-			flame = false;
+			// Die follows the fireball's particles from here on, so the object lasts as long as
+			// they do.
+			psInstance = instance.GetComponent<ParticleSystem>();
+			psInstance.playbackSpeed = 2.0f;
 		}
+		// Clearing flame stops Die from spawning another fireball and lets it destroy the object
+		// once the particles end, with or without a fireball prefab.
+		flame = false;
 	}
 	
 	/// <summary>
@@ -142,7 +145,8 @@ public class Cone : MonoCached {
 					SpawnFlamePrefab();
 				}
 				lifetime+= 0.5f;
-				if(lifetime>duration){
+				// Only the tick that passes the duration stops the particles and fades the sound.
+				if(lifetime>duration && lifetime-0.5f<=duration){
 					psInstance.Stop();
 					StartCoroutine(MuteSound());
 				}

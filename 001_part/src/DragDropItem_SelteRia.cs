@@ -66,8 +66,8 @@ public class DragDropItem_SelteRia : MonoBehaviour
 	{
 		if(lastGUI)
 		lastGUI.EnablePanel(true);
-		// mParent is only set once a drag has started, so a plain click ends here.
-		if (mParent == null)
+		// mIsDragging is only set once a drag has started, so a plain click ends here.
+		if (!mIsDragging)
 		{
 			return;
 		}

@@ -151,9 +151,9 @@ public class DragDropItem_SequenceSelection_SelteRia : MonoBehaviour
 			if (!mIsDragging)
 			{
 				EnableButtons(true);
-				// Movements where |dx + dy| is under 2 pixels do not start a drag, so small jitter
+				// Movements where |dx| + |dy| is under 2 pixels do not start a drag, so small jitter
 				// on a tap is ignored.
-				if(Mathf.Abs(delta.x + delta.y) <2)
+				if(Mathf.Abs(delta.x) + Mathf.Abs(delta.y) <2)
 					return;
 				wasDragging = true;
 				mIsDragging = true;

@@ -29,8 +29,7 @@ public class EffektInfo : MonoBehaviour {
 			labelDescription.text = string.Empty;
 			texture.mainTexture = setCone.previewTexture();
 
-			// French puts a space before the colon. Only this branch chooses the separator. The
-			// shell block reuses whatever the fields currently hold.
+			// French puts a space before the colon; the shell block below chooses it the same way.
 			if(SingletonComponent<Loka>.instance.activeLanguage == Loka.Language.French){
 				doublePoint = " : "; 
 				doublePointWith = " : ";
@@ -71,6 +70,7 @@ public class EffektInfo : MonoBehaviour {
 		if(setShell != null){
 			labelHead.text = setShell.name;
 			labelDescription.text = string.Empty;
+			doublePointWith = SingletonComponent<Loka>.instance.activeLanguage == Loka.Language.French ? " : " : ": ";
 
 			texture.mainTexture = setShell.previewTexture();
 

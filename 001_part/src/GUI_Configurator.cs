@@ -47,6 +47,7 @@ public class GUI_Configurator : SingletonComponent<GUI_Configurator> {
             // UI units.
             cliprange.x = uiCamera.pixelRect.width * uiRoot.pixelSizeAdjustment * 0.5f;
             cliprange.z = uiCamera.pixelRect.width * uiRoot.pixelSizeAdjustment;
+            dragablePanel.panel.clipRange = cliprange;
         }
 
         ShowCorrectLabelContent();

@@ -39,16 +39,15 @@ public class GUI_Credits : MonoBehaviour
     public void Init()
     {
         play = true;
+        // These are looked up before the coroutine starts, as its first spawn may read them at
+        // once.
+        uiRoot = NGUITools.FindInParents<UIRoot>(gameObject);
+        uiCamera = NGUITools.FindCameraForLayer(gameObject.layer);
         if (!routineIsRunning)
         {
             // The string form of StartCoroutine is used so StopCoroutine by name can end it.
             StartCoroutine("PlayCredits");
         }
-
-        // These are looked up after the coroutine has started; its first spawn reads them only a
-        // frame later.
-        uiRoot = NGUITools.FindInParents<UIRoot>(gameObject);
-        uiCamera = NGUITools.FindCameraForLayer(gameObject.layer);
 
         Singleton<TrackingManager>.Instance.TrackEvent("Enter Credits", true);
     }

@@ -382,6 +382,8 @@ public class GUI_FrameConfiguration : MonoBehaviour
 	/// The (must)public DeInitializer.
 	/// </summary>
 	public void DeInit() {
+		// A running preview ends with the screen, as its frame instance goes below.
+		CancelPreview();
 		SetLights(false);
 		if (frameInstance != null) Destroy(frameInstance);
 		if (fuzeLineInstance != null) Destroy(fuzeLineInstance);

@@ -409,9 +409,10 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 					num = this.userConfCam.duration;
 				}
 			}
-			// For cameras the first sprite shows the camera duration. The second sprite and the
-			// collider stay at minCamLineWidth, so only that fixed-width block responds to clicks.
-			this.spriteLineDeflagrationTime.width = Mathf.FloorToInt(this.userConfCam.duration * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			// For cameras the first sprite shows the camera duration (minCamLineWidth while no
+			// setting is assigned). The second sprite and the collider stay at minCamLineWidth, so
+			// only that fixed-width block responds to clicks.
+			this.spriteLineDeflagrationTime.width = Mathf.FloorToInt(num * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
 			this.spriteLineDisplayTime.width = Mathf.FloorToInt(this.minCamLineWidth * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
 			this.spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
 			this.spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero;

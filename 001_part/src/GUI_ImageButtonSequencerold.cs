@@ -294,11 +294,10 @@ public class GUI_ImageButtonSequencerold : MonoCached
 			{
 				this.displayTime = SingletonComponent<Level>.instance.userConfiguratedLevelref.GetTimeTrigger(this.triggerid).duration;
 			}
-			// The seconds are cast to int before scaling, so the fraction is dropped: 1.5 s at 40
-			// px per second gives 40 px, not 60. The position and collider below use the unrounded
-			// value, 60.
-			this.spriteLineDeflagrationTime.width = (int)this.deflagrationTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel;
-			this.spriteLineDisplayTime.width = (int)this.displayTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel;
+			// The seconds are scaled before the cast to int, so 1.5 s at 40 px per second gives 60
+			// px, as the position and collider below use.
+			this.spriteLineDeflagrationTime.width = (int)(this.deflagrationTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			this.spriteLineDisplayTime.width = (int)(this.displayTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
 			this.spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
 			this.spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero + Vector3.right * this.deflagrationTime * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel;
 			this.boxCollider.size = new Vector3((this.deflagrationTime + this.displayTime) * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel, 64f, 10f);
@@ -327,12 +326,11 @@ public class GUI_ImageButtonSequencerold : MonoCached
 				}
 			}
 			this.spriteLineDeflagrationTime.width = 0;
-			this.spriteLineDisplayTime.width = (int)num * SingletonComponent<GUI_Sequencer>.instance.secondInPixel;
+			this.spriteLineDisplayTime.width = (int)(num * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
 			this.spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
 			this.spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero;
-			// The collider width is minCamLineWidth plus displayTime, not the drawn duration. With
-			// displayTime 0 it is 10 s worth of pixels.
-			this.boxCollider.size = new Vector3((this.minCamLineWidth + this.displayTime) * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel, 64f, 10f);
+			// The collider spans the drawn duration, so the whole bar can be clicked and dragged.
+			this.boxCollider.size = new Vector3(num * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel, 64f, 10f);
 			this.boxCollider.center = new Vector3(this.boxCollider.size.x * 0.5f, 0f, 0f);
 			this.lineHighLight.width = (int)this.boxCollider.size.x;
 			this.lineHighLight.height = (int)this.boxCollider.size.y;

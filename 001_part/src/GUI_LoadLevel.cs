@@ -209,9 +209,10 @@ public class GUI_LoadLevel : MonoCached
 
     void DeleteSelected()
     {
-        // Deletes, rebuilds the list, then saves. selectedLevel is not reset here.
+        // Deletes, then rebuilds the screen through Init, which also clears the selection and
+        // disables load and delete until another row is chosen; then saves.
         UserConfigured.instance.DeleteCustomLevel(selectedLevel);
-        StartCoroutine(ShowSelectableLevels());
+        Init();
         UserConfigured.instance.Save();
     }
 }

@@ -309,7 +309,7 @@ public class GUI_MusicLoad : SingletonComponent<GUI_MusicLoad> {
     
     //Lädt den Song aus dem Assetstore
     void ThreadLoadMusicFromUrl() {
-        StartCoroutine(LoadPcMusic(assetPath, loadindex));
+        StartCoroutine(LoadPcMusic(assetPath, -1));
         Debug.Log("ThreadLoadMusicFromUrl win");
         loadindex = -1;
     }
@@ -373,7 +373,7 @@ public class GUI_MusicLoad : SingletonComponent<GUI_MusicLoad> {
                         StartCoroutine(LoadPcMusic(tracks[loadindex].assetURL, loadindex));
                     } else {
                         // With loadindex -1 this needs at least one track, or tracks[0] throws.
-                        StartCoroutine(LoadPcMusic(tracks[0].assetURL, loadindex));
+                        StartCoroutine(LoadPcMusic(tracks[0].assetURL, 0));
                     }
                 }
 
@@ -392,9 +392,11 @@ public class GUI_MusicLoad : SingletonComponent<GUI_MusicLoad> {
     //Sequence
     IEnumerator LoadSelectedMusic() {
             //Warte bis der Song geladen ist
-            while (Level.instance.userConfiguratedLevelref.songClip == null) {
+            while (Level.instance.userConfiguratedLevelref.songClip == null && MusicLoaded) {
                 yield return new WaitForSeconds(0.1f);
             }
+            // A failed load (LoadPcMusic clears MusicLoaded) leaves the choice open again.
+            if (Level.instance.userConfiguratedLevelref.songClip == null) yield break;
 
             if (!ignoreWarning) {
                 //Prüfe gesamten Song Rastervorraussetzung
@@ -437,12 +439,15 @@ public class GUI_MusicLoad : SingletonComponent<GUI_MusicLoad> {
 
             // Decoded as WAV only, which is why imported songs are converted to WAV first.
             Level.instance.userConfiguratedLevelref.songClip = url.GetAudioClip(false, false,AudioType.WAV);
+            // A file that is missing or not a song ends the load, so the song can be chosen again.
+            if (url.error != null || Level.instance.userConfiguratedLevelref.songClip == null) MusicLoaded = false;
+            url.Dispose();
         }
         else {
             Debug.Log(Level.instance.userConfiguratedLevelref.songpath);
-            // songpath is parsed as an index into tracks, so it must be a numeric string within
-            // range.
-            Level.instance.userConfiguratedLevelref.songClip = Settings.instance.GetTrack(tracks[Int32.Parse(Level.instance.userConfiguratedLevelref.songpath)].title).clip;
+            // Without an index (-1), songpath is parsed as the index into tracks, so it must be a
+            // numeric string within range.
+            Level.instance.userConfiguratedLevelref.songClip = Settings.instance.GetTrack(tracks[index != -1 ? index : Int32.Parse(Level.instance.userConfiguratedLevelref.songpath)].title).clip;
         }
 
         Resources.UnloadUnusedAssets();
@@ -454,7 +459,7 @@ public class GUI_MusicLoad : SingletonComponent<GUI_MusicLoad> {
         assetPath = Level.instance.userConfiguratedLevelref.assetpath;
         persistentData = Application.persistentDataPath;
 
-        StartCoroutine("ThreadLoadMusicFromUrl");
+        ThreadLoadMusicFromUrl();
         GUI_Sequencer.instance.BuildWaveForm();
     }
     
@@ -483,8 +488,8 @@ public class GUI_MusicLoad : SingletonComponent<GUI_MusicLoad> {
         if (path != string.Empty) {
         string[] filenameparts = path.Split ('/', '\\');
         string filename = filenameparts [filenameparts.Length - 1];
-        // Keeps the text before the first dot, so "a.b.mp3" becomes "a.wav".
-        filename = filename.Split ('.') [0];
+        // Drops only the extension, so "a.b.mp3" becomes "a.b.wav".
+        filename = System.IO.Path.GetFileNameWithoutExtension(filename);
 
             // Test is the callback, and it reloads the list so the new WAV shows up.
             NAudioConverter.instance.Convert(path, Application.dataPath + pcLoadFolderPath + "/" + filename + ".wav",Test);

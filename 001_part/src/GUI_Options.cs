@@ -139,10 +139,11 @@ public class GUI_Options : SingletonComponent<GUI_Options> {
 	}
 
 	/// <summary>
-	/// value is a signed step, such as "0.1" or "-0.1"; the result is clamped to 0..1.
+	/// value is a signed step, such as "0.1" or "-0.1", with a period whatever the culture; the
+	/// result is clamped to 0..1.
 	/// </summary>
 	void ChangeOverall (string value){
-		float valueChange = float.Parse(value);
+		float valueChange = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 		overallVolume += valueChange;
 
 		if (overallVolume > 1f) {
@@ -168,7 +169,7 @@ public class GUI_Options : SingletonComponent<GUI_Options> {
 	}
 
 	void ChangeMusic (string value){
-		float valueChange = float.Parse(value);
+		float valueChange = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 		musicVolume += valueChange;
 
 		if (musicVolume > 1f) {
@@ -198,7 +199,7 @@ public class GUI_Options : SingletonComponent<GUI_Options> {
 	}
 
 	void ChangeEffects (string value){
-		float valueChange = float.Parse(value);
+		float valueChange = float.Parse(value, System.Globalization.CultureInfo.InvariantCulture);
 		effectsVolume += valueChange;
 
 		if (effectsVolume > 1f) {

@@ -83,9 +83,8 @@ public class GUI_Result : MonoBehaviour {
 	}
 	
 	void Video(){
-        // Integer division truncates here, so 3, 4 and 4 stars give 3, while the screen rounds to
-        // 4.
-        Everyplay.SharedInstance.SetMetadata("Stars", (CalcPoints.instance.beatPointStars + CalcPoints.instance.effectHightStars + CalcPoints.instance.effectVariationStars) / 3);		
+        // Rounded as on the screen, so 3, 4 and 4 stars give 4.
+        Everyplay.SharedInstance.SetMetadata("Stars", Mathf.RoundToInt((CalcPoints.instance.beatPointStars + CalcPoints.instance.effectHightStars + CalcPoints.instance.effectVariationStars) / 3f));		
 		VideoRecord.instance.Share();
 	}
 	

@@ -34,9 +34,9 @@ public class GUI_SaveAndExitLevel : MonoBehaviour {
 			
 			UserConfiguredLevel tempblueprintLevel = UserConfigured.instance.GetExactLevel(Level.instance.levelID, Level.instance.userConfiguratedLevelref.userConfiguredLevelID);
 			
-			// A level whose name lacks "%_" is saved as a new copy; one with "%_" is overwritten
-			// in place.
-			if(!tempblueprintLevel.name.Contains("%_"))
+			// A level whose name lacks "%_" is saved as a new copy when it is given another name;
+			// otherwise it is overwritten in place.
+			if(!tempblueprintLevel.name.Contains("%_") && tempblueprintLevel.name != inputLevelName.value)
 			{
 				tempblueprintLevel = tempblueprintLevel.Copy();
 				UserConfigured.instance.AddUserConfiguredLevel(tempblueprintLevel);

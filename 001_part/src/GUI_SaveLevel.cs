@@ -40,9 +40,9 @@ public class GUI_SaveLevel : MonoBehaviour {
 			UserConfiguredLevel tempblueprintLevel = UserConfigured.instance.GetExactLevel(Level.instance.levelID, Level.instance.userConfiguratedLevelref.userConfiguredLevelID);
 		
 			
-			// Without "%_" the stored level is copied and added as a new entry; with it, the
-			// existing one is overwritten.
-			if(!tempblueprintLevel.name.Contains("%_"))
+			// A level saved before ("%_" is gone from its name) is copied and added as a new entry
+			// when it is saved under another name; otherwise the existing one is overwritten.
+			if(!tempblueprintLevel.name.Contains("%_") && tempblueprintLevel.name != inputLevelName.value)
 			{
 				Debug.Log("Copied");
 				tempblueprintLevel = tempblueprintLevel.Copy();

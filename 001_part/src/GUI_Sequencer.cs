@@ -572,8 +572,9 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
         dragPanelSequenceLine.contentPivot = UIWidget.Pivot.BottomLeft;
 
         AddLine();
-        // Stored on the level so BuildSeqTimeLines rebuilds the same number of rows later.
-        SingletonComponent<Level>.instance.userConfiguratedLevelref.usedSequencerLines += 1;
+        // Stored on the level so BuildSeqTimeLines rebuilds the same number of rows later: every
+        // entry of lines but the add button.
+        SingletonComponent<Level>.instance.userConfiguratedLevelref.usedSequencerLines = lines.Count - 1;
         lineTable.Reposition();
         dragPanelSequenceLine.ResetPosition();
         foreach (GameObject firework in fireworks)
@@ -714,7 +715,7 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
                 gibs.init(_ucf, _Frame, F, gameObject, "clickfunctionname", _ucf.userConfiguredFrameID.ToString(), _placedObjectID);
                 selectionTableInstances.Add(gibs);
 
-                if (_Frame.shellType != Set_EffectType.flameprojector || _Frame.shellType != Set_EffectType.flameprojectorHeight)
+                if (_Frame.shellType != Set_EffectType.flameprojector && _Frame.shellType != Set_EffectType.flameprojectorHeight)
                 {
                     placedTriggerChannels.Add(_ucf.triggerChannel[0]);
                 }
@@ -764,7 +765,7 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
                         UserConfiguredShell UCS = UserConfigured.instance.GetShell(_ucf.populatedPipeUserConfiguredShellID[i]);
                         go2.name = _placedObjectID.ToString("0000") + _ucf.name + Util.GetIntToStringDigitsWide(i, 3);
                         Set_Shell S = SingletonComponent<Settings>.instance.GetShell(UCS.shellID);
-                        if (_Frame.shellType != Set_EffectType.flameprojector || _Frame.shellType != Set_EffectType.flameprojectorHeight)
+                        if (_Frame.shellType != Set_EffectType.flameprojector && _Frame.shellType != Set_EffectType.flameprojectorHeight)
                         {
                             placedTriggerChannels.Add(_ucf.triggerChannel[i]);
                         }
@@ -801,7 +802,7 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
                         UserConfiguredCone UCS = UserConfigured.instance.GetCone(_ucf.populatedPipeUserConfiguredConeID[i]);
                         go2.name = _placedObjectID.ToString("0000") + _ucf.name + Util.GetIntToStringDigitsWide(i, 3);
                         Set_Cone S = SingletonComponent<Settings>.instance.GetCone(UCS.coneID);
-                        if (_Frame.shellType != Set_EffectType.flameprojector || _Frame.shellType != Set_EffectType.flameprojectorHeight)
+                        if (_Frame.shellType != Set_EffectType.flameprojector && _Frame.shellType != Set_EffectType.flameprojectorHeight)
                         {
                             placedTriggerChannels.Add(_ucf.triggerChannel[i]);
                         }
@@ -1323,7 +1324,9 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
             }
         }
         containers.RemoveAll(item => item == null);
-        selectionTableInstances.RemoveAll(item => item == null);
+        // Destroyed buttons only turn null at the end of the frame, so they are taken out by their
+        // rack.
+        selectionTableInstances.RemoveAll(item => item == null || item.userConfiguredFrame.userConfiguredFrameID == userConfiguredFrameID);
 
     }
     public void DeleteFromTime(int userConfiguredFrameID)
@@ -1339,7 +1342,7 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
                 }
             }
         }
-        timeLineInstances.RemoveAll(item => item == null);
+        timeLineInstances.RemoveAll(item => item == null || item.userConfiguredFrame.userConfiguredFrameID == userConfiguredFrameID);
     }
 
     void DeInit()

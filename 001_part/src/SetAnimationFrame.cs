@@ -7,7 +7,7 @@ public class SetAnimationFrame : MonoBehaviour {
 	// Use this for initialization
 	void Start () 
 	{
-		// Sets the default clip's time to the frame value, which is treated as seconds.
-		animation[animation.clip.name].time = frame;
+		// Sets the default clip's time to that frame, in seconds by the clip's frame rate.
+		animation[animation.clip.name].time = frame / animation.clip.frameRate;
 	}
 }

@@ -141,7 +141,7 @@ public class UserConfiguredLevel
         }
 
         // This check may move the trigger's start time to clear its neighbours. If it still
-        // overlaps, the trigger is rejected and, when new, never added.
+        // overlaps or would start before 0, the trigger is rejected and, when new, never added.
         if (!CheckTimeTriggers(_uctt))
         {
             Debug.Log("Check time triggers failed");
@@ -385,6 +385,7 @@ public class UserConfiguredLevel
     /// </summary>
     public void CheckCameraTimeLine(UserConfiguredCameraSetting preferred = null)
     {
+        System.Array.Sort(cameraTimeSettings, (a, b) => a.startTime.CompareTo(b.startTime));
         for (int i = 0; i < cameraTimeSettings.Length; i++)
         {
             if (cameraTimeSettings[i].startTime < 0)
@@ -395,8 +396,8 @@ public class UserConfiguredLevel
             {
                 cameraTimeSettings[i].startTime = GUI_Sequencer.instance.songlength;
             }
-            // Cuts are visited in array order, not time order, so a start moved here may be
-            // revisited after an earlier cut used it.
+            // Cuts are visited in time order, so a start moved here is visited after the move and
+            // its duration follows it.
             UserConfiguredCameraSetting next = GetNextCam(cameraTimeSettings[i].startTime);
             if (next != null)
             {
@@ -666,10 +667,11 @@ public class UserConfiguredLevel
     public bool CheckTimeTriggers(UserConfiguredTimeTrigger toCheck = null)
     {
         // Negatives are clamped first. The first pass nudges the trigger away from overlaps; the
-        // second only reports, returning false if any overlap remains.
+        // second only reports, returning false if any overlap remains or the nudge pulled the
+        // start below zero.
         CheckForZero();
         CheckOverlap(toCheck);
-        return CheckOverlap(toCheck, true);
+        return toCheck.startTime >= 0 && CheckOverlap(toCheck, true);
     }
     private void CheckForZero()
     {
@@ -705,7 +707,9 @@ public class UserConfiguredLevel
                         GUI_Sequencer.instance.UpdateLineWithTriggerID(toCheck);
                     }
                 }
-                if (toCheck.startTime + toCheck.duration >= t.startTime && (toCheck.startTime + toCheck.duration) < (t.startTime + t.duration))
+                // Starting before the other one and ending inside or after it, so a trigger that
+                // covers the other one whole counts too.
+                if (toCheck.startTime + toCheck.duration >= t.startTime && toCheck.startTime < t.startTime)
                 {
                     if (delete)
                     {

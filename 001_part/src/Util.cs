@@ -144,13 +144,12 @@ internal sealed class Util
 		string[] fileEntries = Directory.GetFiles(Application.dataPath+"/"+ path);
 		foreach(string fileName in fileEntries)
 		{
-			// Only '/' is searched, so on Windows paths with '\\' the index is -1 and the file
-			// name is not appended.
-			int assetPathIndex = fileName.LastIndexOf("/");
+			// Windows' '\\' is read as '/', so the file name after the last separator is appended.
+			int assetPathIndex = fileName.Replace('\\', '/').LastIndexOf("/");
 			string localPath = "Assets/" + path;
          
 			if (assetPathIndex > 0)
-				localPath += fileName.Substring(assetPathIndex);
+				localPath += fileName.Replace('\\', '/').Substring(assetPathIndex);
 
 			UnityEngine.Object t = Resources.LoadAssetAtPath(localPath, typeof(T));
          
@@ -367,8 +366,9 @@ public static Texture2D resizeTexture(Texture2D tex, int width, int height, int 
 	//GetFloatToString(1.2,2) => 1,20
 	public static string GetFloatToString(float value,int digits,string separator = ",",bool alwaysAllDigits = true)
 	{
-		// Floor rounds negatives down, so values below zero format differently from their positive
-		// counterparts.
+		// A negative value is formatted as its positive counterpart with a minus sign, since Floor
+		// would round it down.
+		if(value < 0) return "-" + GetFloatToString(-value, digits, separator, alwaysAllDigits);
 		int wholeNumberPart = Mathf.FloorToInt(value);
 
 		float divider = Mathf.Pow(10,digits);

@@ -83,6 +83,8 @@ namespace UnityEngine
 		}
 
 		public bool isDone => Time.frameCount > frame;
+		public string error => data == null ? "Couldn't open file " + url : null;
+		public void Dispose() { }
 		public AudioClip GetAudioClip(bool threeD, bool stream, AudioType audioType)
 		{
 			if (data == null) return null;

@@ -193,6 +193,7 @@ namespace UnityEngine
 	public sealed class AnimationClip : Object
 	{
 		public float length = 1f;
+		public float frameRate = 60f;
 	}
 
 	public sealed class AnimationState

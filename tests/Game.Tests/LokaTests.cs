@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -76,7 +78,11 @@ public class LokaTests
 	public void VolumesAndWindowModeAreAppliedAndKept()
 	{
 		string folder = TestGame.Start();
-		TestGame.Play("PanelManager ShowScreen Options", "Options ChangeOverall -0.5", "Options ChangeMusic -2");
+		// the steps are read with their period where the culture writes a comma
+		CultureInfo culture = CultureInfo.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+		try { TestGame.Play("PanelManager ShowScreen Options", "Options ChangeOverall -0.5", "Options ChangeMusic -2"); }
+		finally { Thread.CurrentThread.CurrentCulture = culture; }
 		Assert.Equal(0f, LevelSpecificInstances.instance.audioSource.volume);
 		TestGame.Play("set Options/sliderMusic 0.6", "Options/toogleWindowMode OnClick");
 		Assert.Equal(0.3f, LevelSpecificInstances.instance.audioSource.volume, 4);

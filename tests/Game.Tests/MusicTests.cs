@@ -44,7 +44,18 @@ public class MusicTests
 	{
 		string folder = TestGame.Start();
 		TestGame.NewShowWithSong();
-		TestGame.Play("PanelManager ShowScreen SaveLevel", "type SaveLevel/inputLevelName Quay", "SaveLevel Save");
+		// saved again under its name, from the save screen and from the result's: one show
+		TestGame.Play("PanelManager ShowScreen SaveLevel", "type SaveLevel/inputLevelName Quay", "SaveLevel Save", "SaveLevel Save",
+			"PanelManager ShowScreen SaveAndExitLevel", "SaveAndExitLevel Save", "wait 2");
+		Assert.Single(UserConfigured.instance.levels, l => l.name == "Quay");
+		TestGame.LoadShow(false, 1);
+		Assert.Equal("Harbour Beat", Show.songClip.name);
+		// a new show after it: the choose button, on since the first pick, takes the first song
+		TestGame.Play("Placement ToMenu", "wait 2");
+		TestGame.NewShow();
+		TestGame.Play("MusicLoad/chooseButton OnClick", "wait 4");
+		Assert.Equal("Placement", pelsara_PanelManager.instance.lastShownScreen);
+		Assert.Equal("Harbour Beat", Show.songClip.name);
 		TestGame.Start(folder);
 		TestGame.LoadShow(false, 1);
 		Assert.Equal("Quay", Show.name);
@@ -53,14 +64,18 @@ public class MusicTests
 	}
 
 	[Fact]
-	public void SongPastTheSizeRuleWarnsUntilIgnored()
+	public void SongThatCannotBeReadIsLeftAndOnePastTheSizeRuleWarnsUntilIgnored()
 	{
 		TestGame.Start();
 		Directory.CreateDirectory(Application.dataPath + "/../Music/");
+		File.WriteAllText(Application.dataPath + "/../Music/notes.wav", "no sound");
 		// 660 s at 50 px a second needs 9 textures of 4096 px, past the 8 allowed beyond 600 s
 		using (var w = new WaveFileWriter(Application.dataPath + "/../Music/long.wav", new WaveFormat(1000, 8, 1)))
 			w.Write(new byte[660000], 0, 660000);
 		TestGame.NewShow();
+		Choose("notes.wav");
+		Assert.Equal("MusicLoad", pelsara_PanelManager.instance.lastShownScreen);
+		Assert.Null(Show.songClip);
 		Choose("long.wav");
 		Assert.True(Scene.Find("MusicLoadWarning/CenterPanel").GetComponent<pelsara_Panel>().m_Shown);
 		TestGame.Play("MusicLoad IgnoreWarning", "wait 4");

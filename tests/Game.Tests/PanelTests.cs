@@ -11,6 +11,8 @@ public class PanelTests
     {
         TestGame.Start();
         GUI_Credits credits = TestGame.Get<GUI_Credits>();
+        // after a slow frame the first entry comes at once, with the screen's width known
+        EngineLoop.Frame(0.25f);
         pelsara_PanelManager.ShowScreen("Credits");
         Assert.True(credits.routineIsRunning);
         Assert.True(pelsara_PanelManager.instance.ArePanelsMoving());

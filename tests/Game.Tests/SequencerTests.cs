@@ -11,11 +11,10 @@ public class SequencerTests
 {
     static UserConfiguredLevel Show => Level.instance.userConfiguratedLevelref;
 
-    /// <summary>Drags the item by (dx, dy) and releases it; once lifted it is found as lifted.</summary>
-    static void Drop(string item, int dx, int dy, string lifted = null)
+    /// <summary>Drags the item by (dx, dy) and releases it.</summary>
+    static void Drop(string item, int dx, int dy)
     {
-        lifted = lifted ?? item;
-        TestGame.Play(item + " OnPress true", item + " OnDrag 0,2", lifted + " OnDrag " + dx + "," + (dy - 2), lifted + " OnPress false");
+        TestGame.Play(item + " OnPress true", item + " OnDrag 0,2", item + " OnDrag " + dx + "," + (dy - 2), item + " OnPress false");
     }
 
     static bool Listed(string name) => GUI_Sequencer.instance.selectionGrid.transform.Cast<Transform>().Any(t => t.name == name);
@@ -60,6 +59,15 @@ public class SequencerTests
         Drop("0000Fountains", -600, -400);
         Assert.DoesNotContain(Show.timeTriggers, t => t.triggerChannel == 4);
         Assert.True(Listed("0000Fountains"));
+
+        // on row 3, a trigger covering a shorter one whole is pulled back to end before it; one
+        // that would then start before the song does is refused
+        Assert.True(Show.AddTimeTrigger(new UserConfiguredTimeTrigger { timeTriggerID = -1, startTime = 10, duration = 1, lineIndex = 3 }));
+        var cover = new UserConfiguredTimeTrigger { timeTriggerID = -1, startTime = 3, duration = 9, lineIndex = 3 };
+        Assert.True(Show.AddTimeTrigger(cover));
+        Assert.Equal(10f - 9f - 0.001f, cover.startTime, 3);
+        Assert.False(Show.AddTimeTrigger(new UserConfiguredTimeTrigger { timeTriggerID = -1, startTime = 0.5f, duration = 2, lineIndex = 3 }));
+        Assert.Equal(2, Show.timeTriggers.Count(t => t.lineIndex == 3));
         Assert.Empty(EngineLoop.Exceptions);
     }
 
@@ -87,7 +95,11 @@ public class SequencerTests
     static void DropCam(int id, float second)
     {
         float x = Scene.UICam.WorldToScreenPoint(Scene.Find("SelectionGrid/" + id).transform.position).x;
-        Drop("SelectionGrid/" + id, Mathf.RoundToInt(40 + second * 50 - x), 502, "DragDropRoot/" + id);
+        string lifted = "DragDropRoot/" + id;
+        TestGame.Play("SelectionGrid/" + id + " OnPress true", "SelectionGrid/" + id + " OnDrag 0,2", lifted + " OnDrag " + Mathf.RoundToInt(40 + second * 50 - x) + ",500");
+        // over the row, a camera not yet placed shows a bar as long as the shortest cut (1 s)
+        Assert.Equal(50, Scene.Find(lifted).GetComponent<GUI_ImageButtonSequencer>().spriteLineDeflagrationTime.width);
+        TestGame.Play(lifted + " OnPress false");
     }
 
     static UserConfiguredCameraSetting[] Cuts => Show.cameraTimeSettings.OrderBy(c => c.startTime).ToArray();

@@ -57,7 +57,11 @@ public class StoreTests
         int mine = UserConfigured.instance.levels[1].userConfiguredLevelID;
         TestGame.Play("PanelManager ShowScreen Choose", "Choose LoadLevels", "PanelManager ShowScreen LoadLevel", "LoadLevel/0000000001_Level OnClick", "LoadLevel DeleteSelected", "wait 1");
         Assert.Null(UserConfigured.instance.GetLevel(-1, mine));
-        Assert.DoesNotContain(TestGame.Get<GUI_LoadLevel>().buttonInstances, b => b != null && b.name.EndsWith("_Level"));
+        GUI_LoadLevel load = TestGame.Get<GUI_LoadLevel>();
+        Assert.DoesNotContain(load.buttonInstances, b => b != null && b.name.EndsWith("_Level"));
+        // nothing is selected after the delete: load and delete wait for another row
+        Assert.Equal(-1, load.selectedLevel);
+        Assert.False(load.loadColider.enabled || load.deleteColider.enabled);
         TestGame.Start(folder);
         Assert.Equal(new[] { "$_SAMPLE_HARBOUR" }, UserConfigured.instance.levels.Select(l => l.name));
         Assert.Empty(EngineLoop.Exceptions);

@@ -10,6 +10,7 @@ public class UtilTests
         Assert.Equal("1:02:05", Util.GetFloatTimeToString(3725.9f));
         Assert.Equal("1,20", Util.GetFloatToString(1.2f, 2));
         Assert.Equal("3,00", Util.GetFloatToString(3f, 2));
+        Assert.Equal("-1,25", Util.GetFloatToString(-1.25f, 2));
         Assert.Equal("007", Util.GetIntToStringDigitsWide(7, 3));
         Assert.Equal("1234", Util.GetIntToStringDigitsWide(1234, 3));
         Assert.Equal("FF8000", Util.ColorToHex(new Color32(255, 128, 0, 255)));
