@@ -144,12 +144,13 @@ internal sealed class Util
 		string[] fileEntries = Directory.GetFiles(Application.dataPath+"/"+ path);
 		foreach(string fileName in fileEntries)
 		{
-			// Windows' '\\' is read as '/', so the file name after the last separator is appended.
-			int assetPathIndex = fileName.Replace('\\', '/').LastIndexOf("/");
+			// fix directories for Windows, so the file name after the last separator is appended
+			string fixedFileName = fileName.Replace('\\', '/');
+			int assetPathIndex = fixedFileName.LastIndexOf("/");
 			string localPath = "Assets/" + path;
          
 			if (assetPathIndex > 0)
-				localPath += fileName.Replace('\\', '/').Substring(assetPathIndex);
+				localPath += fixedFileName.Substring(assetPathIndex);
 
 			UnityEngine.Object t = Resources.LoadAssetAtPath(localPath, typeof(T));
          

@@ -11,12 +11,6 @@ public class SequencerTests
 {
     static UserConfiguredLevel Show => Level.instance.userConfiguratedLevelref;
 
-    /// <summary>Drags the item by (dx, dy) and releases it.</summary>
-    static void Drop(string item, int dx, int dy)
-    {
-        TestGame.Play(item + " OnPress true", item + " OnDrag 0,2", item + " OnDrag " + dx + "," + (dy - 2), item + " OnPress false");
-    }
-
     static bool Listed(string name) => GUI_Sequencer.instance.selectionGrid.transform.Cast<Transform>().Any(t => t.name == name);
 
     static void OpenSequencer(bool withRacks)
@@ -32,7 +26,7 @@ public class SequencerTests
     public void TriggersOnARowKeepClearAndGoBackWhenDraggedOff()
     {
         OpenSequencer(true);
-        Drop("0000Fountains", 600, 400);
+        TestGame.Drag("0000Fountains", 600, 398);
         UserConfiguredTimeTrigger fountains = Assert.Single(Show.timeTriggers);
         Assert.Equal(4, fountains.triggerChannel);
         Assert.Equal(12f, fountains.startTime, 3);
@@ -40,10 +34,10 @@ public class SequencerTests
         Assert.False(Listed("0000Fountains"));
 
         // a shell (2.5 s + 3 s) dropped at 10 s would run into it: it is pulled back to end before it
-        Drop("0001Peonies000", 500, 400);
+        TestGame.Drag("0001Peonies000", 500, 398);
         Assert.Equal(12f - 5.5f - 0.001f, Show.timeTriggers.Single(t => t.triggerChannel == 0).startTime, 3);
         // another dropped at 11.5 s cannot fit between it and the Fountains: refused, its button stays listed
-        Drop("0001Peonies001", 575, 400);
+        TestGame.Drag("0001Peonies001", 575, 398);
         Assert.DoesNotContain(Show.timeTriggers, t => t.triggerChannel == 1);
         Assert.True(Listed("0001Peonies001"));
 
@@ -56,7 +50,7 @@ public class SequencerTests
         Assert.False(fountainRack.goSelectionMarker.activeSelf);
 
         // dragged off the rows back onto the list, the trigger is removed and its button listed again
-        Drop("0000Fountains", -600, -400);
+        TestGame.Drag("0000Fountains", -600, -402);
         Assert.DoesNotContain(Show.timeTriggers, t => t.triggerChannel == 4);
         Assert.True(Listed("0000Fountains"));
 
@@ -85,7 +79,7 @@ public class SequencerTests
         Assert.Equal(new[] { 0f, 8f, 9f }, Cuts.Select(c => c.startTime));
         Assert.Equal(new[] { 8f, 1f, 11f }, Cuts.Select(c => c.duration));
         // the second cut dragged back onto the list: the first runs on to the third
-        Drop("1CameraChild", -400, -502);
+        TestGame.Drag("1CameraChild", -400, -504);
         Assert.Equal(new[] { "Quay", "Tower" }, Cuts.Select(c => c.name));
         Assert.Equal(new[] { 9f, 11f }, Cuts.Select(c => c.duration));
         Assert.Empty(EngineLoop.Exceptions);
