@@ -39,7 +39,7 @@ public class DragDropSurface_Sequence_SelteRia : MonoCached
 							GetComponent<GUI_SequenceLine>().
 								PlaceTrigger(d.gibs.triggerid,
 									d.gibs.userConfiguredFrame.triggerChannel[d.gibs.index],
-									(float)go.transform.localPosition.x/SingletonComponent<GUI_Sequencer>.instance.secondInPixel,
+									go.transform.localPosition.x/SingletonComponent<GUI_Sequencer>.instance.secondInPixel,
 									d.gibs.deflagrationTime+d.gibs.displayTime,
 									d.gibs.userConfiguredFrame.userConfiguredFrameID, 
 									-1, 
@@ -51,7 +51,7 @@ public class DragDropSurface_Sequence_SelteRia : MonoCached
 							GetComponent<GUI_SequenceLine>().
 								PlaceTrigger(d.gibs.triggerid,
 									d.gibs.userConfiguredFrame.triggerChannel[d.gibs.index],
-									(float)go.transform.localPosition.x/SingletonComponent<GUI_Sequencer>.instance.secondInPixel,
+									go.transform.localPosition.x/SingletonComponent<GUI_Sequencer>.instance.secondInPixel,
 									d.gibs.deflagrationTime+d.gibs.displayTime,
 									d.gibs.userConfiguredFrame.userConfiguredFrameID, 
 									d.gibs.userConfiguredCone.userConfiguredConeID, 
@@ -63,7 +63,7 @@ public class DragDropSurface_Sequence_SelteRia : MonoCached
 							GetComponent<GUI_SequenceLine>().
 								PlaceTrigger(d.gibs.triggerid,
 									d.gibs.userConfiguredFrame.triggerChannel[d.gibs.index],
-									(float)go.transform.localPosition.x/SingletonComponent<GUI_Sequencer>.instance.secondInPixel,
+									go.transform.localPosition.x/SingletonComponent<GUI_Sequencer>.instance.secondInPixel,
 									d.gibs.deflagrationTime+d.gibs.displayTime,
 									d.gibs.userConfiguredFrame.userConfiguredFrameID, 
 									-1, 
@@ -79,7 +79,7 @@ public class DragDropSurface_Sequence_SelteRia : MonoCached
 							GetComponent<GUI_SequenceLine>().
 								PlaceCam(d.gibs.camid,
 									d.gibs.cam.name,
-									(float)go.transform.localPosition.x/SingletonComponent<GUI_Sequencer>.instance.secondInPixel,
+									go.transform.localPosition.x/SingletonComponent<GUI_Sequencer>.instance.secondInPixel,
 									(float)d.gibs.spriteLineDisplayTime.width/SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
 						SingletonComponent<GUI_Sequencer>.instance.UpdateCameraLine();
 				}
