@@ -20,14 +20,14 @@ public class DragDropSurface_Sequence_SelteRia : MonoCached
 				
 				NGUITools.MarkParentAsChanged(go);
 				// The item is handed this line's scroll view so it scrolls along with the line.
-				UIDragScrollView scrollView = GetComponent<UIDragScrollView>();
-				if(scrollView)
+				UIDragScrollView lineDragScroll = GetComponent<UIDragScrollView>();
+				if(lineDragScroll)
 				{
-					UIDragScrollView sv = d.GetComponent<UIDragScrollView>();
-					if(sv)
+					UIDragScrollView itemDragScroll = d.GetComponent<UIDragScrollView>();
+					if(itemDragScroll)
 					{
-						sv.scrollView = scrollView.scrollView;
-						sv.updateScrollView= true;
+						itemDragScroll.scrollView = lineDragScroll.scrollView;
+						itemDragScroll.updateScrollView= true;
 					}
 				}
 			
