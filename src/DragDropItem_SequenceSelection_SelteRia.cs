@@ -210,17 +210,17 @@ public class DragDropItem_SequenceSelection_SelteRia : MonoBehaviour
 							Debug.Log(transform.localPosition.x/SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
 							
 							
-							Vector3 temp = mTrans.localPosition;
+							Vector3 pos = mTrans.localPosition;
 							// The row's y is mapped into this item's parent space so the item
 							// lines up vertically with the line under the pointer; z = -1 keeps it
 							// in front.
-							Vector3 temp2 = mTrans.parent.InverseTransformPoint(
+							Vector3 linePos = mTrans.parent.InverseTransformPoint(
 								UICamera.lastHit.collider.transform.parent.TransformPoint(
 								UICamera.lastHit.collider.transform.parent.parent.localPosition));
 							
-							temp.z = -1;
-							temp.y = temp2.y;
-							mTrans.localPosition = temp;
+							pos.z = -1;
+							pos.y = linePos.y;
+							mTrans.localPosition = pos;
 							
 							// An item counts as in the line only when its slot does not overlap an
 							// existing trigger.
@@ -238,15 +238,15 @@ public class DragDropItem_SequenceSelection_SelteRia : MonoBehaviour
 							}
 						}else{
 							seqeuenceLine = UICamera.lastHit.collider.gameObject.GetComponent<GUI_SequenceLine>();
-							Vector3 temp = mTrans.localPosition;
+							Vector3 pos = mTrans.localPosition;
 							
-							Vector3 temp2 = mTrans.parent.InverseTransformPoint(
+							Vector3 linePos = mTrans.parent.InverseTransformPoint(
 								UICamera.lastHit.collider.transform.TransformPoint(
 								UICamera.lastHit.collider.transform.parent.localPosition));
 							
-							temp.z = -1;
-							temp.y = temp2.y;
-							mTrans.localPosition = temp;
+							pos.z = -1;
+							pos.y = linePos.y;
+							mTrans.localPosition = pos;
 							
 							if(CheckClamped()){
 								gibs.ToggleLineViewImageButtonView(true, false);
@@ -287,14 +287,14 @@ public class DragDropItem_SequenceSelection_SelteRia : MonoBehaviour
 	/// </summary>
 	bool CheckClamped ()
 	{
-		UserConfiguredTimeTrigger temp = new UserConfiguredTimeTrigger();
-		temp.timeTriggerID = gibs.triggerid;
-		temp.lineIndex = seqeuenceLine.lineIndex;
-		temp.startTime= ((this.gameObject.transform.localPosition.x - SingletonComponent<GUI_Sequencer>.instance.startTimeCalcAnchor.transform.localPosition.x)
+		UserConfiguredTimeTrigger trial = new UserConfiguredTimeTrigger();
+		trial.timeTriggerID = gibs.triggerid;
+		trial.lineIndex = seqeuenceLine.lineIndex;
+		trial.startTime= ((this.gameObject.transform.localPosition.x - SingletonComponent<GUI_Sequencer>.instance.startTimeCalcAnchor.transform.localPosition.x)
 			/SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
-		temp.duration = gibs.deflagrationTime + gibs.displayTime;
+		trial.duration = gibs.deflagrationTime + gibs.displayTime;
 		bool clamped = true;
-		if(SingletonComponent<Level>.instance.userConfiguratedLevelref.BetweenTwo(temp))
+		if(SingletonComponent<Level>.instance.userConfiguratedLevelref.BetweenTwo(trial))
 		{
 			clamped = false;
 		}
@@ -325,8 +325,8 @@ public class DragDropItem_SequenceSelection_SelteRia : MonoBehaviour
 					mSticky = false;
 			}
 			
-			Collider currentgo = collider;
-			if (currentgo != null) currentgo.enabled = !isPressed;
+			Collider col = collider;
+			if (col != null) col.enabled = !isPressed;
 			if (!isPressed) Drop();
 		}
 	}
