@@ -124,12 +124,12 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
             sequencerButton.collider.enabled = false;
         }
 
-        UIWidget[] w1 = sequencerButton.GetComponentsInChildren<UIWidget>();
-        for (int i = 0; i < w1.Length; i++)
+        UIWidget[] buttonWidgets = sequencerButton.GetComponentsInChildren<UIWidget>();
+        for (int i = 0; i < buttonWidgets.Length; i++)
         {
-            var c = w1[i].color;
+            var c = buttonWidgets[i].color;
             c.a = 0.5f;
-            w1[i].color = c;
+            buttonWidgets[i].color = c;
             foreach (var widge in sequencerButton.GetComponentsInChildren<UIWidget>())
             {
                 widge.alpha = 0.5f;
@@ -143,12 +143,12 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
             sequencerButtonPause.collider.enabled = false;
         }
 
-        UIWidget[] w2 = sequencerButtonPause.GetComponentsInChildren<UIWidget>();
-        for (int i = 0; i < w2.Length; i++)
+        UIWidget[] pauseButtonWidgets = sequencerButtonPause.GetComponentsInChildren<UIWidget>();
+        for (int i = 0; i < pauseButtonWidgets.Length; i++)
         {
-            var c = w2[i].color;
+            var c = pauseButtonWidgets[i].color;
             c.a = 0.5f;
-            w2[i].color = c;
+            pauseButtonWidgets[i].color = c;
             foreach (var widge in sequencerButtonPause.GetComponentsInChildren<UIWidget>())
             {
                 widge.alpha = 0.5f;
@@ -236,12 +236,12 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
 
 
 
-        UIWidget[] w1 = sequencerButton.GetComponentsInChildren<UIWidget>();
-        for (int i = 0; i < w1.Length; i++)
+        UIWidget[] buttonWidgets = sequencerButton.GetComponentsInChildren<UIWidget>();
+        for (int i = 0; i < buttonWidgets.Length; i++)
         {
-            var c = w1[i].color;
+            var c = buttonWidgets[i].color;
             c.a = 1;
-            w1[i].color = c;
+            buttonWidgets[i].color = c;
             foreach (var widge in sequencerButton.GetComponentsInChildren<UIWidget>())
             {
                 widge.alpha = 1;
@@ -255,12 +255,12 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
         }
 
 
-        UIWidget[] w2 = sequencerButtonPause.GetComponentsInChildren<UIWidget>();
-        for (int i = 0; i < w2.Length; i++)
+        UIWidget[] pauseButtonWidgets = sequencerButtonPause.GetComponentsInChildren<UIWidget>();
+        for (int i = 0; i < pauseButtonWidgets.Length; i++)
         {
-            var c = w2[i].color;
+            var c = pauseButtonWidgets[i].color;
             c.a = 1;
-            w2[i].color = c;
+            pauseButtonWidgets[i].color = c;
             foreach (var widge in sequencerButtonPause.GetComponentsInChildren<UIWidget>())
             {
                 widge.alpha = 1;
@@ -481,9 +481,9 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
 
     private void AddWaveLine()
     {
-        GameObject pngobj = NGUITools.AddChild(alwaysLineTable.gameObject, waveLine);
-        pngobj.name = "001Wave";
-        waveFormTexture = pngobj.transform.FindChild("Texture").GetComponent<UITexture>();
+        GameObject waveLineObject = NGUITools.AddChild(alwaysLineTable.gameObject, waveLine);
+        waveLineObject.name = "001Wave";
+        waveFormTexture = waveLineObject.transform.FindChild("Texture").GetComponent<UITexture>();
         if (waveFormTexture)
         {
             // With several slices, the first texture object shows slice 0 and a copy is made for
@@ -504,18 +504,18 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
                         go.transform.localRotation = Quaternion.identity;
                         go.transform.localScale = Vector3.one;
                         go.name = "Wave" + i;
-                        UITexture temp = go.GetComponent<UITexture>();
-                        if (temp)
+                        UITexture sliceTexture = go.GetComponent<UITexture>();
+                        if (sliceTexture)
                         {
                             if (i == waveTextures.Count - 1)//last waveform
                             {
-                                temp.width = Mathf.CeilToInt(SingletonComponent<GUI_Sequencer>.instance.songlength * SingletonComponent<GUI_Sequencer>.instance.secondInPixel) - (i * 4096);
+                                sliceTexture.width = Mathf.CeilToInt(SingletonComponent<GUI_Sequencer>.instance.songlength * SingletonComponent<GUI_Sequencer>.instance.secondInPixel) - (i * 4096);
                             }
                             else
                             {
-                                temp.width = 4096;
+                                sliceTexture.width = 4096;
                             }
-                            temp.mainTexture = waveTextures[i];
+                            sliceTexture.mainTexture = waveTextures[i];
                         }
                     }
                 }
@@ -533,7 +533,7 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
         }
         // Top rows are not in lines, so this index is the row count at build time. BuildWaveForm
         // empties lines first, so it is 0 then.
-        pngobj.GetComponent<GUI_SequenceLine>().init(lines.Count, wave: true);
+        waveLineObject.GetComponent<GUI_SequenceLine>().init(lines.Count, wave: true);
     }
 
     private void AddLineAddButton()
@@ -591,41 +591,41 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
 
     private void AddLine(bool timelineobject = false, bool cameraLineObject = false)
     {
-        GameObject pngobj;
+        GameObject lineObject;
         if (!timelineobject && !cameraLineObject)
         {
-            pngobj = NGUITools.AddChild(lineTable.gameObject, linePrefab);
+            lineObject = NGUITools.AddChild(lineTable.gameObject, linePrefab);
         }
         else
         {
-            pngobj = NGUITools.AddChild(alwaysLineTable.gameObject, linePrefab);
+            lineObject = NGUITools.AddChild(alwaysLineTable.gameObject, linePrefab);
         }
         // Three-digit zero-padded index, e.g. row 7 becomes "007Line". Top rows are also named
         // from lines.Count, but they are never added to lines.
-        pngobj.name = lines.Count.ToString("000") + "Line";
-        pngobj.GetComponent<GUI_SequenceLine>().init(lines.Count, _cameraline: cameraLineObject, _timeline: timelineobject, cam: cam);
-        UIDragScrollView drScrollview = pngobj.GetComponent<UIDragScrollView>();
+        lineObject.name = lines.Count.ToString("000") + "Line";
+        lineObject.GetComponent<GUI_SequenceLine>().init(lines.Count, _cameraline: cameraLineObject, _timeline: timelineobject, cam: cam);
+        UIDragScrollView drScrollview = lineObject.GetComponent<UIDragScrollView>();
         if (drScrollview)
         {
             drScrollview.enabled = false;
         }
         if (timelineobject)
         {
-            SequencerTimeLine stl = pngobj.AddComponent<SequencerTimeLine>();
+            SequencerTimeLine stl = lineObject.AddComponent<SequencerTimeLine>();
             stl.CreateTimeLine(slider);
             // The time ruler row becomes the container of startTimeCalcAnchor.
-            startTimeCalcAnchor.container = pngobj;
+            startTimeCalcAnchor.container = lineObject;
         }
         else if (cameraLineObject)
         {
             // InitScreen looks this row up by the name "002Camera", so the two must stay the same.
-            pngobj.name = "002Camera";
-            cameraLine = pngobj;
+            lineObject.name = "002Camera";
+            cameraLine = lineObject;
         }
 
         if (!timelineobject && !cameraLineObject)
         {
-            lines.Add(pngobj);
+            lines.Add(lineObject);
         }
 
 
@@ -799,14 +799,14 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
                         gsc.transformsinside.Add(go2.transform);
                         GUI_ImageButtonSequencer gibs = go2.GetComponent<GUI_ImageButtonSequencer>();
                         gibs.groupNumber = usedContainers.IndexOf(_ucf.userConfiguredFrameID);
-                        UserConfiguredCone UCS = UserConfigured.instance.GetCone(_ucf.populatedPipeUserConfiguredConeID[i]);
+                        UserConfiguredCone UCC = UserConfigured.instance.GetCone(_ucf.populatedPipeUserConfiguredConeID[i]);
                         go2.name = _placedObjectID.ToString("0000") + _ucf.name + Util.GetIntToStringDigitsWide(i, 3);
-                        Set_Cone S = SingletonComponent<Settings>.instance.GetCone(UCS.coneID);
+                        Set_Cone S = SingletonComponent<Settings>.instance.GetCone(UCC.coneID);
                         if (_Frame.shellType != Set_EffectType.flameprojector && _Frame.shellType != Set_EffectType.flameprojectorHeight)
                         {
                             placedTriggerChannels.Add(_ucf.triggerChannel[i]);
                         }
-                        gibs.init(_ucf, _Frame, i, UCS, S, gameObject, "clickfunctionname", _ucf.userConfiguredFrameID.ToString(), _placedObjectID);
+                        gibs.init(_ucf, _Frame, i, UCC, S, gameObject, "clickfunctionname", _ucf.userConfiguredFrameID.ToString(), _placedObjectID);
                         selectionTableInstances.Add(gibs);
 
 
