@@ -11,14 +11,14 @@ public class GUI_SequenceLine : MonoCached {
 		
 		lineIndex = _lineIndex;
 	
-		BoxCollider caster = GetComponent<BoxCollider>();
-		Vector3 sizeTemp = caster.size;
+		BoxCollider box = GetComponent<BoxCollider>();
+		Vector3 sizeTemp = box.size;
 		sizeTemp.x = (GUI_Sequencer.instance.songlength+5)*GUI_Sequencer.instance.secondInPixel;
-		caster.size = sizeTemp;
+		box.size = sizeTemp;
 		
-		Vector3 centerTemp = caster.center;
+		Vector3 centerTemp = box.center;
 		centerTemp.x = sizeTemp.x*0.5f;
-		caster.center = centerTemp;
+		box.center = centerTemp;
 		
 		if(_cameraline)
 		{
@@ -73,27 +73,27 @@ public class GUI_SequenceLine : MonoCached {
 	/// </summary>
 	public int PlaceTrigger(int _triggerid, int _triggerChannel, float _startTime, float _duration, int _userConfiguredFrameID, int _userConfiguredConeID, int _userConfiguredShellID, int _placedObjectID, int _pipeIndex){
 		
-		UserConfiguredTimeTrigger tempUCS = new UserConfiguredTimeTrigger();
-		tempUCS.timeTriggerID = _triggerid;
-		tempUCS.triggerChannel = _triggerChannel;
-		tempUCS.startTime = _startTime;
-		if(tempUCS.startTime < 0){tempUCS.startTime = 0;}
-		tempUCS.duration = _duration;
-		tempUCS.lineIndex = lineIndex;
-		tempUCS.userConfiguredFrameID = _userConfiguredFrameID;
-		tempUCS.userConfiguredConeID = _userConfiguredConeID;
-		tempUCS.userConfiguredShellID = _userConfiguredShellID;
-		tempUCS.pipeIndex = _pipeIndex;
-		tempUCS.placedObjectID = _placedObjectID;
+		UserConfiguredTimeTrigger trigger = new UserConfiguredTimeTrigger();
+		trigger.timeTriggerID = _triggerid;
+		trigger.triggerChannel = _triggerChannel;
+		trigger.startTime = _startTime;
+		if(trigger.startTime < 0){trigger.startTime = 0;}
+		trigger.duration = _duration;
+		trigger.lineIndex = lineIndex;
+		trigger.userConfiguredFrameID = _userConfiguredFrameID;
+		trigger.userConfiguredConeID = _userConfiguredConeID;
+		trigger.userConfiguredShellID = _userConfiguredShellID;
+		trigger.pipeIndex = _pipeIndex;
+		trigger.placedObjectID = _placedObjectID;
 		
-		if(!Level.instance.userConfiguratedLevelref.AddTimeTrigger(tempUCS)){
+		if(!Level.instance.userConfiguratedLevelref.AddTimeTrigger(trigger)){
 			
 			Level.instance.userConfiguratedLevelref.DeleteTimeTrigger(_triggerChannel);
 			GUI_Sequencer.instance.AddContentUserConfCategory();
 			StartCoroutine(GUI_Sequencer.instance.CreateTimeLine());
 		}
 		
-		return tempUCS.timeTriggerID;
+		return trigger.timeTriggerID;
 	}
 
 	/// <summary>
@@ -101,15 +101,15 @@ public class GUI_SequenceLine : MonoCached {
 	/// </summary>
 	public int PlaceCam(int _camid, string _cameraname, float _startTime, float _duration){
 		
-		UserConfiguredCameraSetting tempUCS = new UserConfiguredCameraSetting();
-		tempUCS.cameraSettingID = _camid;
-		tempUCS.name = _cameraname;
-		tempUCS.startTime = _startTime;
-		if(tempUCS.startTime < 0){tempUCS.startTime = 0;}
-		tempUCS.duration = _duration;
+		UserConfiguredCameraSetting cameraSetting = new UserConfiguredCameraSetting();
+		cameraSetting.cameraSettingID = _camid;
+		cameraSetting.name = _cameraname;
+		cameraSetting.startTime = _startTime;
+		if(cameraSetting.startTime < 0){cameraSetting.startTime = 0;}
+		cameraSetting.duration = _duration;
 		
-		Level.instance.userConfiguratedLevelref.AddCameraTimeSetting(tempUCS);
+		Level.instance.userConfiguratedLevelref.AddCameraTimeSetting(cameraSetting);
 		
-		return tempUCS.cameraSettingID;
+		return cameraSetting.cameraSettingID;
 	}
 }
