@@ -32,14 +32,14 @@ public class CameraMechanic : SingletonComponent<CameraMechanic>
         cameraQueue.Clear();
         for(int i=0;i< SingletonComponent<Level>.instance.userConfiguratedLevelref.cameraTimeSettings.Length;i++)
         {
-            CameraSwitchQueueItem tmp = new CameraSwitchQueueItem();
+            CameraSwitchQueueItem cut = new CameraSwitchQueueItem();
 
-            tmp.camname = SingletonComponent<Level>.instance.userConfiguratedLevelref.cameraTimeSettings[i].name;
+            cut.camname = SingletonComponent<Level>.instance.userConfiguratedLevelref.cameraTimeSettings[i].name;
             // Sequencer start times are relative, so the current level time is added to turn them
             // into absolute times.
-            tmp.time = SingletonComponent<TimeSinceLevelStarted>.instance.time+SingletonComponent<Level>.instance.userConfiguratedLevelref.cameraTimeSettings[i].startTime;
+            cut.time = SingletonComponent<TimeSinceLevelStarted>.instance.time+SingletonComponent<Level>.instance.userConfiguratedLevelref.cameraTimeSettings[i].startTime;
 
-            cameraQueue.Add(tmp);
+            cameraQueue.Add(cut);
         }
 
     }
