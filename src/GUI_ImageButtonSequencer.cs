@@ -115,11 +115,11 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 	{
 		get
 		{
-			return this._userConfiguredShell;
+			return _userConfiguredShell;
 		}
 		set
 		{
-			this._userConfiguredShell = value;
+			_userConfiguredShell = value;
 		}
 	}
 
@@ -127,11 +127,11 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 	{
 		get
 		{
-			return this._userConfiguredCone;
+			return _userConfiguredCone;
 		}
 		set
 		{
-			this._userConfiguredCone = value;
+			_userConfiguredCone = value;
 		}
 	}
 
@@ -143,14 +143,14 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 	{
 		get
 		{
-			return this._camid;
+			return _camid;
 		}
 		set
 		{
-			this._camid = value;
-			if (this._camid != -1)
+			_camid = value;
+			if (_camid != -1)
 			{
-				this.userConfCam = SingletonComponent<Level>.instance.userConfiguratedLevelref.GetUserConfiguratedCamSetting(this._camid);
+				userConfCam = SingletonComponent<Level>.instance.userConfiguratedLevelref.GetUserConfiguratedCamSetting(_camid);
 			}
 		}
 	}
@@ -162,7 +162,7 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 	{
 		if (enable)
 		{
-			this.OnClick();
+			OnClick();
 		}
 	}
 
@@ -170,136 +170,136 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 	{
 		// Cameras and frames can keep an index outside the trigger channel array, so they are
 		// checked here instead of throwing.
-		if (this.index >= 0 && this.index < this.userConfiguredFrame.triggerChannel.Length)
+		if (index >= 0 && index < userConfiguredFrame.triggerChannel.Length)
 		{
-			SingletonComponent<GUI_Sequencer>.instance.SelectTrigger(this.userConfiguredFrame.triggerChannel[this.index], false);
+			SingletonComponent<GUI_Sequencer>.instance.SelectTrigger(userConfiguredFrame.triggerChannel[index], false);
 		}
 	}
 
 	public void init(UserConfiguredFrame _ucf, Set_Frame _frame, Set_Fuze _fuze, GameObject _target, string _functionname, string _message, int _placedObjectID)
 	{
 		base.init(_ucf, _target, _functionname, _message);
-		this.dragDropItem.groundChangeName = "Line";
-		this.dragDropItem.wasDragging = false;
+		dragDropItem.groundChangeName = "Line";
+		dragDropItem.wasDragging = false;
 		if (_frame.shellType == Set_EffectType.flameprojector || _frame.shellType == Set_EffectType.flameprojectorHeight)
 		{
-			this.objectTye = GUI_ImageButtonSequencer.ObjectType.FireCone;
+			objectTye = ObjectType.FireCone;
 		}
 		else
 		{
-			this.objectTye = GUI_ImageButtonSequencer.ObjectType.Frame;
+			objectTye = ObjectType.Frame;
 		}
-		this.SetHighLight(false);
+		SetHighLight(false);
 		// The collider's prefab size and center are captured before any line view resizes them.
 		// ToggleLineViewImageButtonView(false) restores these values.
-		this.boxCollider = base.GetComponent<BoxCollider>();
-		this.boxColliderSize = this.boxCollider.size;
-		this.boxColliderCenter = this.boxCollider.center;
-		this.spriteArrowLeft.gameObject.SetActive(false);
-		this.spriteArrowRight.gameObject.SetActive(false);
-		this.userConfiguredFrame = _ucf;
-		this.frame = _frame;
-		this.fuze = _fuze;
-		this.deflagrationTime = this.userConfiguredFrame.ClacDeflagrationTime();
-		this.displayTime = this.userConfiguredFrame.CalcLifeTime();
-		this.buttonMessage.target = _target;
-		this.buttonMessage.functionName = _functionname;
-		this.buttonMessage.Message = _message;
+		boxCollider = GetComponent<BoxCollider>();
+		boxColliderSize = boxCollider.size;
+		boxColliderCenter = boxCollider.center;
+		spriteArrowLeft.gameObject.SetActive(false);
+		spriteArrowRight.gameObject.SetActive(false);
+		userConfiguredFrame = _ucf;
+		frame = _frame;
+		fuze = _fuze;
+		deflagrationTime = userConfiguredFrame.ClacDeflagrationTime();
+		displayTime = userConfiguredFrame.CalcLifeTime();
+		buttonMessage.target = _target;
+		buttonMessage.functionName = _functionname;
+		buttonMessage.Message = _message;
 		// Item buttons start with their message disabled. Only the camera init enables a messager.
-		this.buttonMessage.enabled = false;
-		this.lineMessager.target = _target;
-		this.lineMessager.functionName = _functionname;
-		this.lineMessager.Message = _message;
-		this.roundMessager.target = _target;
-		this.roundMessager.functionName = _functionname;
-		this.roundMessager.Message = _message;
-		this.ToggleLineViewImageButtonView(false, false);
+		buttonMessage.enabled = false;
+		lineMessager.target = _target;
+		lineMessager.functionName = _functionname;
+		lineMessager.Message = _message;
+		roundMessager.target = _target;
+		roundMessager.functionName = _functionname;
+		roundMessager.Message = _message;
+		ToggleLineViewImageButtonView(false, false);
 		// Only the frame overload passes the frame into CreateIt; shells and cones build from
 		// parts alone.
-		this.iconCreatorLine.parts = _frame.iconParts;
-		this.iconCreatorLine.CreateIt(_frame);
-		this.cameraNumberLineLabel.text = string.Empty;
-		this.spriteLineDeflagrationName.text = this.userConfiguredFrame.name;
-		this.spriteLineDisplayName.text = string.Empty;
+		iconCreatorLine.parts = _frame.iconParts;
+		iconCreatorLine.CreateIt(_frame);
+		cameraNumberLineLabel.text = string.Empty;
+		spriteLineDeflagrationName.text = userConfiguredFrame.name;
+		spriteLineDisplayName.text = string.Empty;
 	}
 
 	public void init(UserConfiguredFrame _ucf, int _index, UserConfiguredShell _ucs, Set_Shell _shell, GameObject _target, string _functionname, string _message, int _placedObjectID)
 	{
 		base.init(_shell, _target, _functionname, _message);
-		this.dragDropItem.groundChangeName = "Line";
-		this.dragDropItem.wasDragging = false;
-		this.objectTye = GUI_ImageButtonSequencer.ObjectType.Shell;
-		this.boxCollider = base.GetComponent<BoxCollider>();
-		this.boxColliderSize = this.boxCollider.size;
-		this.boxColliderCenter = this.boxCollider.center;
-		this.spriteArrowLeft.gameObject.SetActive(false);
-		this.spriteArrowRight.gameObject.SetActive(false);
-		this.userConfiguredFrame = _ucf;
-		this.userConfiguredShell = _ucs;
-		this.setshell = _shell;
-		this.index = _index;
-		this.deflagrationTime = this.setshell.deflagrationTime;
-		this.displayTime = this.setshell.lifetime;
-		this.buttonMessage.target = _target;
-		this.buttonMessage.functionName = _functionname;
-		this.buttonMessage.Message = _message;
-		this.buttonMessage.enabled = false;
-		this.lineMessager.target = _target;
-		this.lineMessager.functionName = _functionname;
-		this.lineMessager.Message = _message;
-		this.roundMessager.target = _target;
-		this.roundMessager.functionName = _functionname;
-		this.roundMessager.Message = _message;
-		this.ToggleLineViewImageButtonView(false, false);
-		this.iconCreatorLine.parts = _shell.iconParts;
-		this.iconCreatorLine.CreateIt();
-		this.cameraNumberLineLabel.text = string.Empty;
+		dragDropItem.groundChangeName = "Line";
+		dragDropItem.wasDragging = false;
+		objectTye = ObjectType.Shell;
+		boxCollider = GetComponent<BoxCollider>();
+		boxColliderSize = boxCollider.size;
+		boxColliderCenter = boxCollider.center;
+		spriteArrowLeft.gameObject.SetActive(false);
+		spriteArrowRight.gameObject.SetActive(false);
+		userConfiguredFrame = _ucf;
+		userConfiguredShell = _ucs;
+		setshell = _shell;
+		index = _index;
+		deflagrationTime = setshell.deflagrationTime;
+		displayTime = setshell.lifetime;
+		buttonMessage.target = _target;
+		buttonMessage.functionName = _functionname;
+		buttonMessage.Message = _message;
+		buttonMessage.enabled = false;
+		lineMessager.target = _target;
+		lineMessager.functionName = _functionname;
+		lineMessager.Message = _message;
+		roundMessager.target = _target;
+		roundMessager.functionName = _functionname;
+		roundMessager.Message = _message;
+		ToggleLineViewImageButtonView(false, false);
+		iconCreatorLine.parts = _shell.iconParts;
+		iconCreatorLine.CreateIt();
+		cameraNumberLineLabel.text = string.Empty;
 		// The index is zero-based, so the label shows it plus one: index 0 reads "Name: 1".
-		this.spriteLineDeflagrationName.text = this.userConfiguredFrame.name + ": " + (this.index + 1);
-		this.spriteLineDisplayName.text = Convert.ToString(this.index + 1);
+		spriteLineDeflagrationName.text = userConfiguredFrame.name + ": " + (index + 1);
+		spriteLineDisplayName.text = Convert.ToString(index + 1);
 	}
 
 	public void init(UserConfiguredFrame _ucf, Set_Frame _frame, int _index, UserConfiguredCone _ucc, Set_Cone _cone, GameObject _target, string _functionname, string _message, int _placedObjectID)
 	{
 		base.init(_cone, _target, _functionname, _message);
-		this.dragDropItem.groundChangeName = "Line";
-		this.dragDropItem.wasDragging = false;
+		dragDropItem.groundChangeName = "Line";
+		dragDropItem.wasDragging = false;
 		if (_frame.shellType == Set_EffectType.flameprojector || _frame.shellType == Set_EffectType.flameprojectorHeight)
 		{
-			this.objectTye = GUI_ImageButtonSequencer.ObjectType.FireCone;
+			objectTye = ObjectType.FireCone;
 		}
 		else
 		{
-			this.objectTye = GUI_ImageButtonSequencer.ObjectType.Cone;
+			objectTye = ObjectType.Cone;
 		}
-		this.boxCollider = base.GetComponent<BoxCollider>();
-		this.boxColliderSize = this.boxCollider.size;
-		this.boxColliderCenter = this.boxCollider.center;
-		this.spriteArrowLeft.gameObject.SetActive(false);
-		this.spriteArrowRight.gameObject.SetActive(false);
-		this.userConfiguredFrame = _ucf;
-		this.userConfiguredCone = _ucc;
-		this.cone = _cone;
-		this.index = _index;
+		boxCollider = GetComponent<BoxCollider>();
+		boxColliderSize = boxCollider.size;
+		boxColliderCenter = boxCollider.center;
+		spriteArrowLeft.gameObject.SetActive(false);
+		spriteArrowRight.gameObject.SetActive(false);
+		userConfiguredFrame = _ucf;
+		userConfiguredCone = _ucc;
+		cone = _cone;
+		index = _index;
 		// Cones have no ignition delay, so the bar is all burn time and starts at x = 0.
-		this.deflagrationTime = 0f;
-		this.displayTime = _cone.lifetime;
-		this.buttonMessage.target = _target;
-		this.buttonMessage.functionName = _functionname;
-		this.buttonMessage.Message = _message;
-		this.buttonMessage.enabled = false;
-		this.lineMessager.target = _target;
-		this.lineMessager.functionName = _functionname;
-		this.lineMessager.Message = _message;
-		this.roundMessager.target = _target;
-		this.roundMessager.functionName = _functionname;
-		this.roundMessager.Message = _message;
-		this.ToggleLineViewImageButtonView(false, false);
-		this.iconCreatorLine.parts = _cone.iconParts;
-		this.iconCreatorLine.CreateIt();
-		this.cameraNumberLineLabel.text = string.Empty;
-		this.spriteLineDeflagrationName.text = this.userConfiguredFrame.name + ": " + (this.index + 1);
-		this.spriteLineDisplayName.text = Convert.ToString(this.index + 1);
+		deflagrationTime = 0f;
+		displayTime = _cone.lifetime;
+		buttonMessage.target = _target;
+		buttonMessage.functionName = _functionname;
+		buttonMessage.Message = _message;
+		buttonMessage.enabled = false;
+		lineMessager.target = _target;
+		lineMessager.functionName = _functionname;
+		lineMessager.Message = _message;
+		roundMessager.target = _target;
+		roundMessager.functionName = _functionname;
+		roundMessager.Message = _message;
+		ToggleLineViewImageButtonView(false, false);
+		iconCreatorLine.parts = _cone.iconParts;
+		iconCreatorLine.CreateIt();
+		cameraNumberLineLabel.text = string.Empty;
+		spriteLineDeflagrationName.text = userConfiguredFrame.name + ": " + (index + 1);
+		spriteLineDisplayName.text = Convert.ToString(index + 1);
 	}
 
 	public void init(Cam _Cam, GameObject _target, int _camSettingsID = -1)
@@ -307,37 +307,37 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 		// Camera items reuse the same prefab. The id is set through the property so that
 		// userConfCam is loaded before any width is computed.
 		base.init(_Cam);
-		this.spriteArrowLeft.gameObject.SetActive(false);
-		this.spriteArrowRight.gameObject.SetActive(false);
-		this.dragDropItem.wasDragging = false;
-		this.iscam = true;
+		spriteArrowLeft.gameObject.SetActive(false);
+		spriteArrowRight.gameObject.SetActive(false);
+		dragDropItem.wasDragging = false;
+		iscam = true;
 
-		this.camid = _camSettingsID;
+		camid = _camSettingsID;
 
-		this.cam = _Cam;
-		this.dragDropItem.groundChangeName = "Camera";
-		this.objectTye = GUI_ImageButtonSequencer.ObjectType.Cam;
-		this.boxCollider = base.GetComponent<BoxCollider>();
-		this.boxColliderSize = this.boxCollider.size;
-		this.boxColliderCenter = this.boxCollider.center;
-		this.buttonMessage.target = _target;
-		this.buttonMessage.functionName = "SetCam";
-		this.buttonMessage.Message = this.cam.cameraID.ToString();
-		this.cameratexture.mainTexture = this.cam.camViewPreview;
-		this.cameranumber.text = "#" + this.cam.cameraID.ToString();
-		this.cameraNumberLineLabel.text = this.cam.cameraID.ToString();
-		this.cameraname.text = this.cam.name;
-		this.spriteLineDeflagrationName.gameObject.SetActive(false);
-		this.messager.enabled = true;
+		cam = _Cam;
+		dragDropItem.groundChangeName = "Camera";
+		objectTye = ObjectType.Cam;
+		boxCollider = GetComponent<BoxCollider>();
+		boxColliderSize = boxCollider.size;
+		boxColliderCenter = boxCollider.center;
+		buttonMessage.target = _target;
+		buttonMessage.functionName = "SetCam";
+		buttonMessage.Message = cam.cameraID.ToString();
+		cameratexture.mainTexture = cam.camViewPreview;
+		cameranumber.text = "#" + cam.cameraID.ToString();
+		cameraNumberLineLabel.text = cam.cameraID.ToString();
+		cameraname.text = cam.name;
+		spriteLineDeflagrationName.gameObject.SetActive(false);
+		messager.enabled = true;
 		// A camera opens in button view with the camera preview root shown instead of the image
 		// button root.
-		this.ToggleLineViewImageButtonView(false, true);
-		this.SetHighLight(false);
+		ToggleLineViewImageButtonView(false, true);
+		SetHighLight(false);
 		// An empty parts array clears any icon left over from a previous use of this object.
-		this.iconCreatorLine.parts = new IconPart[0];
-		this.iconCreatorLine.CreateIt();
-		this.spriteLineDeflagrationName.text = string.Empty;
-		this.spriteLineDisplayName.text = string.Empty;
+		iconCreatorLine.parts = new IconPart[0];
+		iconCreatorLine.CreateIt();
+		spriteLineDeflagrationName.text = string.Empty;
+		spriteLineDisplayName.text = string.Empty;
 	}
 
 	/// <summary>
@@ -346,27 +346,27 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 	/// </summary>
 	public void ToggleLineViewImageButtonView(bool _LineView, bool _camera = false)
 	{
-		this.LineViewRoot.SetActive(_LineView);
+		LineViewRoot.SetActive(_LineView);
 		if (_LineView)
 		{
-			this.CameraRoot.SetActive(false);
-			this.ImageButtonRoot.SetActive(false);
-			this.SetLineSpriteWidths();
+			CameraRoot.SetActive(false);
+			ImageButtonRoot.SetActive(false);
+			SetLineSpriteWidths();
 		}
 		else
 		{
 			if (_camera)
 			{
-				this.CameraRoot.SetActive(true);
-				this.ImageButtonRoot.SetActive(false);
+				CameraRoot.SetActive(true);
+				ImageButtonRoot.SetActive(false);
 			}
 			else
 			{
-				this.CameraRoot.SetActive(false);
-				this.ImageButtonRoot.SetActive(true);
+				CameraRoot.SetActive(false);
+				ImageButtonRoot.SetActive(true);
 			}
-			this.boxCollider.size = this.boxColliderSize;
-			this.boxCollider.center = this.boxColliderCenter;
+			boxCollider.size = boxColliderSize;
+			boxCollider.center = boxColliderCenter;
 		}
 	}
 
@@ -378,46 +378,46 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 	public void SetLineSpriteWidths()
 	{
 		float num;
-		if (this.objectTye != GUI_ImageButtonSequencer.ObjectType.Cam)
+		if (objectTye != ObjectType.Cam)
 		{
-			if (this.objectTye == GUI_ImageButtonSequencer.ObjectType.FireCone && this.triggerid != -1)
+			if (objectTye == ObjectType.FireCone && triggerid != -1)
 			{
 				// A FireCone burns for as long as its time trigger lasts, so an assigned trigger
 				// overrides the lifetime from init.
-				this.displayTime = SingletonComponent<Level>.instance.userConfiguratedLevelref.GetTimeTrigger(this.triggerid).duration;
+				displayTime = SingletonComponent<Level>.instance.userConfiguratedLevelref.GetTimeTrigger(triggerid).duration;
 			}
-			this.spriteLineDeflagrationTime.width = Mathf.FloorToInt(this.deflagrationTime * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
-			this.spriteLineDisplayTime.width = Mathf.FloorToInt(this.displayTime * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
-			this.spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
-			this.spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero + Vector3.right * Mathf.Floor(this.deflagrationTime * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
-			this.boxCollider.size = new Vector3(Mathf.Floor((this.deflagrationTime + this.displayTime) * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel), 64f, 10f);
-			this.boxCollider.center = new Vector3(this.boxCollider.size.x * 0.5f, 0f, 0f);
+			spriteLineDeflagrationTime.width = Mathf.FloorToInt(deflagrationTime * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			spriteLineDisplayTime.width = Mathf.FloorToInt(displayTime * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
+			spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero + Vector3.right * Mathf.Floor(deflagrationTime * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			boxCollider.size = new Vector3(Mathf.Floor((deflagrationTime + displayTime) * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel), 64f, 10f);
+			boxCollider.center = new Vector3(boxCollider.size.x * 0.5f, 0f, 0f);
 		}
 		else
 		{
-			num = this.minCamLineWidth;
-			if (this.camid != -1)
+			num = minCamLineWidth;
+			if (camid != -1)
 			{
-				if (this.userConfCam.duration < this.minCamLineWidth)
+				if (userConfCam.duration < minCamLineWidth)
 				{
 					// A short duration is written back into the camera setting, not only used for
 					// drawing. For example, 0.4 s is stored as 1 s.
-					num = (this.userConfCam.duration = this.minCamLineWidth);
+					num = (userConfCam.duration = minCamLineWidth);
 				}
 				else
 				{
-					num = this.userConfCam.duration;
+					num = userConfCam.duration;
 				}
 			}
 			// For cameras the first sprite shows the camera duration (minCamLineWidth while no
 			// setting is assigned). The second sprite and the collider stay at minCamLineWidth, so
 			// only that fixed-width block responds to clicks.
-			this.spriteLineDeflagrationTime.width = Mathf.FloorToInt(num * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
-			this.spriteLineDisplayTime.width = Mathf.FloorToInt(this.minCamLineWidth * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
-			this.spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
-			this.spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero;
-			this.boxCollider.size = new Vector3((float)this.spriteLineDisplayTime.width, 64f, 10f);
-			this.boxCollider.center = new Vector3(this.boxCollider.size.x * 0.5f, 0f, 0f);
+			spriteLineDeflagrationTime.width = Mathf.FloorToInt(num * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			spriteLineDisplayTime.width = Mathf.FloorToInt(minCamLineWidth * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
+			spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero;
+			boxCollider.size = new Vector3((float)spriteLineDisplayTime.width, 64f, 10f);
+			boxCollider.center = new Vector3(boxCollider.size.x * 0.5f, 0f, 0f);
 		}
 	}
 
@@ -429,100 +429,100 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 	public override void SetHighLight(bool _status)
 	{
 		base.SetHighLight(_status);
-		if (LineViewRoot && this.LineViewRoot.activeInHierarchy)
+		if (LineViewRoot && LineViewRoot.activeInHierarchy)
 		{
-			if (base.GetComponent<UIDragScrollView>())
+			if (GetComponent<UIDragScrollView>())
 			{
-				base.GetComponent<UIDragScrollView>().enabled = !_status;
+				GetComponent<UIDragScrollView>().enabled = !_status;
 			}
-			if (base.GetComponent<DragDropItem_SequenceSelection_SelteRia>())
+			if (GetComponent<DragDropItem_SequenceSelection_SelteRia>())
 			{
-				if (base.GetComponent<DragDropItem_SequenceSelection_SelteRia>().inLine)
+				if (GetComponent<DragDropItem_SequenceSelection_SelteRia>().inLine)
 				{
-					base.GetComponent<DragDropItem_SequenceSelection_SelteRia>().enabled = _status;
+					GetComponent<DragDropItem_SequenceSelection_SelteRia>().enabled = _status;
 				}
 				else
 				{
-					base.GetComponent<DragDropItem_SequenceSelection_SelteRia>().enabled = true;
+					GetComponent<DragDropItem_SequenceSelection_SelteRia>().enabled = true;
 				}
 			}
 		}
-		if (this.infoButton)
+		if (infoButton)
 		{
-			this.infoButton.SetActive(_status);
+			infoButton.SetActive(_status);
 		}
-		if (this.infoButtonRound)
+		if (infoButtonRound)
 		{
-			this.infoButtonRound.SetActive(_status);
+			infoButtonRound.SetActive(_status);
 		}
-		if (this.lineIcon)
+		if (lineIcon)
 		{
 			// The line icon and the info buttons swap places: the icon shows only when the item is
 			// not selected.
-			this.lineIcon.gameObject.SetActive(!_status);
+			lineIcon.gameObject.SetActive(!_status);
 		}
 		if (_status)
 		{
-			if (this.spriteLineDeflagrationTime)
+			if (spriteLineDeflagrationTime)
 			{
-				this.spriteLineDeflagrationTime.color = Color.white;
+				spriteLineDeflagrationTime.color = Color.white;
 			}
-			if (this.spriteLineDisplayTime)
+			if (spriteLineDisplayTime)
 			{
-				this.spriteLineDisplayTime.color = Color.white;
+				spriteLineDisplayTime.color = Color.white;
 			}
-			if (this.spriteLineDeflagrationWhiteline)
+			if (spriteLineDeflagrationWhiteline)
 			{
 				// When selected, the colors swap: the bars turn white and the outline and name
 				// take the accent color that unselected bars use.
-				this.spriteLineDeflagrationWhiteline.color = new Color(0.902f, 0f, 0.494f, 1f);
+				spriteLineDeflagrationWhiteline.color = new Color(0.902f, 0f, 0.494f, 1f);
 			}
-			if (this.spriteLineDeflagrationName)
+			if (spriteLineDeflagrationName)
 			{
-				this.spriteLineDeflagrationName.color = new Color(0.902f, 0f, 0.494f, 1f);
+				spriteLineDeflagrationName.color = new Color(0.902f, 0f, 0.494f, 1f);
 			}
 			// Only FireCones show the side arrows, and only while selected.
-			if (this.objectTye == GUI_ImageButtonSequencer.ObjectType.FireCone)
+			if (objectTye == ObjectType.FireCone)
 			{
-				if (this.spriteArrowLeft)
+				if (spriteArrowLeft)
 				{
-					this.spriteArrowLeft.gameObject.SetActive(true);
+					spriteArrowLeft.gameObject.SetActive(true);
 				}
-				if (this.spriteArrowRight)
+				if (spriteArrowRight)
 				{
-					this.spriteArrowRight.gameObject.SetActive(true);
+					spriteArrowRight.gameObject.SetActive(true);
 				}
 			}
 		}
 		else
 		{
-			if (this.spriteLineDeflagrationWhiteline && this.spriteLineDeflagrationName)
+			if (spriteLineDeflagrationWhiteline && spriteLineDeflagrationName)
 			{
-				this.spriteLineDeflagrationWhiteline.color = (this.spriteLineDeflagrationName.color = Color.white);
+				spriteLineDeflagrationWhiteline.color = (spriteLineDeflagrationName.color = Color.white);
 			}
-			if (this.spriteLineDisplayTime)
+			if (spriteLineDisplayTime)
 			{
-				if (this.groupNumber < 0)
+				if (groupNumber < 0)
 				{
 					// Ungrouped items use the accent color on both bars. Grouped items take only
 					// the display bar from the palette, and the delay bar keeps its previous
 					// color.
-					this.spriteLineDisplayTime.color = (this.spriteLineDeflagrationTime.color = new Color(0.902f, 0f, 0.494f, 1f));
+					spriteLineDisplayTime.color = (spriteLineDeflagrationTime.color = new Color(0.902f, 0f, 0.494f, 1f));
 				}
 				else
 				{
 					// Palette colors repeat by group number modulo the palette size: group 5 with
 					// 4 colors uses color 1.
-					this.spriteLineDisplayTime.color = SingletonComponent<GUI_Sequencer>.instance.containerColors[this.groupNumber % SingletonComponent<GUI_Sequencer>.instance.containerColors.Length];
+					spriteLineDisplayTime.color = SingletonComponent<GUI_Sequencer>.instance.containerColors[groupNumber % SingletonComponent<GUI_Sequencer>.instance.containerColors.Length];
 				}
 			}
-			if (this.spriteArrowLeft)
+			if (spriteArrowLeft)
 			{
-				this.spriteArrowLeft.gameObject.SetActive(false);
+				spriteArrowLeft.gameObject.SetActive(false);
 			}
-			if (this.spriteArrowRight)
+			if (spriteArrowRight)
 			{
-				this.spriteArrowRight.gameObject.SetActive(false);
+				spriteArrowRight.gameObject.SetActive(false);
 			}
 		}
 	}
