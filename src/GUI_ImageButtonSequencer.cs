@@ -386,11 +386,11 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 				// overrides the lifetime from init.
 				displayTime = SingletonComponent<Level>.instance.userConfiguratedLevelref.GetTimeTrigger(triggerid).duration;
 			}
-			spriteLineDeflagrationTime.width = Mathf.FloorToInt(deflagrationTime * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
-			spriteLineDisplayTime.width = Mathf.FloorToInt(displayTime * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			spriteLineDeflagrationTime.width = Mathf.FloorToInt(deflagrationTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			spriteLineDisplayTime.width = Mathf.FloorToInt(displayTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
 			spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
-			spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero + Vector3.right * Mathf.Floor(deflagrationTime * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
-			boxCollider.size = new Vector3(Mathf.Floor((deflagrationTime + displayTime) * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel), 64f, 10f);
+			spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero + Vector3.right * Mathf.Floor(deflagrationTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			boxCollider.size = new Vector3(Mathf.Floor((deflagrationTime + displayTime) * SingletonComponent<GUI_Sequencer>.instance.secondInPixel), 64f, 10f);
 			boxCollider.center = new Vector3(boxCollider.size.x * 0.5f, 0f, 0f);
 		}
 		else
@@ -412,11 +412,11 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 			// For cameras the first sprite shows the camera duration (minCamLineWidth while no
 			// setting is assigned). The second sprite and the collider stay at minCamLineWidth, so
 			// only that fixed-width block responds to clicks.
-			spriteLineDeflagrationTime.width = Mathf.FloorToInt(num * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
-			spriteLineDisplayTime.width = Mathf.FloorToInt(minCamLineWidth * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			spriteLineDeflagrationTime.width = Mathf.FloorToInt(num * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			spriteLineDisplayTime.width = Mathf.FloorToInt(minCamLineWidth * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
 			spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
 			spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero;
-			boxCollider.size = new Vector3((float)spriteLineDisplayTime.width, 64f, 10f);
+			boxCollider.size = new Vector3(spriteLineDisplayTime.width, 64f, 10f);
 			boxCollider.center = new Vector3(boxCollider.size.x * 0.5f, 0f, 0f);
 		}
 	}
