@@ -377,7 +377,7 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 	/// </summary>
 	public void SetLineSpriteWidths()
 	{
-		float num;
+		float camDuration;
 		if (objectTye != ObjectType.Cam)
 		{
 			if (objectTye == ObjectType.FireCone && triggerid != -1)
@@ -395,24 +395,24 @@ public class GUI_ImageButtonSequencer : GUI_ImageButton
 		}
 		else
 		{
-			num = minCamLineWidth;
+			camDuration = minCamLineWidth;
 			if (camid != -1)
 			{
 				if (userConfCam.duration < minCamLineWidth)
 				{
 					// A short duration is written back into the camera setting, not only used for
 					// drawing. For example, 0.4 s is stored as 1 s.
-					num = (userConfCam.duration = minCamLineWidth);
+					camDuration = (userConfCam.duration = minCamLineWidth);
 				}
 				else
 				{
-					num = userConfCam.duration;
+					camDuration = userConfCam.duration;
 				}
 			}
 			// For cameras the first sprite shows the camera duration (minCamLineWidth while no
 			// setting is assigned). The second sprite and the collider stay at minCamLineWidth, so
 			// only that fixed-width block responds to clicks.
-			spriteLineDeflagrationTime.width = Mathf.FloorToInt(num * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			spriteLineDeflagrationTime.width = Mathf.FloorToInt(camDuration * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
 			spriteLineDisplayTime.width = Mathf.FloorToInt(minCamLineWidth * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
 			spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
 			spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero;
