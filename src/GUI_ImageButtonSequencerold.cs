@@ -90,37 +90,37 @@ public class GUI_ImageButtonSequencerold : MonoCached
 	/// </summary>
 	private void OnClick()
 	{
-		if (this.objectTye != GUI_ImageButtonSequencerold.ObjectType.Cam && this.objectTye != GUI_ImageButtonSequencerold.ObjectType.FireCone)
+		if (objectTye != ObjectType.Cam && objectTye != ObjectType.FireCone)
 		{
-			SingletonComponent<GUI_Sequencer>.instance.SelectTrigger(this.userConfiguredFrame.triggerChannel[this.index], false);
+			SingletonComponent<GUI_Sequencer>.instance.SelectTrigger(userConfiguredFrame.triggerChannel[index], false);
 		}
-		else if (this.objectTye == GUI_ImageButtonSequencerold.ObjectType.FireCone)
+		else if (objectTye == ObjectType.FireCone)
 		{
-			SingletonComponent<GUI_Sequencer>.instance.SelectTrigger(this.userConfiguredFrame.triggerChannel[this.index], false);
-			if (this.spriteArrowLeft.gameObject.activeSelf)
+			SingletonComponent<GUI_Sequencer>.instance.SelectTrigger(userConfiguredFrame.triggerChannel[index], false);
+			if (spriteArrowLeft.gameObject.activeSelf)
 			{
-				this.spriteArrowLeft.gameObject.SetActive(false);
-				this.spriteArrowRight.gameObject.SetActive(false);
+				spriteArrowLeft.gameObject.SetActive(false);
+				spriteArrowRight.gameObject.SetActive(false);
 			}
 			else
 			{
-				this.spriteArrowLeft.gameObject.SetActive(true);
-				this.spriteArrowRight.gameObject.SetActive(true);
+				spriteArrowLeft.gameObject.SetActive(true);
+				spriteArrowRight.gameObject.SetActive(true);
 			}
 		}
 		else
 		{
-			if (this.objectTye == GUI_ImageButtonSequencerold.ObjectType.Cam)
+			if (objectTye == ObjectType.Cam)
 			{
-				if (this.spriteArrowLeft.gameObject.activeSelf)
+				if (spriteArrowLeft.gameObject.activeSelf)
 				{
-					this.spriteArrowLeft.gameObject.SetActive(false);
-					this.spriteArrowRight.gameObject.SetActive(false);
+					spriteArrowLeft.gameObject.SetActive(false);
+					spriteArrowRight.gameObject.SetActive(false);
 				}
 				else
 				{
-					this.spriteArrowLeft.gameObject.SetActive(true);
-					this.spriteArrowRight.gameObject.SetActive(true);
+					spriteArrowLeft.gameObject.SetActive(true);
+					spriteArrowRight.gameObject.SetActive(true);
 				}
 			}
 		}
@@ -128,131 +128,131 @@ public class GUI_ImageButtonSequencerold : MonoCached
 
 	public void init(UserConfiguredFrame _ucf, Set_Frame _frame, Set_Fuze _fuze, GameObject _target, string _functionname, string _message, int _placedObjectID)
 	{
-		this.dragDropItem.groundChangeName = "Line";
+		dragDropItem.groundChangeName = "Line";
 		if (_frame.shellType == Set_EffectType.flameprojector || _frame.shellType == Set_EffectType.flameprojectorHeight)
 		{
-			this.objectTye = GUI_ImageButtonSequencerold.ObjectType.FireCone;
+			objectTye = ObjectType.FireCone;
 		}
 		else
 		{
-			this.objectTye = GUI_ImageButtonSequencerold.ObjectType.Frame;
+			objectTye = ObjectType.Frame;
 		}
-		this.SetHighLight(false);
-		this.boxCollider = base.GetComponent<BoxCollider>();
-		this.boxColliderSize = this.boxCollider.size;
-		this.boxColliderCenter = this.boxCollider.center;
-		this.spriteArrowLeft.gameObject.SetActive(false);
-		this.spriteArrowRight.gameObject.SetActive(false);
-		this.userConfiguredFrame = _ucf;
-		this.frame = _frame;
-		this.fuze = _fuze;
-		this.deflagrationTime = this.userConfiguredFrame.ClacDeflagrationTime();
+		SetHighLight(false);
+		boxCollider = GetComponent<BoxCollider>();
+		boxColliderSize = boxCollider.size;
+		boxColliderCenter = boxCollider.center;
+		spriteArrowLeft.gameObject.SetActive(false);
+		spriteArrowRight.gameObject.SetActive(false);
+		userConfiguredFrame = _ucf;
+		frame = _frame;
+		fuze = _fuze;
+		deflagrationTime = userConfiguredFrame.ClacDeflagrationTime();
 		// Frames always show the first trigger channel. Shells and cones show the channel at their
 		// own index.
-		this.labelTriggerChannel.text = this.userConfiguredFrame.triggerChannel[0].ToString();
+		labelTriggerChannel.text = userConfiguredFrame.triggerChannel[0].ToString();
 		// Frames and shells get a fixed 5 second burn time here; only cones use their lifetime.
-		this.displayTime = 5f;
-		this.labelName.text = this.userConfiguredFrame.name;
-		this.labelDeflagrationHeight.text = this.deflagrationTime.ToString();
-		this.labelDisplayTime.text = this.displayTime.ToString();
-		this.spritePreview.spriteName = this.frame.guiAtlasSpriteName;
-		this.buttonMessage.target = _target;
-		this.buttonMessage.functionName = _functionname;
-		this.buttonMessage.Message = _message;
-		this.SetStaple(false);
-		this.ToggleLineViewImageButtonView(false);
+		displayTime = 5f;
+		labelName.text = userConfiguredFrame.name;
+		labelDeflagrationHeight.text = deflagrationTime.ToString();
+		labelDisplayTime.text = displayTime.ToString();
+		spritePreview.spriteName = frame.guiAtlasSpriteName;
+		buttonMessage.target = _target;
+		buttonMessage.functionName = _functionname;
+		buttonMessage.Message = _message;
+		SetStaple(false);
+		ToggleLineViewImageButtonView(false);
 	}
 
 	public void init(UserConfiguredFrame _ucf, int _index, UserConfiguredShell _ucs, Set_Shell _shell, GameObject _target, string _functionname, string _message, int _placedObjectID)
 	{
-		this.dragDropItem.groundChangeName = "Line";
-		this.objectTye = GUI_ImageButtonSequencerold.ObjectType.Shell;
-		this.boxCollider = base.GetComponent<BoxCollider>();
-		this.boxColliderSize = this.boxCollider.size;
-		this.boxColliderCenter = this.boxCollider.center;
-		this.spriteArrowLeft.gameObject.SetActive(false);
-		this.spriteArrowRight.gameObject.SetActive(false);
-		this.userConfiguredFrame = _ucf;
-		this.userConfiguredShell = _ucs;
-		this.shell = _shell;
-		this.index = _index;
-		this.deflagrationTime = this.shell.deflagrationTime;
-		this.labelTriggerChannel.text = this.userConfiguredFrame.triggerChannel[_index].ToString();
-		this.displayTime = 5f;
-		this.labelName.text = this.shell.name + "\n" + this.userConfiguredFrame.name;
-		this.labelDeflagrationHeight.text = this.deflagrationTime.ToString();
-		this.labelDisplayTime.text = this.displayTime.ToString();
-		this.spritePreview.spriteName = this.shell.guiAtlasSpriteName;
-		this.buttonMessage.target = _target;
-		this.buttonMessage.functionName = _functionname;
-		this.buttonMessage.Message = _message;
-		this.SetStaple(false);
-		this.ToggleLineViewImageButtonView(false);
+		dragDropItem.groundChangeName = "Line";
+		objectTye = ObjectType.Shell;
+		boxCollider = GetComponent<BoxCollider>();
+		boxColliderSize = boxCollider.size;
+		boxColliderCenter = boxCollider.center;
+		spriteArrowLeft.gameObject.SetActive(false);
+		spriteArrowRight.gameObject.SetActive(false);
+		userConfiguredFrame = _ucf;
+		userConfiguredShell = _ucs;
+		shell = _shell;
+		index = _index;
+		deflagrationTime = shell.deflagrationTime;
+		labelTriggerChannel.text = userConfiguredFrame.triggerChannel[_index].ToString();
+		displayTime = 5f;
+		labelName.text = shell.name + "\n" + userConfiguredFrame.name;
+		labelDeflagrationHeight.text = deflagrationTime.ToString();
+		labelDisplayTime.text = displayTime.ToString();
+		spritePreview.spriteName = shell.guiAtlasSpriteName;
+		buttonMessage.target = _target;
+		buttonMessage.functionName = _functionname;
+		buttonMessage.Message = _message;
+		SetStaple(false);
+		ToggleLineViewImageButtonView(false);
 	}
 
 	public void init(UserConfiguredFrame _ucf, Set_Frame _frame, int _index, UserConfiguredCone _ucc, Set_Cone _cone, GameObject _target, string _functionname, string _message, int _placedObjectID)
 	{
-		this.dragDropItem.groundChangeName = "Line";
+		dragDropItem.groundChangeName = "Line";
 		if (_frame.shellType == Set_EffectType.flameprojector || _frame.shellType == Set_EffectType.flameprojectorHeight)
 		{
-			this.objectTye = GUI_ImageButtonSequencerold.ObjectType.FireCone;
+			objectTye = ObjectType.FireCone;
 		}
 		else
 		{
-			this.objectTye = GUI_ImageButtonSequencerold.ObjectType.Cone;
+			objectTye = ObjectType.Cone;
 		}
-		this.boxCollider = base.GetComponent<BoxCollider>();
-		this.boxColliderSize = this.boxCollider.size;
-		this.boxColliderCenter = this.boxCollider.center;
-		this.spriteArrowLeft.gameObject.SetActive(false);
-		this.spriteArrowRight.gameObject.SetActive(false);
-		this.userConfiguredFrame = _ucf;
-		this.userConfiguredCone = _ucc;
-		this.cone = _cone;
-		this.index = _index;
-		this.deflagrationTime = 0f;
-		this.labelTriggerChannel.text = this.userConfiguredFrame.triggerChannel[_index].ToString();
-		this.displayTime = _cone.lifetime;
-		this.labelName.text = this.cone.name + "\n" + this.userConfiguredFrame.name;
-		this.labelDeflagrationHeight.text = this.deflagrationTime.ToString();
-		this.labelDisplayTime.text = this.displayTime.ToString();
-		this.spritePreview.spriteName = this.cone.guiAtlasSpriteName;
-		this.buttonMessage.target = _target;
-		this.buttonMessage.functionName = _functionname;
-		this.buttonMessage.Message = _message;
-		this.SetStaple(false);
-		this.ToggleLineViewImageButtonView(false);
+		boxCollider = GetComponent<BoxCollider>();
+		boxColliderSize = boxCollider.size;
+		boxColliderCenter = boxCollider.center;
+		spriteArrowLeft.gameObject.SetActive(false);
+		spriteArrowRight.gameObject.SetActive(false);
+		userConfiguredFrame = _ucf;
+		userConfiguredCone = _ucc;
+		cone = _cone;
+		index = _index;
+		deflagrationTime = 0f;
+		labelTriggerChannel.text = userConfiguredFrame.triggerChannel[_index].ToString();
+		displayTime = _cone.lifetime;
+		labelName.text = cone.name + "\n" + userConfiguredFrame.name;
+		labelDeflagrationHeight.text = deflagrationTime.ToString();
+		labelDisplayTime.text = displayTime.ToString();
+		spritePreview.spriteName = cone.guiAtlasSpriteName;
+		buttonMessage.target = _target;
+		buttonMessage.functionName = _functionname;
+		buttonMessage.Message = _message;
+		SetStaple(false);
+		ToggleLineViewImageButtonView(false);
 	}
 
 	public void init(Cam _Cam, int _camSettingsID = -1)
 	{
 		// The camera setting is loaded only for an id other than -1. Otherwise userConfCam keeps
 		// whatever it held before.
-		this.camid = _camSettingsID;
-		this.cam = _Cam;
+		camid = _camSettingsID;
+		cam = _Cam;
 
-		if (this.camid != -1)
+		if (camid != -1)
 		{
-			this.userConfCam = SingletonComponent<Level>.instance.userConfiguratedLevelref.GetUserConfiguratedCamSetting(this.camid);
+			userConfCam = SingletonComponent<Level>.instance.userConfiguratedLevelref.GetUserConfiguratedCamSetting(camid);
 		}
 
-		this.dragDropItem.groundChangeName = "Camera";
-		this.objectTye = GUI_ImageButtonSequencerold.ObjectType.Cam;
-		this.boxCollider = base.GetComponent<BoxCollider>();
-		this.boxColliderSize = this.boxCollider.size;
-		this.boxColliderCenter = this.boxCollider.center;
-		this.spriteArrowLeft.gameObject.SetActive(false);
-		this.spriteArrowRight.gameObject.SetActive(false);
-		this.SetStaple(false);
-		this.ToggleLineViewImageButtonView(false);
-		this.labelName.text = _Cam.name;
-		this.SetHighLight(false);
+		dragDropItem.groundChangeName = "Camera";
+		objectTye = ObjectType.Cam;
+		boxCollider = GetComponent<BoxCollider>();
+		boxColliderSize = boxCollider.size;
+		boxColliderCenter = boxCollider.center;
+		spriteArrowLeft.gameObject.SetActive(false);
+		spriteArrowRight.gameObject.SetActive(false);
+		SetStaple(false);
+		ToggleLineViewImageButtonView(false);
+		labelName.text = _Cam.name;
+		SetHighLight(false);
 	}
 
 	public void SetHighLight(bool _status)
 	{
-		this.buttonHighLight.enabled = _status;
-		this.lineHighLight.enabled = _status;
+		buttonHighLight.enabled = _status;
+		lineHighLight.enabled = _status;
 	}
 
 	/// <summary>
@@ -260,7 +260,7 @@ public class GUI_ImageButtonSequencerold : MonoCached
 	/// </summary>
 	public void SetStaple(bool _Status)
 	{
-		GameObject[] array = this.stapleSprites;
+		GameObject[] array = stapleSprites;
 		for (int i = 0; i < array.Length; i++)
 		{
 			GameObject gameObject = array[i];
@@ -270,71 +270,71 @@ public class GUI_ImageButtonSequencerold : MonoCached
 
 	public void ToggleLineViewImageButtonView(bool _LineView)
 	{
-		this.LineViewRoot.SetActive(_LineView);
+		LineViewRoot.SetActive(_LineView);
 		// Button and line roots are always opposite. Cameras use the same image button root, since
 		// this version has no camera root.
-		this.ImageButtonRoot.SetActive(!_LineView);
+		ImageButtonRoot.SetActive(!_LineView);
 		if (_LineView)
 		{
-			this.SetLineSpriteWidths();
+			SetLineSpriteWidths();
 		}
 		else
 		{
-			this.boxCollider.size = this.boxColliderSize;
-			this.boxCollider.center = this.boxColliderCenter;
+			boxCollider.size = boxColliderSize;
+			boxCollider.center = boxColliderCenter;
 		}
 	}
 
 	public void SetLineSpriteWidths()
 	{
 		float num;
-		if (this.objectTye != GUI_ImageButtonSequencerold.ObjectType.Cam)
+		if (objectTye != ObjectType.Cam)
 		{
-			if (this.objectTye == GUI_ImageButtonSequencerold.ObjectType.FireCone && this.triggerid != -1)
+			if (objectTye == ObjectType.FireCone && triggerid != -1)
 			{
-				this.displayTime = SingletonComponent<Level>.instance.userConfiguratedLevelref.GetTimeTrigger(this.triggerid).duration;
+				displayTime = SingletonComponent<Level>.instance.userConfiguratedLevelref.GetTimeTrigger(triggerid).duration;
 			}
 			// The seconds are scaled before the cast to int, so 1.5 s at 40 px per second gives 60
 			// px, as the position and collider below use.
-			this.spriteLineDeflagrationTime.width = (int)(this.deflagrationTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
-			this.spriteLineDisplayTime.width = (int)(this.displayTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
-			this.spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
-			this.spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero + Vector3.right * this.deflagrationTime * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel;
-			this.boxCollider.size = new Vector3((this.deflagrationTime + this.displayTime) * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel, 64f, 10f);
-			this.boxCollider.center = new Vector3(this.boxCollider.size.x * 0.5f, 0f, 0f);
+			spriteLineDeflagrationTime.width = (int)(deflagrationTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			spriteLineDisplayTime.width = (int)(displayTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
+			spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero + Vector3.right * deflagrationTime * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel;
+			boxCollider.size = new Vector3((deflagrationTime + displayTime) * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel, 64f, 10f);
+			boxCollider.center = new Vector3(boxCollider.size.x * 0.5f, 0f, 0f);
 			// The highlight sprite is stretched to the collider so that it outlines the whole bar.
-			this.lineHighLight.width = (int)this.boxCollider.size.x;
-			this.lineHighLight.height = (int)this.boxCollider.size.y;
-			this.lineHighLight.cachedTransform.transform.localPosition = new Vector3(0f, 0f, 0f);
+			lineHighLight.width = (int)boxCollider.size.x;
+			lineHighLight.height = (int)boxCollider.size.y;
+			lineHighLight.cachedTransform.transform.localPosition = new Vector3(0f, 0f, 0f);
 		}
 		else
 		{
 			// Cameras draw their duration, clamped to at least minCamLineWidth (10 s), as the
 			// display bar, with no delay bar.
-			num = this.minCamLineWidth;
-			if (this.camid != -1)
+			num = minCamLineWidth;
+			if (camid != -1)
 			{
-				if (this.userConfCam.duration < this.minCamLineWidth)
+				if (userConfCam.duration < minCamLineWidth)
 				{
 					Debug.Log("userConfCam.duration < minCamLineWidth");
 					// The clamped value is stored back into the camera setting.
-					num = (this.userConfCam.duration = this.minCamLineWidth);
+					num = (userConfCam.duration = minCamLineWidth);
 				}
 				else
 				{
-					num = this.userConfCam.duration;
+					num = userConfCam.duration;
 				}
 			}
-			this.spriteLineDeflagrationTime.width = 0;
-			this.spriteLineDisplayTime.width = (int)(num * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
-			this.spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
-			this.spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero;
+			spriteLineDeflagrationTime.width = 0;
+			spriteLineDisplayTime.width = (int)(num * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
+			spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero;
 			// The collider spans the drawn duration, so the whole bar can be clicked and dragged.
-			this.boxCollider.size = new Vector3(num * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel, 64f, 10f);
-			this.boxCollider.center = new Vector3(this.boxCollider.size.x * 0.5f, 0f, 0f);
-			this.lineHighLight.width = (int)this.boxCollider.size.x;
-			this.lineHighLight.height = (int)this.boxCollider.size.y;
-			this.lineHighLight.cachedTransform.transform.localPosition = new Vector3(0f, 0f, 0f);
+			boxCollider.size = new Vector3(num * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel, 64f, 10f);
+			boxCollider.center = new Vector3(boxCollider.size.x * 0.5f, 0f, 0f);
+			lineHighLight.width = (int)boxCollider.size.x;
+			lineHighLight.height = (int)boxCollider.size.y;
+			lineHighLight.cachedTransform.transform.localPosition = new Vector3(0f, 0f, 0f);
 		}
 	}
 }
