@@ -299,8 +299,8 @@ public class GUI_ImageButtonSequencerold : MonoCached
 			spriteLineDeflagrationTime.width = (int)(deflagrationTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
 			spriteLineDisplayTime.width = (int)(displayTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
 			spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
-			spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero + Vector3.right * deflagrationTime * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel;
-			boxCollider.size = new Vector3((deflagrationTime + displayTime) * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel, 64f, 10f);
+			spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero + Vector3.right * deflagrationTime * SingletonComponent<GUI_Sequencer>.instance.secondInPixel;
+			boxCollider.size = new Vector3((deflagrationTime + displayTime) * SingletonComponent<GUI_Sequencer>.instance.secondInPixel, 64f, 10f);
 			boxCollider.center = new Vector3(boxCollider.size.x * 0.5f, 0f, 0f);
 			// The highlight sprite is stretched to the collider so that it outlines the whole bar.
 			lineHighLight.width = (int)boxCollider.size.x;
@@ -330,7 +330,7 @@ public class GUI_ImageButtonSequencerold : MonoCached
 			spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
 			spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero;
 			// The collider spans the drawn duration, so the whole bar can be clicked and dragged.
-			boxCollider.size = new Vector3(num * (float)SingletonComponent<GUI_Sequencer>.instance.secondInPixel, 64f, 10f);
+			boxCollider.size = new Vector3(num * SingletonComponent<GUI_Sequencer>.instance.secondInPixel, 64f, 10f);
 			boxCollider.center = new Vector3(boxCollider.size.x * 0.5f, 0f, 0f);
 			lineHighLight.width = (int)boxCollider.size.x;
 			lineHighLight.height = (int)boxCollider.size.y;
