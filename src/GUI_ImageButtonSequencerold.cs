@@ -287,7 +287,7 @@ public class GUI_ImageButtonSequencerold : MonoCached
 
 	public void SetLineSpriteWidths()
 	{
-		float num;
+		float camDuration;
 		if (objectTye != ObjectType.Cam)
 		{
 			if (objectTye == ObjectType.FireCone && triggerid != -1)
@@ -311,26 +311,26 @@ public class GUI_ImageButtonSequencerold : MonoCached
 		{
 			// Cameras draw their duration, clamped to at least minCamLineWidth (10 s), as the
 			// display bar, with no delay bar.
-			num = minCamLineWidth;
+			camDuration = minCamLineWidth;
 			if (camid != -1)
 			{
 				if (userConfCam.duration < minCamLineWidth)
 				{
 					Debug.Log("userConfCam.duration < minCamLineWidth");
 					// The clamped value is stored back into the camera setting.
-					num = (userConfCam.duration = minCamLineWidth);
+					camDuration = (userConfCam.duration = minCamLineWidth);
 				}
 				else
 				{
-					num = userConfCam.duration;
+					camDuration = userConfCam.duration;
 				}
 			}
 			spriteLineDeflagrationTime.width = 0;
-			spriteLineDisplayTime.width = (int)(num * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
+			spriteLineDisplayTime.width = (int)(camDuration * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
 			spriteLineDeflagrationTime.cachedTransform.localPosition = Vector3.zero;
 			spriteLineDisplayTime.cachedTransform.localPosition = Vector3.zero;
 			// The collider spans the drawn duration, so the whole bar can be clicked and dragged.
-			boxCollider.size = new Vector3(num * SingletonComponent<GUI_Sequencer>.instance.secondInPixel, 64f, 10f);
+			boxCollider.size = new Vector3(camDuration * SingletonComponent<GUI_Sequencer>.instance.secondInPixel, 64f, 10f);
 			boxCollider.center = new Vector3(boxCollider.size.x * 0.5f, 0f, 0f);
 			lineHighLight.width = (int)boxCollider.size.x;
 			lineHighLight.height = (int)boxCollider.size.y;
