@@ -260,11 +260,9 @@ public class GUI_ImageButtonSequencerold : MonoCached
 	/// </summary>
 	public void SetStaple(bool _Status)
 	{
-		GameObject[] array = stapleSprites;
-		for (int i = 0; i < array.Length; i++)
+		foreach (GameObject staple in stapleSprites)
 		{
-			GameObject gameObject = array[i];
-			gameObject.SetActive(_Status);
+			staple.SetActive(_Status);
 		}
 	}
 
