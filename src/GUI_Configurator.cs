@@ -28,7 +28,7 @@ public class GUI_Configurator : SingletonComponent<GUI_Configurator> {
 
     public int lastSelectedID;
 
-    private Vector4 cliprange = (Vector4)Vector3.zero;
+    private Vector4 cliprange = Vector3.zero;
     public enum Displaymode
     {
         usercontent,
@@ -132,20 +132,20 @@ public class GUI_Configurator : SingletonComponent<GUI_Configurator> {
 			// Frames copied for a user-configured level are left out so each saved frame appears
 			// once.
 			if (UserConfigured.instance.frames[i].duplicateForUserConfiguratedLevelID != -1) continue;
-            Set_Frame F = Settings.instance.GetFrame(UserConfigured.instance.frames[i].frameID);
+            Set_Frame frame = Settings.instance.GetFrame(UserConfigured.instance.frames[i].frameID);
 
                 if (_shellType == Set_EffectType.floor)
                 {
 
                     // The floor tab also collects UNKNOWN and both flame projector types.
-                    if (F.shellType == Set_EffectType.floor || F.shellType == Set_EffectType.UNKNOWN || F.shellType == Set_EffectType.flameprojector || F.shellType == Set_EffectType.flameprojectorHeight)
+                    if (frame.shellType == Set_EffectType.floor || frame.shellType == Set_EffectType.UNKNOWN || frame.shellType == Set_EffectType.flameprojector || frame.shellType == Set_EffectType.flameprojectorHeight)
                     {
                         InstantiateImageButton(UserConfigured.instance.frames[i], UserConfigured.instance.frames[i].userConfiguredFrameID);
 
                     }
 
                 }
-                else if (F.shellType == _shellType)
+                else if (frame.shellType == _shellType)
                 {
                     InstantiateImageButton(UserConfigured.instance.frames[i], UserConfigured.instance.frames[i].userConfiguredFrameID);
                 }
@@ -178,21 +178,21 @@ public class GUI_Configurator : SingletonComponent<GUI_Configurator> {
         int length = Settings.instance.frames.Length;
 		for (int i = 0; i < length; i++)
          {
-            Set_Frame F = Settings.instance.frames[i];
+            Set_Frame frame = Settings.instance.frames[i];
 
                 if (_shellType == Set_EffectType.floor)
                 {
 
-                    if (F.shellType == Set_EffectType.floor || F.shellType == Set_EffectType.UNKNOWN || F.shellType == Set_EffectType.flameprojector || F.shellType == Set_EffectType.flameprojectorHeight)
+                    if (frame.shellType == Set_EffectType.floor || frame.shellType == Set_EffectType.UNKNOWN || frame.shellType == Set_EffectType.flameprojector || frame.shellType == Set_EffectType.flameprojectorHeight)
                     {
-                        InstantiateImageButton(F, F.frameID);
+                        InstantiateImageButton(frame, frame.frameID);
 
                     }
 
                 }
-                else if (F.shellType == _shellType)
+                else if (frame.shellType == _shellType)
                 {
-                    InstantiateImageButton(F, F.frameID);
+                    InstantiateImageButton(frame, frame.frameID);
                 }
          }
 
