@@ -20,8 +20,6 @@ public class EffektInfo : MonoBehaviour {
 		setCone = _setCone;
 	}
 	public void Init(){
-		string s;
-		
 		// If both are set, the shell block below runs last and replaces the head, texture and
 		// description.
 		if(setCone != null){
@@ -60,8 +58,7 @@ public class EffektInfo : MonoBehaviour {
 			}
 			labelDescription.text += "\n";
 			labelDescription.text += "\n";
-			s = labelDescription.text;
-			labelDescription.text = (s + SingletonComponent<Loka>.instance.Translate("$_INFO_EFFECTTIME") + doublePointWith + setCone.lifetime + " s");
+			labelDescription.text += SingletonComponent<Loka>.instance.Translate("$_INFO_EFFECTTIME") + doublePointWith + setCone.lifetime + " s";
 			labelDescription.text += "\n";
 			labelDescription.text += "\n";
 			// The key is built from the id, so coneID 7 looks up "$_DESCRIPTION_CONE_ID7".
@@ -90,15 +87,12 @@ public class EffektInfo : MonoBehaviour {
 			labelDescription.text += "\n";
 			labelDescription.text += "\n";
 
-			s = labelDescription.text;
 			// Height in metres and times in seconds, using the default float-to-string formatting.
-			labelDescription.text = (s + SingletonComponent<Loka>.instance.Translate("$_INFO_CLIMBHIGHT") + doublePointWith + setShell.deflagrationHeight + " m");
+			labelDescription.text += SingletonComponent<Loka>.instance.Translate("$_INFO_CLIMBHIGHT") + doublePointWith + setShell.deflagrationHeight + " m";
 			labelDescription.text += "\n";
-			s = labelDescription.text;
-			labelDescription.text = (s + SingletonComponent<Loka>.instance.Translate("$_INFO_CLIMBTIME") + doublePointWith + setShell.deflagrationTime + " s");
+			labelDescription.text += SingletonComponent<Loka>.instance.Translate("$_INFO_CLIMBTIME") + doublePointWith + setShell.deflagrationTime + " s";
 			labelDescription.text += "\n";
-			s = labelDescription.text;
-			labelDescription.text = (s + SingletonComponent<Loka>.instance.Translate("$_INFO_EFFECTTIME") + doublePointWith + setShell.lifetime + " s");
+			labelDescription.text += SingletonComponent<Loka>.instance.Translate("$_INFO_EFFECTTIME") + doublePointWith + setShell.lifetime + " s";
 			labelDescription.text += "\n";
 			labelDescription.text += "\n";
 			labelDescription.text += SingletonComponent<Loka>.instance.Translate("$_DESCRIPTION_SHELL_ID" + setShell.shellID);
