@@ -659,7 +659,7 @@ public class GUI_FrameConfiguration : MonoBehaviour
 		yield return null;
 		
 
-		Set_Frame F = Settings.instance.GetFrame( frameID );
+		Set_Frame frame = Settings.instance.GetFrame( frameID );
 		
 		int elements = Settings.instance.shells.Length;
 		
@@ -668,11 +668,11 @@ public class GUI_FrameConfiguration : MonoBehaviour
 			bool okay = false;
 			// Floor frames accept floor, flame projector and standard items. Every other frame
 			// accepts only items of its own effect type.
-			if (F.shellType == Set_EffectType.floor) {
+			if (frame.shellType == Set_EffectType.floor) {
 				if (Settings.instance.shells[i].shellType == Set_EffectType.floor || Settings.instance.shells[i].shellType == Set_EffectType.flameprojector || Settings.instance.shells[i].shellType == Set_EffectType.flameprojectorHeight || Settings.instance.shells[i].shellType == Set_EffectType.standard) okay = true;
 			}
 			else {
-				if (Settings.instance.shells[i].shellType == F.shellType) okay = true;
+				if (Settings.instance.shells[i].shellType == frame.shellType) okay = true;
 			}
 			
 			if(okay) {
@@ -818,13 +818,13 @@ public class GUI_FrameConfiguration : MonoBehaviour
 		yield return null;
 		
 		
-		Set_Frame F = Settings.instance.GetFrame( frameID );	
+		Set_Frame frame = Settings.instance.GetFrame( frameID );	
 		
 		// The grid wraps after pipeArrangement.x cells, so the drop sections reproduce the rack's
 		// column count.
-		framePipeDropGrid.maxPerLine = (int)F.pipeArrangement.x;
+		framePipeDropGrid.maxPerLine = (int)frame.pipeArrangement.x;
 		
-		int elements = F.pipeCount;
+		int elements = frame.pipeCount;
 		
 		for (int i = 0; i < elements; i ++) {
 					
@@ -847,7 +847,7 @@ public class GUI_FrameConfiguration : MonoBehaviour
 			
 			// Columns inside the angular margins on the left and right are set up as angular
 			// pipes. With 8 columns, 1 left and 2 right, columns 0, 6 and 7 are angular.
-			if (i % (int)F.pipeArrangement.x >= F.angularPipesLeft && i % (int)F.pipeArrangement.x < (int)F.pipeArrangement.x - F.angularPipesRight) {
+			if (i % (int)frame.pipeArrangement.x >= frame.angularPipesLeft && i % (int)frame.pipeArrangement.x < (int)frame.pipeArrangement.x - frame.angularPipesRight) {
 				GUIP.Init(userConfiguredFrameID, i, false);
 			}
 			else {
@@ -856,7 +856,7 @@ public class GUI_FrameConfiguration : MonoBehaviour
 
 			instancesFramePipeTable.Add(go);
  
-			if (F.shellType == Set_EffectType.standard || F.shellType == Set_EffectType.flameprojector || F.shellType == Set_EffectType.flameprojectorHeight) {
+			if (frame.shellType == Set_EffectType.standard || frame.shellType == Set_EffectType.flameprojector || frame.shellType == Set_EffectType.flameprojectorHeight) {
 				if (userConfiguredFrame.populatedPipeUserConfiguredConeID[i] != -1) {
 					// Drag from dropped cone
 					GameObject tmp = NGUITools.AddChild(go, dragDropItemPrefab);
@@ -936,22 +936,22 @@ public class GUI_FrameConfiguration : MonoBehaviour
 		UserConfiguredFrame ucf = UserConfigured.instance.GetFrame(userConfiguredFrameID);
 		// Saving needs at least one filled pipe, cone or shell. An empty frame is neither saved
 		// nor does the screen change.
-		bool test = false;
+		bool hasFilledPipe = false;
 		for (int i = 0; i < ucf.populatedPipeUserConfiguredConeID.Length; i++) {
 			if (ucf.populatedPipeUserConfiguredConeID[i] != -1) {
-				test = true;
+				hasFilledPipe = true;
 				break;
 			}
 		}
 		
 		for (int i = 0; i < ucf.populatedPipeUserConfiguredShellID.Length; i++) {
 			if (ucf.populatedPipeUserConfiguredShellID[i] != -1)  {
-				test = true;
+				hasFilledPipe = true;
 				break;
 			}
 		}
 		
-		if (!test) {
+		if (!hasFilledPipe) {
 			Debug.Log("nothing is here");
 			return;
 		}
@@ -1052,7 +1052,7 @@ public class GUI_FrameConfiguration : MonoBehaviour
 						instancesFramePipeTable[i].transform.localPosition -= Vector3.up * 10;
 					}
 				}
-				instancesFramePipeTable[i].transform.localPosition += Vector3.right * edge * (float)m;
+				instancesFramePipeTable[i].transform.localPosition += Vector3.right * edge * m;
 			}
 		}
 
