@@ -224,13 +224,13 @@ public class Shell : MonoCached
 
     IEnumerator AnimateDeflagrationLight()
     {
-        float time = 0;
+        float elapsed = 0;
         while (true)
         {
             // The curve is sampled against deflagrationTime, so 1 means one fuse length after the
             // burst, not the shell lifetime.
-            deflagrationLight.intensity = Settings.instance.deflagrationLightAnimation.Evaluate(time / set_Shell.deflagrationTime);
-            time += Time.deltaTime;
+            deflagrationLight.intensity = Settings.instance.deflagrationLightAnimation.Evaluate(elapsed / set_Shell.deflagrationTime);
+            elapsed += Time.deltaTime;
             yield return 0;
         }
     }
