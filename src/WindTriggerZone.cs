@@ -14,17 +14,17 @@ public class WindTriggerZone : MonoCached {
 	
 	void OnTriggerEnter(Collider other){
 		//add shells
-		Shell shell1 = other.gameObject.GetComponent<Shell>();
-		if(shell1 != null){
-			shots.Add(shell1);
+		Shell shell = other.gameObject.GetComponent<Shell>();
+		if(shell != null){
+			shots.Add(shell);
 		}
 	}
 	
 	void OnTriggerExit(Collider other){
 		//remove shells
-		Shell shell1 = other.gameObject.GetComponent<Shell>();
-		if(shell1 != null){
-			shots.Remove(shell1);
+		Shell shell = other.gameObject.GetComponent<Shell>();
+		if(shell != null){
+			shots.Remove(shell);
 		}
 		
 	}
