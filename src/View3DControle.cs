@@ -120,8 +120,8 @@ public class View3DControle : SingletonComponent<View3DControle> {
 		GameObject go = Helper.GetClickedGameObject(percentPos,view3DCam);
 
 		if(go != null){
-			GUI_Piperepresentation gui_Piperepresentation= go.GetComponent<GUI_Piperepresentation>();
-			if(gui_Piperepresentation!= null){
+			GUI_Piperepresentation representation= go.GetComponent<GUI_Piperepresentation>();
+			if(representation!= null){
 				return go;
 			}
 		}
@@ -142,8 +142,7 @@ public class View3DControle : SingletonComponent<View3DControle> {
 		GameObject go = Helper.GetClickedGameObject(percentPos,view3DCam);
 		
 		if(go != null){
-			GUI_Piperepresentation gui_Piperepresentation= go.GetComponent<GUI_Piperepresentation>();
-			return gui_Piperepresentation;
+			return go.GetComponent<GUI_Piperepresentation>();
 		}
 		return null;
 	}
