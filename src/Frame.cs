@@ -108,16 +108,16 @@ public class Frame : MonoCached {
 	/// 11.2 and 11.4.
 	/// </summary>
 	public void TriggerChannel(int _trigger, float _startTime = 0, float _duration = 10){
-		Set_Fuze tempFuze = SingletonComponent<Settings>.instance.GetFuze(userConfiguredFrame.fuzeIDOverride);			
-		float add = 0.0f;
+		Set_Fuze fuze = SingletonComponent<Settings>.instance.GetFuze(userConfiguredFrame.fuzeIDOverride);			
+		float delay = 0.0f;
 		for(int i = 0; i <pipes.Length;i++){
 			if (pipes[i].triggerChannel == _trigger){
 				ShootQueueItem item = new ShootQueueItem();
 				item.piperef = pipes[i];
-				item.time = SingletonComponent<TimeSinceLevelStarted>.instance.time + add + _startTime;
+				item.time = SingletonComponent<TimeSinceLevelStarted>.instance.time + delay + _startTime;
 				item.lifetime = _duration;
 				SingletonComponent<TriggerMechanic>.instance.AddItemToShootQueue(item);
-				add += tempFuze.speed;
+				delay += fuze.speed;
 			
 			}
 		}
@@ -136,10 +136,10 @@ public class Frame : MonoCached {
        /// Names read "x_y_Pipe". Rows are ordered by y, even rows by ascending x and odd rows by
        /// descending x, so 0_0, 1_0, 1_1, 0_1. Non-numeric parts make float.Parse throw.
        /// </summary>
-       public int Compare (Pipe obj1,Pipe obj2)
+       public int Compare (Pipe pipeA,Pipe pipeB)
        {
-			string s1 = obj1.name.Replace("_Pipe",string.Empty);
-			string s2 = obj2.name.Replace("_Pipe",string.Empty);
+			string s1 = pipeA.name.Replace("_Pipe",string.Empty);
+			string s2 = pipeB.name.Replace("_Pipe",string.Empty);
 			string[] split = s1.Split(new char[]{'_'});		
 			Vector2 vec1 = new Vector2(float.Parse(split[0]),float.Parse(split[1]));
 			split = s2.Split(new char[]{'_'});
