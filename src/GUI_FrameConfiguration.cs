@@ -1064,25 +1064,25 @@ public class GUI_FrameConfiguration : MonoBehaviour
 			Debug.Log("create line " + i);
 			
 			// Row backgrounds alternate between the two line prefabs.
-			GameObject k = NGUITools.AddChild(scrollroot, BackgroundLines[i%2]);
-			BackGroundInstances.Add(k);
-			UISprite[] us = k.GetComponentsInChildren<UISprite>();
+			GameObject background = NGUITools.AddChild(scrollroot, BackgroundLines[i%2]);
+			BackGroundInstances.Add(background);
+			UISprite[] sprites = background.GetComponentsInChildren<UISprite>();
 			
-			for (int j = 0; j < us.Length; j ++) {
+			for (int j = 0; j < sprites.Length; j ++) {
 				
-				us[j].width = additionalXSize;
+				sprites[j].width = additionalXSize;
 				
 				// Hatched sprites draw at depth -50, above the other background sprites at -55,
 				// and both stay behind the pipe widgets.
-				if (us[j].name.Contains("Schraffur")) {
-					us[j].depth = -50;
+				if (sprites[j].name.Contains("Schraffur")) {
+					sprites[j].depth = -50;
 				}
 				else {
-					us[j].depth = -55;
+					sprites[j].depth = -55;
 				}
 			}
 				
-			k.transform.localPosition = new Vector3(setFrame.angularPipesLeft * edge - size * 0.5f + size * setFrame.angularPipesLeft, -size * i, 10) + framePipeDropGrid.transform.localPosition;
+			background.transform.localPosition = new Vector3(setFrame.angularPipesLeft * edge - size * 0.5f + size * setFrame.angularPipesLeft, -size * i, 10) + framePipeDropGrid.transform.localPosition;
 		}
 		
 		Debug.Log (setFrame.angularPipesLeft);
@@ -1090,49 +1090,49 @@ public class GUI_FrameConfiguration : MonoBehaviour
 		int LineSpaceing = size * (int)setFrame.pipeArrangement.y;
 		for (int i = 0; i < setFrame.angularPipesLeft; i ++) {
 			
-			GameObject k = NGUITools.AddChild(scrollroot, BackGroundColAngular);
-			BackGroundInstances.Add(k);
+			GameObject background = NGUITools.AddChild(scrollroot, BackGroundColAngular);
+			BackGroundInstances.Add(background);
 			
-			UISprite[] us = k.GetComponentsInChildren<UISprite>();
+			UISprite[] sprites = background.GetComponentsInChildren<UISprite>();
 			
-			for (int j = 0; j < us.Length; j ++) {
-				if (us[j].name.Contains("middle")) {
-					us[j].height = LineSpaceing;
-					us[j].depth = -50;
+			for (int j = 0; j < sprites.Length; j ++) {
+				if (sprites[j].name.Contains("middle")) {
+					sprites[j].height = LineSpaceing;
+					sprites[j].depth = -50;
 					
 				}
 				else {
-					us[j].depth = -55;
+					sprites[j].depth = -55;
 				}
 			}
 			
 			// Left angular column backgrounds are spaced 80 apart (edge + size) and span the full
 			// height of all rows.
-			k.transform.localPosition = new Vector3(i * edge + size * i, edge - size * setFrame.pipeArrangement.y * 0.5f, 10) + framePipeDropGrid.transform.localPosition;
+			background.transform.localPosition = new Vector3(i * edge + size * i, edge - size * setFrame.pipeArrangement.y * 0.5f, 10) + framePipeDropGrid.transform.localPosition;
 		}
 		
 		for (int i = 0; i < setFrame.angularPipesRight; i ++) {
 			
-			GameObject k = NGUITools.AddChild(scrollroot, BackGroundColAngular);
-			BackGroundInstances.Add(k);
+			GameObject background = NGUITools.AddChild(scrollroot, BackGroundColAngular);
+			BackGroundInstances.Add(background);
 			// Right angular backgrounds are mirrored on X and placed after the straight columns
 			// plus the accumulated gaps.
-			k.transform.localScale = new Vector3(-1,1,1);
+			background.transform.localScale = new Vector3(-1,1,1);
 			
-			UISprite[] us = k.GetComponentsInChildren<UISprite>();
+			UISprite[] sprites = background.GetComponentsInChildren<UISprite>();
 			
-			for (int j = 0; j < us.Length; j ++) {
-				if (us[j].name.Contains("middle")) {
-					us[j].height = LineSpaceing;
-					us[j].depth = -50;
+			for (int j = 0; j < sprites.Length; j ++) {
+				if (sprites[j].name.Contains("middle")) {
+					sprites[j].height = LineSpaceing;
+					sprites[j].depth = -50;
 					
 				}
 				else {
-					us[j].depth = -55;
+					sprites[j].depth = -55;
 				}
 			}
 			
-			k.transform.localPosition = new Vector3((setFrame.angularPipesLeft + 1 + i) * edge + ((setFrame.pipeArrangement.x - setFrame.angularPipesRight + i) * size), edge - size * setFrame.pipeArrangement.y * 0.5f, 10) + framePipeDropGrid.transform.localPosition;
+			background.transform.localPosition = new Vector3((setFrame.angularPipesLeft + 1 + i) * edge + ((setFrame.pipeArrangement.x - setFrame.angularPipesRight + i) * size), edge - size * setFrame.pipeArrangement.y * 0.5f, 10) + framePipeDropGrid.transform.localPosition;
 		} 
 		
 		// The background rebuild also refreshes the fuze line appearance.
