@@ -36,10 +36,10 @@ public class GUI_InGameFrameInfo : SingletonComponent<GUI_InGameFrameInfo>
     {
         SetLights(true);
         renderTexCam.enabled = true;
-        MouseOrb o = renderTexCam.GetComponent<MouseOrb>();
-        if (o)
+        MouseOrb orb = renderTexCam.GetComponent<MouseOrb>();
+        if (orb)
         {
-            o.enabled = false;
+            orb.enabled = false;
         }
         // id is set beforehand through SetID; it is copied here so the preview uses the value at
         // open time.
@@ -167,10 +167,10 @@ public class GUI_InGameFrameInfo : SingletonComponent<GUI_InGameFrameInfo>
         SetLights(false);
         CancelPreview();
         renderTexCam.enabled = false;
-        MouseOrb o = renderTexCam.GetComponent<MouseOrb>();
-        if (o)
+        MouseOrb orb = renderTexCam.GetComponent<MouseOrb>();
+        if (orb)
         {
-            o.enabled = true;
+            orb.enabled = true;
         }
         if (frameInstance != null)
         {
