@@ -67,70 +67,70 @@ public class GUI_InGameFrameInfo : SingletonComponent<GUI_InGameFrameInfo>
         {
             if (setFrame.shellType == Set_EffectType.flameprojector || setFrame.shellType == Set_EffectType.flameprojectorHeight)
             {
-                buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_CALIBERFLAME") + doublePoint + SingletonComponent<Loka>.instance.Translate("$_DESCRIPTION_SHELLTYPE_FLAME");
+                buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_CALIBERFLAME") + doublePoint + SingletonComponent<Loka>.instance.Translate("$_DESCRIPTION_SHELLTYPE_FLAME");
             }
             else
             {
-                buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_CALIEBER") + doublePoint + SingletonComponent<Loka>.instance.Translate("$_DESCRIPTION_SHELLTYPE_FLOOR");
+                buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_CALIEBER") + doublePoint + SingletonComponent<Loka>.instance.Translate("$_DESCRIPTION_SHELLTYPE_FLOOR");
             }
         }
         else if (setFrame.shellType == Set_EffectType.high100)
         {
-            buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_CALIEBER") + doublePoint + SingletonComponent<Loka>.instance.Translate("$_DESCRIPTION_SHELLTYPE_100MM");
+            buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_CALIEBER") + doublePoint + SingletonComponent<Loka>.instance.Translate("$_DESCRIPTION_SHELLTYPE_100MM");
         }
         else if (setFrame.shellType == Set_EffectType.high210)
         {
-            buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_CALIEBER") + doublePoint + SingletonComponent<Loka>.instance.Translate("$_DESCRIPTION_SHELLTYPE_210MM");
+            buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_CALIEBER") + doublePoint + SingletonComponent<Loka>.instance.Translate("$_DESCRIPTION_SHELLTYPE_210MM");
         }
         else if (setFrame.shellType == Set_EffectType.high60)
         {
-            buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_CALIEBER") + doublePoint + SingletonComponent<Loka>.instance.Translate("$_DESCRIPTION_SHELLTYPE_60MM");
+            buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_CALIEBER") + doublePoint + SingletonComponent<Loka>.instance.Translate("$_DESCRIPTION_SHELLTYPE_60MM");
         }
         buildtext += "\n";
         buildtext += "\n";
         if (setFrame.shellType == Set_EffectType.flameprojector || setFrame.shellType == Set_EffectType.flameprojectorHeight)
         {
-            buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_COUNTFLAME") + doublePoint + setFrame.pipeCount;
+            buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_COUNTFLAME") + doublePoint + setFrame.pipeCount;
         }
         else
         {
-            buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_COUNTMORTAR") + doublePoint + setFrame.pipeCount;
+            buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_COUNTMORTAR") + doublePoint + setFrame.pipeCount;
         }
         buildtext += "\n";
         if (setFrame.shellType == Set_EffectType.flameprojector || setFrame.shellType == Set_EffectType.flameprojectorHeight)
         {
-            buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_FRAMECONFIGFLAME") + doublePoint + setFrame.pipeArrangement.x + " x " + setFrame.pipeArrangement.y;
+            buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_FRAMECONFIGFLAME") + doublePoint + setFrame.pipeArrangement.x + " x " + setFrame.pipeArrangement.y;
         }
         else
         {
-            buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_FRAMECONFIG") + doublePoint + setFrame.pipeArrangement.x + " x " + setFrame.pipeArrangement.y;
+            buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_FRAMECONFIG") + doublePoint + setFrame.pipeArrangement.x + " x " + setFrame.pipeArrangement.y;
         }
         buildtext += "\n";
         if (setFrame.shellType == Set_EffectType.flameprojector || setFrame.shellType == Set_EffectType.flameprojectorHeight)
         {
             // For flame racks the angled left and right lines print pipeCount, not the angular
             // pipe counts.
-            buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_ANGLEDFLAMELEFT") + doublePoint + setFrame.pipeCount;
+            buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_ANGLEDFLAMELEFT") + doublePoint + setFrame.pipeCount;
         }
         else
         {
-            buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_ANGLEDMORTARLEFT") + doublePoint + setFrame.angularPipesLeft;
+            buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_ANGLEDMORTARLEFT") + doublePoint + setFrame.angularPipesLeft;
         }
         buildtext += "\n";
         if (setFrame.shellType == Set_EffectType.flameprojector || setFrame.shellType == Set_EffectType.flameprojectorHeight)
         {
-            buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_ANGLEDFLAMERIGHT") + doublePoint + setFrame.pipeCount;
+            buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_ANGLEDFLAMERIGHT") + doublePoint + setFrame.pipeCount;
         }
         else
         {
-            buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_ANGLEDMORTARRIGHT") + doublePoint + setFrame.angularPipesRight;
+            buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_ANGLEDMORTARRIGHT") + doublePoint + setFrame.angularPipesRight;
         }
         buildtext += "\n";
         buildtext += "\n";
         // The fuze line is left out when the configurator shows empty frames.
         if (SingletonComponent<GUI_Configurator>.instance.displaymode != GUI_Configurator.Displaymode.emptyframes)
         {
-            buildtext = buildtext + SingletonComponent<Loka>.instance.Translate("$_INFO_FUZETYPE") + doublePoint + SingletonComponent<Loka>.instance.Translate(SingletonComponent<Settings>.instance.GetFuze(UserConfigured.instance.GetFrame(frameID).fuzeIDOverride).name);
+            buildtext += SingletonComponent<Loka>.instance.Translate("$_INFO_FUZETYPE") + doublePoint + SingletonComponent<Loka>.instance.Translate(SingletonComponent<Settings>.instance.GetFuze(UserConfigured.instance.GetFrame(frameID).fuzeIDOverride).name);
             buildtext += "\n";
         }
         buildtext += "\n";
