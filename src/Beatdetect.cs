@@ -71,8 +71,8 @@ public static class Beatdetect
             for(int i = 0; i < spectrum.Length; i++)
             {
                 // Only rising energy counts; drops are clamped to zero.
-                float val = spectrum[i] - lastspectrum[i];
-                upsets += val < 0 ? 0 : val;
+                float rise = spectrum[i] - lastspectrum[i];
+                upsets += rise < 0 ? 0 : rise;
             }
 
             if(upsets > maxflux)
@@ -92,7 +92,7 @@ public static class Beatdetect
             {
                 mean += spectralFlux[x];
             }
-            mean /= (float)(end - start + 1);
+            mean /= end - start + 1;
 
             threshold.Add(mean * scale);
         }
@@ -137,6 +137,6 @@ public static class Beatdetect
     {
         // Samples are interleaved, so channels are multiplied in: 2 s at 44100 Hz stereo gives
         // 172.
-        return (int)(_time * clip.frequency / (float)1024 * clip.channels);
+        return (int)(_time * clip.frequency / 1024f * clip.channels);
     }
 }
