@@ -71,11 +71,11 @@ public class CalcPoints : SingletonComponent<CalcPoints>
             beatPointsTotal += peak;
         }
 
-        foreach(UserConfiguredTimeTrigger time in SingletonComponent<Level>.instance.userConfiguratedLevelref.timeTriggers)
+        foreach(UserConfiguredTimeTrigger trigger in SingletonComponent<Level>.instance.userConfiguratedLevelref.timeTriggers)
         {
             // Triggers close together share a window, so a peak can be counted more than once and
             // the achieved sum can pass the total.
-            beatPointsAchieved +=GetBeatPointsInRange(time.startTime);
+            beatPointsAchieved +=GetBeatPointsInRange(trigger.startTime);
         }
 
 
@@ -154,30 +154,30 @@ public class CalcPoints : SingletonComponent<CalcPoints>
 
         effectsLow = effectsMedium = effectsHigh = 0;
         effectsUsedTotal = 0;
-        foreach (UserConfiguredTimeTrigger triggers in SingletonComponent<Level>.instance.userConfiguratedLevelref.timeTriggers)
+        foreach (UserConfiguredTimeTrigger trigger in SingletonComponent<Level>.instance.userConfiguratedLevelref.timeTriggers)
         {
             // A trigger fires a cone if it has one, otherwise a shell, otherwise every filled pipe
             // of its frame; -1 marks an empty slot.
-            if(triggers.userConfiguredConeID != -1)
+            if(trigger.userConfiguredConeID != -1)
             {
-                Set_Cone tmp = SingletonComponent<Settings>.instance.GetCone(UserConfigured.instance.GetCone(triggers.userConfiguredConeID).coneID);
-                AddToHight(tmp.shellType);
+                Set_Cone cone = SingletonComponent<Settings>.instance.GetCone(UserConfigured.instance.GetCone(trigger.userConfiguredConeID).coneID);
+                AddToHight(cone.shellType);
             }
-            else if(triggers.userConfiguredShellID!=-1)
+            else if(trigger.userConfiguredShellID!=-1)
             { 
-                Set_Shell tmp = SingletonComponent<Settings>.instance.GetShell(UserConfigured.instance.GetShell(triggers.userConfiguredShellID).shellID);
-                AddToHight(tmp.shellType);
+                Set_Shell shell = SingletonComponent<Settings>.instance.GetShell(UserConfigured.instance.GetShell(trigger.userConfiguredShellID).shellID);
+                AddToHight(shell.shellType);
             }
             else
             {
-                UserConfiguredFrame frame = UserConfigured.instance.GetFrame(triggers.userConfiguredFrameID);
+                UserConfiguredFrame frame = UserConfigured.instance.GetFrame(trigger.userConfiguredFrameID);
 
                 for (int i = 0; i < frame.populatedPipeUserConfiguredConeID.Length; i++)
                 {
                     if (frame.populatedPipeUserConfiguredConeID[i] != -1)
                     {
-                        Set_Cone tmp = SingletonComponent<Settings>.instance.GetCone(UserConfigured.instance.GetCone(frame.populatedPipeUserConfiguredConeID[i]).coneID);
-                        AddToHight(tmp.shellType);
+                        Set_Cone cone = SingletonComponent<Settings>.instance.GetCone(UserConfigured.instance.GetCone(frame.populatedPipeUserConfiguredConeID[i]).coneID);
+                        AddToHight(cone.shellType);
                     }
                 }
 
@@ -186,8 +186,8 @@ public class CalcPoints : SingletonComponent<CalcPoints>
                 {
                     if (frame.populatedPipeUserConfiguredShellID[i] != -1)
                     {
-                        Set_Shell tmp = SingletonComponent<Settings>.instance.GetShell(UserConfigured.instance.GetShell(frame.populatedPipeUserConfiguredShellID[i]).shellID);
-                        AddToHight(tmp.shellType);
+                        Set_Shell shell = SingletonComponent<Settings>.instance.GetShell(UserConfigured.instance.GetShell(frame.populatedPipeUserConfiguredShellID[i]).shellID);
+                        AddToHight(shell.shellType);
                     }
                 }
             }
@@ -195,7 +195,7 @@ public class CalcPoints : SingletonComponent<CalcPoints>
         }
 
         // Divides by 3f so the result is fractional, for example 10 effects give 3.33.
-        effectsMedian = (float)(effectsUsedTotal / 3f);
+        effectsMedian = effectsUsedTotal / 3f;
      
         float effectsLowUsed = (float)effectsLow / effectsUsedTotal;
         float effectsMediumUsed = (float)effectsMedium / effectsUsedTotal;
