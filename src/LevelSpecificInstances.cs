@@ -17,7 +17,7 @@ public class LevelSpecificInstances : SingletonComponent<LevelSpecificInstances>
 
 	public void Awake()
 	{
-		if ((bool)SingletonComponent<GUI_Options>.instance)
+		if (SingletonComponent<GUI_Options>.instance)
 		{
 			audioSource.volume = SingletonComponent<GUI_Options>.instance.CalcMusicAudio();
 		}
@@ -53,7 +53,7 @@ public class LevelSpecificInstances : SingletonComponent<LevelSpecificInstances>
 	public void AddParticleSystems(ParticleSystem[] ps)
 	{
 		int i = 0;
-		for (int num = ps.Length; i < num; i++)
+		for (int count = ps.Length; i < count; i++)
 		{
 			particleSystems.Add(ps[i]);
 			// The original rate is stored at the same index as its system; both lists must stay in
