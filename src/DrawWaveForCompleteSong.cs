@@ -43,7 +43,7 @@ public class DrawWaveForCompleteSong : MonoBehaviour
 		// One pixel per sample; x = width*i/size, so channels share columns.
 		for (int i =0; i<size; i++) {
 			//取一个点 然后把比值参数给设置一下
-			texture.SetPixel ((int)(width * ((float)i/(float)size)),
+			texture.SetPixel ((int)(width * ((float)i/size)),
 		                      (int)(height *0.05f + height*0.9f * (samples [i] + 1f) / 2f), 
 		                      waveformColor);
 		}
