@@ -14,17 +14,17 @@ public class OpenFileDialog : SingletonComponent<OpenFileDialog>
 
     private string Open()
     {
-        System.Windows.Forms.OpenFileDialog openFileDialog1 = new System.Windows.Forms.OpenFileDialog();
+        System.Windows.Forms.OpenFileDialog dialog = new System.Windows.Forms.OpenFileDialog();
 
-        openFileDialog1.InitialDirectory = UnityEngine.Application.dataPath;
+        dialog.InitialDirectory = UnityEngine.Application.dataPath;
         // Only one filter exists, so FilterIndex 2 has no second entry to select.
-        openFileDialog1.Filter = "MP3 audio (*.mp3) | *.mp3";
-        openFileDialog1.FilterIndex = 2;
-        openFileDialog1.RestoreDirectory = false;
-        openFileDialog1.Title = "Select Music";
-        openFileDialog1.ShowDialog();
-        Debug.Log(openFileDialog1.FileName);
+        dialog.Filter = "MP3 audio (*.mp3) | *.mp3";
+        dialog.FilterIndex = 2;
+        dialog.RestoreDirectory = false;
+        dialog.Title = "Select Music";
+        dialog.ShowDialog();
+        Debug.Log(dialog.FileName);
         // Returns an empty string when the dialog is cancelled.
-        return openFileDialog1.FileName;
+        return dialog.FileName;
     }
 }
