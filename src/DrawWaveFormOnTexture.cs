@@ -54,17 +54,17 @@ public class DrawWaveFormOnTexture : MonoBehaviour {
 			// The texture spans width/secondInPixel seconds. With secondInPixel 100 that is 18 s.
 			// Consecutive parts start 4096/secondInPixel seconds apart, whatever width is.
 			float seconds = width/(float)GUI_Sequencer.instance.secondInPixel;
-			float samplesPerPixel = seconds * samplesPerSecond;
-			int heightSize = Mathf.FloorToInt((4096f / GUI_Sequencer.instance.secondInPixel) * samplesPerSecond);
-			size = Mathf.FloorToInt(samplesPerPixel);
+			float samplesPerTexture = seconds * samplesPerSecond;
+			int samplesPerPart = Mathf.FloorToInt((4096f / GUI_Sequencer.instance.secondInPixel) * samplesPerSecond);
+			size = Mathf.FloorToInt(samplesPerTexture);
 
-			int currentHeight = 0;
+			int sampleIndex = 0;
 			for(int i = 0; i < size; ++i) {
 				// Past the end of the data, the last valid index is kept, so the tail repeats the
 				// final sample.
-				currentHeight = i + heightSize * part < samples.Length ? i + heightSize * part : currentHeight;
+				sampleIndex = i + samplesPerPart * part < samples.Length ? i + samplesPerPart * part : sampleIndex;
 				// Maps a sample in -1..1 to 5%..95% of the texture height.
-				stexture.SetPixel((int)(width * ((float)i / size)), (int)(height*0.05f + height*0.9f* (samples[currentHeight]+1f) / 2f), waveformColor);
+				stexture.SetPixel((int)(width * ((float)i / size)), (int)(height*0.05f + height*0.9f* (samples[sampleIndex]+1f) / 2f), waveformColor);
 				count ++;
 				// Yields about every size/200 samples, spreading the drawing over roughly 200
 				// frames.
