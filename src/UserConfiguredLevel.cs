@@ -163,7 +163,7 @@ public class UserConfiguredLevel
     {
 
         int j;
-        bool isTotal = true;
+        bool isNew = true;
 
         // An id of -1 marks a new camera cut; otherwise the cut with the same id is replaced. An
         // unmatched id is dropped, not added.
@@ -173,7 +173,7 @@ public class UserConfiguredLevel
         }
         else
         {
-            isTotal = false;
+            isNew = false;
             j = this.cameraTimeSettings.Length;
             for (int i = 0; i < j; i++)
             {
@@ -185,7 +185,7 @@ public class UserConfiguredLevel
             }
         }
 
-        if (isTotal)
+        if (isNew)
         {
             List<UserConfiguredCameraSetting> tempTimeSettings = new List<UserConfiguredCameraSetting>(this.cameraTimeSettings);
             tempTimeSettings.Add(_uccs);
