@@ -25,13 +25,11 @@ public class Gizmo : MonoBehaviour
 	{
 		if (isApproved)
 		{
-			Texture2D texture2D = Resources.Load("GizmoTextures/green") as Texture2D;
-			coloredMaterial.mainTexture = texture2D;
+			coloredMaterial.mainTexture = Resources.Load("GizmoTextures/green") as Texture2D;
 		}
 		else
 		{
-			Texture2D texture2D2 = Resources.Load("GizmoTextures/red") as Texture2D;
-			coloredMaterial.mainTexture = texture2D2;
+			coloredMaterial.mainTexture = Resources.Load("GizmoTextures/red") as Texture2D;
 		}
 	}
 }
