@@ -15,15 +15,15 @@ public class Follower : MonoBehaviour
 	{
 		// The target moves to the current main camera every frame, so it survives scene changes,
 		// as this object is kept across loads.
-		Camera main = Camera.main;
-		if (main != null)
+		Camera mainCamera = Camera.main;
+		if (mainCamera != null)
 		{
-			currentFollow = main.gameObject;
+			currentFollow = mainCamera.gameObject;
 		}
-		if ((bool)currentFollow)
+		if (currentFollow)
 		{
-			base.transform.position = currentFollow.transform.position;
-			base.transform.rotation = currentFollow.transform.rotation;
+			transform.position = currentFollow.transform.position;
+			transform.rotation = currentFollow.transform.rotation;
 		}
 	}
 }
