@@ -13,7 +13,7 @@ public class AmbientLightChanger : MonoBehaviour
 	private void Start()
 	{
 		// The sky colour is set only when a material has been assigned.
-		if ((bool)skymat)
+		if (skymat)
 		{
 			skymat.color = skyPC;
 		}

@@ -7,7 +7,7 @@ public class EnableDisablePlacement : MonoBehaviour
 	/// </summary>
 	private void OnEnable()
 	{
-		if ((bool)Placement.instance)
+		if (Placement.instance)
 		{
 			Placement.instance.working = true;
 		}
@@ -15,7 +15,7 @@ public class EnableDisablePlacement : MonoBehaviour
 
 	private void OnDisable()
 	{
-		if ((bool)Placement.instance)
+		if (Placement.instance)
 		{
 			Placement.instance.working = false;
 		}

@@ -13,7 +13,7 @@ public class SpriteLogo : MonoBehaviour
 	/// </summary>
 	private void Update()
 	{
-		if ((bool)SingletonComponent<Loka>.instance)
+		if (SingletonComponent<Loka>.instance)
 		{
 			if (SingletonComponent<Loka>.instance.activeLanguage == Loka.Language.German)
 			{
