@@ -237,8 +237,8 @@ public static Texture2D resizeTexture(Texture2D tex, int width, int height, int 
 			ty2 = new Color();
 			// Source pixels per target pixel; e.g. 256 scaled to 128 gives 2.0, so target x=3
 			// samples between source 6 and 7.
-			percentX = (float)(tex.width) / (float)width;
-			percentY = (float)(tex.height) / (float)height;
+			percentX = (float)(tex.width) / width;
+			percentY = (float)(tex.height) / height;
 			for(int i=0;i<width;i++)
 			{
 				for(int j=0;j<height;j++)
@@ -417,7 +417,7 @@ public static Texture2D resizeTexture(Texture2D tex, int width, int height, int 
 		{
 			// Without padding, trailing zeros disappear and the current culture decides the
 			// decimal mark that is then replaced.
-			stringReady = ((TailDigits/divider + (float)wholeNumberPart)*1f).ToString();
+			stringReady = ((TailDigits/divider + wholeNumberPart)*1f).ToString();
 			stringReady = stringReady.Replace(".",separator);
 		}
 
