@@ -23,26 +23,24 @@ public abstract class SingletonComponent<T> : MonoCached where T : class
 
     public static TT[] FindObjectsOfTypeT<TT>() where TT : class
     {
-        TT[] tts = FindObjectsOfType(typeof(TT)) as TT[];
-        return tts;
+        return FindObjectsOfType(typeof(TT)) as TT[];
     }
 
     public static TT FindObjectOfTypeT<TT>() where TT : class
     {
-        TT tt = FindObjectOfType(typeof(TT)) as TT;
-        return tt;
+        return FindObjectOfType(typeof(TT)) as TT;
     }
 
     public void OnDisable()
     {
         // Clears the cache so the next access searches the scene again and a disabled object is
         // not returned.
-        SingletonComponent<T>._instance = null;
+        _instance = null;
     }
 
     void OnLevelWasLoaded(int level)
     {
-        SingletonComponent<T>._instance = null;
+        _instance = null;
 
     }
 
