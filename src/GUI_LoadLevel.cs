@@ -123,21 +123,21 @@ public class GUI_LoadLevel : MonoCached
         buttonInstances.Clear();
     }
 
-    private void InstanceLevelButton(UserConfiguredLevel _ucl, int count = 0)
+    private void InstanceLevelButton(UserConfiguredLevel _ucl, int index = 0)
     {
         GameObject newButton = NGUITools.AddChild(LevelTable.gameObject, buttonPrefab);
 		if (_ucl != null){
         	// Zero-padded index names keep the UITable sort order the same as the level order.
-        	newButton.name = Util.GetIntToStringDigitsWide(count, 10) + "_Level";
+        	newButton.name = Util.GetIntToStringDigitsWide(index, 10) + "_Level";
 		}
 		else{
-			newButton.name = Util.GetIntToStringDigitsWide(count, 10);
+			newButton.name = Util.GetIntToStringDigitsWide(index, 10);
 		}
         GUI_LoadLevelLine gloLine = newButton.GetComponent<GUI_LoadLevelLine>();
 		if (_ucl!=null)
-        	gloLine.Init(_ucl.name, backgroundColor[count % 2], _ucl.isSzenario);
+        	gloLine.Init(_ucl.name, backgroundColor[index % 2], _ucl.isSzenario);
 		else
-			gloLine.Init("", backgroundColor[count%2]);
+			gloLine.Init("", backgroundColor[index%2]);
 
 		if (_ucl != null){
 	        UIButtonMessageSS buttonMessage = newButton.GetComponent<UIButtonMessageSS>();
