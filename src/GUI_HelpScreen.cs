@@ -68,8 +68,8 @@ public class GUI_HelpScreen : MonoBehaviour
 						instance.GetComponentInChildren<UITexture> ().mainTexture = SingletonComponent<Settings>.instance.helpScreenEntries [i].texture;
 		
 						if (SingletonComponent<Settings>.instance.helpScreenEntries [i].prefab != null) {
-							GameObject prefab = NGUITools.AddChild (instance, SingletonComponent<Settings>.instance.helpScreenEntries [i].prefab);
-							prefab.transform.localPosition = SingletonComponent<Settings>.instance.helpScreenEntries [i].localPosPrefab;
+							GameObject prefabInstance = NGUITools.AddChild (instance, SingletonComponent<Settings>.instance.helpScreenEntries [i].prefab);
+							prefabInstance.transform.localPosition = SingletonComponent<Settings>.instance.helpScreenEntries [i].localPosPrefab;
 						}
 					} else {
 		
