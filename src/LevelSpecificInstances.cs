@@ -25,8 +25,7 @@ public class LevelSpecificInstances : SingletonComponent<LevelSpecificInstances>
 
 	public void ClearLevelInstances()
 	{
-		int i = 0;
-		for (int count = levelInstances.Count; i < count; i++)
+		for (int i = 0, count = levelInstances.Count; i < count; i++)
 		{
 			if (levelInstances[i] != null)
 			{
@@ -38,8 +37,7 @@ public class LevelSpecificInstances : SingletonComponent<LevelSpecificInstances>
 
 	public void ClearLevelParticle()
 	{
-		int i = 0;
-		for (int count = particleSystems.Count; i < count; i++)
+		for (int i = 0, count = particleSystems.Count; i < count; i++)
 		{
 			if (particleSystems[i] != null)
 			{
@@ -52,8 +50,7 @@ public class LevelSpecificInstances : SingletonComponent<LevelSpecificInstances>
 
 	public void AddParticleSystems(ParticleSystem[] ps)
 	{
-		int i = 0;
-		for (int count = ps.Length; i < count; i++)
+		for (int i = 0, count = ps.Length; i < count; i++)
 		{
 			particleSystems.Add(ps[i]);
 			// The original rate is stored at the same index as its system; both lists must stay in
@@ -66,16 +63,15 @@ public class LevelSpecificInstances : SingletonComponent<LevelSpecificInstances>
 	{
 		lastCheck += Time.deltaTime;
 		// The frame rate is checked at most about once per second, not every frame.
-		if (!(lastCheck < 1f))
+		if (lastCheck >= 1f)
 		{
 			lastCheck = 0f;
 			// Emission is lowered only while a HUDFPS exists and reports under 25 fps.
-			if (!(SingletonComponent<HUDFPS>.instance != null) || !(SingletonComponent<HUDFPS>.instance.fps < 25f))
+			if (SingletonComponent<HUDFPS>.instance == null || SingletonComponent<HUDFPS>.instance.fps >= 25f)
 			{
 				return;
 			}
-			int i = 0;
-			for (int count = particleSystems.Count; i < count; i++)
+			for (int i = 0, count = particleSystems.Count; i < count; i++)
 			{
 				if (particleSystems[i] != null)
 				{
