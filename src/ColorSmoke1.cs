@@ -26,7 +26,7 @@ public class ColorSmoke1 : MonoBehaviour {
             {
                 // Takes a one-off snapshot of glow particles as they exist at Start.
                 tmpParticle2 = new ParticleSystem.Particle[ps[i].particleCount];
-                int partcount2 = ps[i].GetParticles(tmpParticle2);
+                ps[i].GetParticles(tmpParticle2);
                 collector.AddRange(tmpParticle2);
             }
         }

@@ -73,7 +73,7 @@ public class GUI_FrameInfo : MonoBehaviour
 		description += "\n";
 		
 		if (frame.shellType == Set_EffectType.flameprojector || frame.shellType == Set_EffectType.flameprojectorHeight) {
-			description += SingletonComponent<Loka>.instance.Translate ("$_INFO_COUNTFLAME") + doublePoint + frame.pipeCount;;
+			description += SingletonComponent<Loka>.instance.Translate ("$_INFO_COUNTFLAME") + doublePoint + frame.pipeCount;
 		
 		} else {
 			description += SingletonComponent<Loka>.instance.Translate ("$_INFO_COUNTMORTAR") + doublePoint + frame.pipeCount;

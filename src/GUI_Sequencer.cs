@@ -196,7 +196,7 @@ public class GUI_Sequencer : SingletonComponent<GUI_Sequencer>
         //waveform
         waveFormGeneratedForSong = SingletonComponent<Level>.instance.userConfiguratedLevelref.songClip.name;
         DrawWaveFormOnTexture.height = 64;
-        DrawWaveFormOnTexture.width = Mathf.CeilToInt(SingletonComponent<GUI_Sequencer>.instance.songlength * SingletonComponent<GUI_Sequencer>.instance.secondInPixel); ;
+        DrawWaveFormOnTexture.width = Mathf.CeilToInt(SingletonComponent<GUI_Sequencer>.instance.songlength * SingletonComponent<GUI_Sequencer>.instance.secondInPixel);
         int parts = 1;
         if (DrawWaveFormOnTexture.width > 4096)//texture limit
         {
